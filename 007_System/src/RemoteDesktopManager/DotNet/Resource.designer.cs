@@ -1,0 +1,4 @@
+namespace RemoteDesktopManager.DotNet {
+	public class Resource : _Microsoft.Android.Resource.Designer.Resource {
+	}
+}

@@ -1,0 +1,6 @@
+namespace MetaKeyReflectorBinding
+{
+	public class Resource : global::_Microsoft.Android.Resource.Designer.Resource
+	{
+	}
+}
