@@ -119,9 +119,11 @@ namespace System.IO
                 return;
             }
 
+            // The observer reports paths relative to the watched folder, so the folder is put
+            // back in front to give the full path.
             var directory = string.IsNullOrEmpty(path)
-                                ? string.Empty
-                                : System.IO.Path.GetDirectoryName(path) + string.Empty;
+                                ? Path + string.Empty
+                                : System.IO.Path.GetDirectoryName(Combine(Path, path, null)) + string.Empty;
             var fileName = string.IsNullOrEmpty(path)
                                ? string.Empty
                                : System.IO.Path.GetFileName(path) + string.Empty;

@@ -1,0 +1,7 @@
+// Stand-in for the Android host: android.content.ComponentName (only the type is used).
+namespace Android.Content
+{
+    public class ComponentName : Java.Lang.Object
+    {
+    }
+}

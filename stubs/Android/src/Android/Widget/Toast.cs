@@ -1,0 +1,32 @@
+// Stand-in for the Android host: a toast prints its text; an edit text keeps its input filters.
+namespace Android.Widget
+{
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1,
+    }
+
+    public class Toast : Java.Lang.Object
+    {
+        private readonly string text;
+
+        private Toast(string text)
+        {
+            this.text = text;
+        }
+
+        public static Toast MakeText(Content.Context context, string text, ToastLength duration) => new Toast(text);
+
+        public void Show() => Console.WriteLine($"[toast] {text}");
+    }
+
+    public class EditText : Java.Lang.Object
+    {
+        private Text.IInputFilter[] filters = Array.Empty<Text.IInputFilter>();
+
+        public Text.IInputFilter[] GetFilters() => filters;
+
+        public void SetFilters(Text.IInputFilter[] filters) => this.filters = filters;
+    }
+}
