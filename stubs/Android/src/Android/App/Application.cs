@@ -1,12 +1,21 @@
 // Stand-in for the Android host: the application object and the activity.
-// The host (here App/Program.cs) points Application.Context at a context before the program starts.
+// The host (here App/Program.cs) points Application.Context at a context before the program starts;
+// an application object created after that shares the files folder of that context.
 using Android.Content;
+using Android.Runtime;
 
 namespace Android.App
 {
     public class Application : Context
     {
-        public Application()
+        public Application() : base(Context?.FilesDir.AbsolutePath ?? DefaultFilesDir)
+        {
+        }
+
+        /// <summary>
+        /// The constructor Android calls for a program's own application class.
+        /// </summary>
+        protected Application(IntPtr javaReference, JniHandleOwnership transfer) : this()
         {
         }
 

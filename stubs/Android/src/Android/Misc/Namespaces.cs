@@ -20,3 +20,31 @@ namespace Java.Util.Jar
     {
     }
 }
+
+namespace Android.Locations
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Android.Media
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Android.Opengl
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Java.Security
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
