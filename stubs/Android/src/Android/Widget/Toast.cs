@@ -21,8 +21,14 @@ namespace Android.Widget
         public void Show() => Console.WriteLine($"[toast] {text}");
     }
 
-    public class EditText : Java.Lang.Object
+    public class EditText : Views.View
     {
+        public EditText(Content.Context context)
+        {
+        }
+
+        public string Text { get; set; }
+
         private Text.IInputFilter[] filters = Array.Empty<Text.IInputFilter>();
 
         public Text.IInputFilter[] GetFilters() => filters;
