@@ -70,7 +70,7 @@ namespace Daldevel.RemoteDesktopManager
     /// <summary>
     /// Needs the Android application context, so it is only valid once the app is running.
     /// </summary>
-    public string PackageName => Application.Context.ApplicationInfo.PackageName;
+    public string PackageName => global::Android.App.Application.Context.ApplicationInfo.PackageName;
 
     public abstract ProductNames Product { get; }
 

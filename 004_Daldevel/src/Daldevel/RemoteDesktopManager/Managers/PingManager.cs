@@ -124,7 +124,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     {
                         // Cached after the first successful lookup. A failure is not cached, so
                         // every later call retries and can show the error again.
-                        connectivityManager = (ConnectivityManager)Application.Context.ApplicationContext.GetSystemService(Android.Content.Context.ConnectivityService);
+                        connectivityManager = (ConnectivityManager)global::Android.App.Application.Context.ApplicationContext.GetSystemService(Android.Content.Context.ConnectivityService);
                     }
                     return connectivityManager;
                 }
@@ -146,7 +146,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 {
                     if (wifiManager == null)
                     {
-                        wifiManager = (WifiManager)Application.Context.ApplicationContext.GetSystemService(Android.Content.Context.WifiService);
+                        wifiManager = (WifiManager)global::Android.App.Application.Context.ApplicationContext.GetSystemService(Android.Content.Context.WifiService);
                     }
                     return wifiManager;
                 }

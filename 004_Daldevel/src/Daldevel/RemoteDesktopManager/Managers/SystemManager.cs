@@ -38,9 +38,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         private static string GetAssemblyVersionString()
         {
-            if (Daldevel.Utils.Android.ApplicationUtils.GetApplicationContext().PackageManager != null && Application.Context.ApplicationInfo.PackageName != null)
+            if (Daldevel.Utils.Android.ApplicationUtils.GetApplicationContext().PackageManager != null && global::Android.App.Application.Context.ApplicationInfo.PackageName != null)
             {
-                PackageInfo pInfo = Daldevel.Utils.Android.ApplicationUtils.GetApplicationContext().PackageManager.GetPackageInfo(Application.Context.ApplicationInfo.PackageName, 0);
+                PackageInfo pInfo = Daldevel.Utils.Android.ApplicationUtils.GetApplicationContext().PackageManager.GetPackageInfo(global::Android.App.Application.Context.ApplicationInfo.PackageName, 0);
                 if (pInfo != null)
                 {
                     return pInfo.VersionName;

@@ -84,11 +84,11 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         {
             get
             {
-	            return string.IsNullOrEmpty(this.TeamViewerManagerSafeDatabaseInfo) ? string.Empty : UnsafeEncryptionManager.Deobfuscate(this.TeamViewerManagerSafeDatabaseInfo, this.Key());
+	            return string.IsNullOrEmpty(this.TeamViewerManagerSafeDatabaseInfo) ? string.Empty : UnsafeEncryptionManager.Deobfuscate(this.TeamViewerManagerSafeDatabaseInfo, Key());
             }
             set
             {
-	            this.TeamViewerManagerSafeDatabaseInfo = string.IsNullOrEmpty(value) ? string.Empty : UnsafeEncryptionManager.Obfuscate(value, this.Key());
+	            this.TeamViewerManagerSafeDatabaseInfo = string.IsNullOrEmpty(value) ? string.Empty : UnsafeEncryptionManager.Obfuscate(value, Key());
             }
         }
 
@@ -182,7 +182,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 		        {
 			        Serial = RegistrationManager.Serial, SerialJwt = RegistrationManager.GetSerialJwt(RegistrationManager.Serial), DataSourceID = RegistrationManager.LicenseDatasourceID,
 		        };
-		        return UnsafeEncryptionManager.Obfuscate(SerializationUtils.SaveObjectToString(serialToken), this.Key());
+		        return UnsafeEncryptionManager.Obfuscate(SerializationUtils.SaveObjectToString(serialToken), Key());
 	        }
 	        set
 	        {
@@ -193,7 +193,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 			        return;
 		        }
 
-		        value = UnsafeEncryptionManager.Deobfuscate(value, this.Key());
+		        value = UnsafeEncryptionManager.Deobfuscate(value, Key());
 
 		        var serialToken = SerializationUtils.LoadObjectFromString<SerialToken>(value, true);
 		        // Only Serial and DataSourceID are applied here. The getter derives SerialJwt

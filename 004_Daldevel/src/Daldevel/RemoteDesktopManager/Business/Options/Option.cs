@@ -124,7 +124,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 					// leading space.
 					string serializedDatasource = " " + dataSource.GetType().Name + "|" + SerializationManager.SaveObjectToString(dataSource);
 
-					serializedDatasource = UnsafeEncryptionManager.Obfuscate(serializedDatasource, this.Key());
+					serializedDatasource = UnsafeEncryptionManager.Obfuscate(serializedDatasource, Key());
 
 					if (this.ApplicationPasswordEncrypt && this.EncryptionInfo != null)
 					{
@@ -167,7 +167,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 							}
 						}
 
-						src = UnsafeEncryptionManager.Deobfuscate(src, this.Key());
+						src = UnsafeEncryptionManager.Deobfuscate(src, Key());
 
 						// The class name is cut at the first "|"; any later "|" inside the
 						// serialized object stays with the object text.
@@ -271,7 +271,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 				}
 				else
 				{
-					return UnsafeEncryptionManager.Deobfuscate(this.OfflineSafePassword, this.Key()).ToSecureString();
+					return UnsafeEncryptionManager.Deobfuscate(this.OfflineSafePassword, Key()).ToSecureString();
 				}
 			}
 			set
@@ -282,7 +282,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 				}
 				else
 				{
-					this.OfflineSafePassword = UnsafeEncryptionManager.Obfuscate(value.FromSecureString(), this.Key());
+					this.OfflineSafePassword = UnsafeEncryptionManager.Obfuscate(value.FromSecureString(), Key());
 				}
 			}
 		}
