@@ -77,7 +77,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public bool IsProfileEnabled
         {
-            get { return ProfileService.IsEnabled; }
+            get { return Kernel.ProfileService.IsEnabled; }
         }
 
         public bool IsRemoteDesktopManager 
@@ -159,7 +159,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public bool IsProfileLevel(ProfilerLevel level)
         {
-            return ProfileService.IsProfilerLevel(level);
+            return Kernel.ProfileService.IsProfilerLevel(level);
         }
 
         public bool ShowCertificatePrompt(System.Security.Cryptography.X509Certificates.X509Certificate2 cert, System.Security.Cryptography.X509Certificates.X509Chain chain)

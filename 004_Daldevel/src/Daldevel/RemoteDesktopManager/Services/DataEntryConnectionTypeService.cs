@@ -51,7 +51,7 @@ public class DataEntryConnectionTypeService : BaseConnectionTypeService<DataEntr
     /// Both resolving and engine are dropped here; only the connection reaches the manager.
     /// </summary>
     [JsonRpcName("getHostDomain")]
-    public override string? GetHostDomain(Connection connection, bool resolving = true, DaldevelPublicManagers.ConnectionEngine engine = null)
+    public override string? GetHostDomain(Connection connection, bool resolving = true, ConnectionEngine engine = null)
     {
         return DataEntryConnectionTypeManager.GetHostDomain(connection);
     }
@@ -109,7 +109,7 @@ public class DataEntryConnectionTypeService : BaseConnectionTypeService<DataEntr
     /// its engine on.
     /// </summary>
     [JsonRpcName("touchCopyConnectionString")]
-    public void TouchCopyConnectionString(Connection connection, OpenSessionComment prompt, DaldevelPublicManagers.ConnectionEngine engine)
+    public void TouchCopyConnectionString(Connection connection, OpenSessionComment prompt, ConnectionEngine engine)
     {
         DataEntryConnectionTypeManager.TouchCopyConnectionString(connection, prompt);
     }
@@ -133,7 +133,7 @@ public class DataEntryConnectionTypeService : BaseConnectionTypeService<DataEntr
     }
 
     [JsonRpcName("touchCopyUserName")]
-    public void TouchCopyUserName(Connection connection, OpenSessionComment prompt, string description, DaldevelPublicManagers.ConnectionEngine engine)
+    public void TouchCopyUserName(Connection connection, OpenSessionComment prompt, string description, ConnectionEngine engine)
     {
         DataEntryConnectionTypeManager.TouchCopyUserName(connection, prompt, description, engine);
     }

@@ -32,7 +32,7 @@ public class GroupConnectionTypeService : BaseConnectionTypeService<GroupConnect
     /// Both the resolving flag and engine are dropped.
     /// </summary>
     [JsonRpcName("getHostDomain")]
-    public override string GetHostDomain(Connection connection, bool resolving = true, DaldevelPublicManagers.ConnectionEngine engine = null)
+    public override string GetHostDomain(Connection connection, bool resolving = true, ConnectionEngine engine = null)
     {
         return GroupConnectionTypeManager.GetHostDomain(connection);
     }

@@ -22,36 +22,36 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// Read from the manager on every access, so a change to the manager's colour shows up here
         /// without caching.
         /// </summary>
-        public Daldevel.Drawing.Color ActionButtonColor => Managers.HtmlExportManager.ActionButtonColor;
+        public Daldevel.Drawing.Color ActionButtonColor => RemoteDesktopManager.Managers.HtmlExportManager.ActionButtonColor;
 
         public string Export(List<Connection> connections, string title, HtmlExportParameters parameters)
         {
-            return Managers.HtmlExportManager.Export(connections, title, parameters);
+            return RemoteDesktopManager.Managers.HtmlExportManager.Export(connections, title, parameters);
         }
 
         public string GetImageFromConnection(Connection connection)
         {
-            return Managers.HtmlExportManager.GetImageFromConnection(connection);
+            return RemoteDesktopManager.Managers.HtmlExportManager.GetImageFromConnection(connection);
         }
 
         public string GetRowTable(string[] cols, string[][] rows, bool showWhenNoData = false)
         {
-            return Managers.HtmlExportManager.GetRowTable(cols, rows, false);
+            return RemoteDesktopManager.Managers.HtmlExportManager.GetRowTable(cols, rows, false);
         }
 
         public string GetRowValueDate(System.DateTime? dateTime, bool longDateFormat = false)
         {
-            return Managers.HtmlExportManager.GetRowValueDate(dateTime, longDateFormat);
+            return RemoteDesktopManager.Managers.HtmlExportManager.GetRowValueDate(dateTime, longDateFormat);
         }
 
         public string GetRowValueDateAgo(System.DateTime? dateTime, bool isUtc, bool addSuffix)
         {
-            return Managers.HtmlExportManager.GetRowValueDateAgo(dateTime, isUtc, addSuffix);
+            return RemoteDesktopManager.Managers.HtmlExportManager.GetRowValueDateAgo(dateTime, isUtc, addSuffix);
         }
 
         public string ImageToBase64WithHtmlTag(Daldevel.Drawing.Image image)
         {
-            return Managers.HtmlExportManager.ImageToBase64WithHtmlTag(image);
+            return RemoteDesktopManager.Managers.HtmlExportManager.ImageToBase64WithHtmlTag(image);
         }
 
         /// <summary>
@@ -68,17 +68,17 @@ namespace Daldevel.RemoteDesktopManager.Services
             // Passing false to GetDateFormat selects the format the manager returns for that flag.
             // The culture is the thread's current culture, so the output follows the device
             // locale.
-            return dateTime.Value.ToString(Managers.FormatManager.GetDateFormat(false));
+            return dateTime.Value.ToString(RemoteDesktopManager.Managers.FormatManager.GetDateFormat(false));
         }
 
         public void WriteItemContentEnd(StringBuilder div)
         {
-            Managers.HtmlExportManager.WriteItemContentEnd(div);
+            RemoteDesktopManager.Managers.HtmlExportManager.WriteItemContentEnd(div);
         }
 
         public void WriteItemContentStart(string htmlStyleName, StringBuilder div)
         {
-            Managers.HtmlExportManager.WriteItemContentStart(htmlStyleName, div);
+            RemoteDesktopManager.Managers.HtmlExportManager.WriteItemContentStart(htmlStyleName, div);
         }
     }
 }

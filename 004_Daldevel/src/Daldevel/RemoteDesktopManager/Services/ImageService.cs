@@ -10,7 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Services
     /// </summary>
     public class ImageService : IImageService
     {
-        public ImageList LargeImageList => Managers.ImageManager.LargeImageList;
+        public ImageList LargeImageList => RemoteDesktopManager.Managers.ImageManager.LargeImageList;
 
         /// <summary>
         /// A fixed index of 2 into the image lists, used as the running-state image. Reordering the
@@ -20,7 +20,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public string ServiceName => "ImageService";
 
-        public ImageList SmallImageList => Managers.ImageManager.SmallImageList;
+        public ImageList SmallImageList => RemoteDesktopManager.Managers.ImageManager.SmallImageList;
 
         /// <summary>
         /// Converts the manager's nullable result to this method's return type. When the manager
@@ -29,7 +29,7 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public Daldevel.Drawing.Color GetColorFromImageName(string imageName)
         {
-            var result = Managers.ImageManager.GetColorFromImageName(imageName);
+            var result = RemoteDesktopManager.Managers.ImageManager.GetColorFromImageName(imageName);
             if (!result.HasValue)
                 return null;
 
@@ -42,39 +42,39 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public Daldevel.Drawing.Image GetDefaultLargeImage(ConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultLargeImage(ContactConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultLargeImage(DataEntryConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
         public Daldevel.Drawing.Image GetDefaultLargeImage(DocumentConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
         public Daldevel.Drawing.Image GetDefaultLargeImage(GroupConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
         public Daldevel.Drawing.Image GetDefaultLargeImage(CredentialResolverConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultLargeImage(SessionToolConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultLargeImage(VPNApplication connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultLargeImage(connectionType, connectionSubType);
         }
 
         /// <summary>
@@ -83,44 +83,44 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public Daldevel.Drawing.Image GetDefaultSmallImage(ConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultSmallImage(ContactConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultSmallImage(DataEntryConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
         public Daldevel.Drawing.Image GetDefaultSmallImage(DocumentConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
         public Daldevel.Drawing.Image GetDefaultSmallImage(GroupConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
         public Daldevel.Drawing.Image GetDefaultSmallImage(CredentialResolverConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultSmallImage(SessionToolConnectionType connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
 
         public Daldevel.Drawing.Image GetDefaultSmallImage(VPNApplication connectionType, string connectionSubType)
         {
-            return Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSmallImage(connectionType, connectionSubType);
         }
 
         public string GetDefaultSvgName(ConnectionType connectionType, string connectionSubType, string connectionMasterSubType)
         {
-            return Managers.ImageManager.GetDefaultSvgName(connectionType, connectionSubType, connectionMasterSubType);
+            return RemoteDesktopManager.Managers.ImageManager.GetDefaultSvgName(connectionType, connectionSubType, connectionMasterSubType);
         }
 
         /// <summary>
@@ -129,17 +129,17 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public Daldevel.Drawing.Image GetFavicon(string website, Daldevel.Drawing.Image defaultImage, int timeout = 2000)
         {
-            return Managers.ImageManager.GetFavicon(website, defaultImage, timeout);
+            return RemoteDesktopManager.Managers.ImageManager.GetFavicon(website, defaultImage, timeout);
         }
 
         public Daldevel.Drawing.Image GetImage(string fileName, int defaultWidth)
         {
-            return Managers.ImageManager.GetImage(fileName, defaultWidth);
+            return RemoteDesktopManager.Managers.ImageManager.GetImage(fileName, defaultWidth);
         }
 
         public Daldevel.Drawing.Image GetImageByConnectionID(string connectionID)
         {
-            return Managers.ImageManager.GetImageByConnectionID(connectionID);
+            return RemoteDesktopManager.Managers.ImageManager.GetImageByConnectionID(connectionID);
         }
         /// <summary>
         /// deviceDPI stays null unless the caller supplies it. The size and DPI handling belongs
@@ -147,31 +147,31 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public Daldevel.Drawing.Image GetImageFromImageBytes(byte[] imageBytes, int size, int? deviceDPI = null)
         {
-            return Managers.ImageManager.GetImageFromImageBytes(imageBytes, size, deviceDPI);
+            return RemoteDesktopManager.Managers.ImageManager.GetImageFromImageBytes(imageBytes, size, deviceDPI);
         }
         public byte[] GetImageBytes(Daldevel.Drawing.Image image)
         {
-            return Managers.ImageManager.GetImageBytes(image);
+            return RemoteDesktopManager.Managers.ImageManager.GetImageBytes(image);
         }
 
         public int GetImageIndex(Connection connection, bool selected = false)
         {
-            return Managers.ImageManager.GetImageIndex(connection, false);
+            return RemoteDesktopManager.Managers.ImageManager.GetImageIndex(connection, false);
         }
 
-        public Managers.ImagePaletteType GetImagePaletteType(Connection connection)
+        public RemoteDesktopManager.Managers.ImagePaletteType GetImagePaletteType(Connection connection)
         {
-            return Managers.ImageManager.GetImagePaletteType(connection);
+            return RemoteDesktopManager.Managers.ImageManager.GetImagePaletteType(connection);
         }
 
-        public Managers.ImagePaletteType GetImagePaletteType(ConnectionType connectionType)
+        public RemoteDesktopManager.Managers.ImagePaletteType GetImagePaletteType(ConnectionType connectionType)
         {
-            return Managers.ImageManager.GetImagePaletteType(connectionType);
+            return RemoteDesktopManager.Managers.ImageManager.GetImagePaletteType(connectionType);
         }
 
         public Daldevel.Drawing.Image GetLargeImage(Connection connection)
         {
-            return Managers.ImageManager.GetLargeImage(connection);
+            return RemoteDesktopManager.Managers.ImageManager.GetLargeImage(connection);
         }
 
         /// <summary>
@@ -180,27 +180,27 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public Daldevel.Drawing.Image GetLargeImage(int index)
         {
-            return Managers.ImageManager.GetLargeImage(index);
+            return RemoteDesktopManager.Managers.ImageManager.GetLargeImage(index);
         }
 
         public Daldevel.Drawing.Image GetSmallImage(Connection connection)
         {
-            return Managers.ImageManager.GetSmallImage(connection);
+            return RemoteDesktopManager.Managers.ImageManager.GetSmallImage(connection);
         }
 
         public Daldevel.Drawing.Image GetSmallImage(int index)
         {
-            return Managers.ImageManager.GetSmallImage(index);
+            return RemoteDesktopManager.Managers.ImageManager.GetSmallImage(index);
         }
 
         public string GetSvgName(Connection connection)
         {
-            return Managers.ImageManager.GetSvgName(connection);
+            return RemoteDesktopManager.Managers.ImageManager.GetSvgName(connection);
         }
 
         public bool IsDefaultColoredImage(Connection connection)
         {
-            return Managers.ImageManager.IsDefaultColoredImage(connection);
+            return RemoteDesktopManager.Managers.ImageManager.IsDefaultColoredImage(connection);
         }
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public void LoadConnectionImages()
         {
-            Managers.ImageManager.LoadConnectionImages();
+            RemoteDesktopManager.Managers.ImageManager.LoadConnectionImages();
         }
 
     }

@@ -19,7 +19,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public Connection BuildRDPConnection(string rdpContent, bool applyRDMDefaultOptions)
         {
-            return Managers.ImportExportManager.BuildRDPConnection(rdpContent, applyRDMDefaultOptions);
+            return RemoteDesktopManager.Managers.ImportExportManager.BuildRDPConnection(rdpContent, applyRDMDefaultOptions);
         }
 
         /// <summary>
@@ -28,22 +28,22 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public RDMExport DeserializeRDMFile(string fileName, string masterkey = null)
         {
-            return Managers.ImportExportManager.DeserializeRDMFile(fileName, masterkey);
+            return RemoteDesktopManager.Managers.ImportExportManager.DeserializeRDMFile(fileName, masterkey);
         }
 
         public byte[] GetFileBytes(string fileName)
         {
-            return Managers.ImportExportManager.GetFileBytes(fileName);
+            return RemoteDesktopManager.Managers.ImportExportManager.GetFileBytes(fileName);
         }
         
         public string ExistList(string computer, string ip)
         {
-            return Managers.ImportExportManager.ExistList(computer, ip);
+            return RemoteDesktopManager.Managers.ImportExportManager.ExistList(computer, ip);
         }
 
         public void ExportConnectionToCsvFile(IEnumerable<Connection> connections, string fileName, string password)
         {
-            Managers.ImportExportManager.ExportConnectionToCsvFile(connections, fileName, password);
+            RemoteDesktopManager.Managers.ImportExportManager.ExportConnectionToCsvFile(connections, fileName, password);
         }
 
         /// <summary>
@@ -52,79 +52,79 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public void ExportConnectionToHtmlFile(Connection[] connections, string fileName, string password, bool isIncludeCreationMetadata)
         {
-            Managers.ImportExportManager.ExportConnectionToHtmlFile(connections, fileName, password, true, isIncludeCreationMetadata);
+            RemoteDesktopManager.Managers.ImportExportManager.ExportConnectionToHtmlFile(connections, fileName, password, true, isIncludeCreationMetadata);
         }
 
         public void ExportConnectionToXmlFile(Connection[] connections, string fileName, string password)
         {
-            Managers.ImportExportManager.ExportConnectionToXmlFile(connections, fileName, password);
+            RemoteDesktopManager.Managers.ImportExportManager.ExportConnectionToXmlFile(connections, fileName, password);
         }
 
         public bool ExportDataSource(string fileName, Business.DataSources.BaseConnectionDataSource dataSource)
         {
-            return Managers.ImportExportManager.ExportDataSource(fileName, dataSource);
+            return RemoteDesktopManager.Managers.ImportExportManager.ExportDataSource(fileName, dataSource);
         }
 
         public void ExportToCsvFile(string fileName, Connection[] connections, bool includeDetails)
         {
-            Managers.ImportExportManager.ExportToCsvFile(fileName, connections, includeDetails);
+            RemoteDesktopManager.Managers.ImportExportManager.ExportToCsvFile(fileName, connections, includeDetails);
         }
 
         /// <summary>
         /// Always passes true for the manager's fourth argument. The engine defaults to null and is
         /// forwarded unchanged.
         /// </summary>
-        public void ExportToRDMFile(string fileName, Connection[] connections, Managers.ConnectionExportSettings exportSettings, Managers.ConnectionEngine engine = null)
+        public void ExportToRDMFile(string fileName, Connection[] connections, RemoteDesktopManager.Managers.ConnectionExportSettings exportSettings, RemoteDesktopManager.Managers.ConnectionEngine engine = null)
         {
-            Managers.ImportExportManager.ExportToRDMFile(fileName, connections, exportSettings, true, engine);
+            RemoteDesktopManager.Managers.ImportExportManager.ExportToRDMFile(fileName, connections, exportSettings, true, engine);
         }
 
         /// <summary>
         /// Passes null and true as the manager's last two arguments. Only the progress flag and the
         /// export settings vary per call.
         /// </summary>
-        public string ExportToRDMString(Connection[] connections, Managers.ConnectionExportSettings connectionExportSettings, bool showWaitProgress = true)
+        public string ExportToRDMString(Connection[] connections, RemoteDesktopManager.Managers.ConnectionExportSettings connectionExportSettings, bool showWaitProgress = true)
         {
-            return Managers.ImportExportManager.ExportToRDMString(connections, connectionExportSettings, showWaitProgress, null, true);
+            return RemoteDesktopManager.Managers.ImportExportManager.ExportToRDMString(connections, connectionExportSettings, showWaitProgress, null, true);
         }
 
         public void ExportToRDPFile(Connection connection, string fileName, OpenConnectionMode openConnectionMode)
         {
-            Managers.ImportExportManager.ExportToRDPFile(connection, fileName, openConnectionMode);
+            RemoteDesktopManager.Managers.ImportExportManager.ExportToRDPFile(connection, fileName, openConnectionMode);
         }
 
         public Business.DataSources.BaseConnectionDataSource[] ImportDataSource(string fileName)
         {
-            return Managers.ImportExportManager.ImportDataSource(fileName);
+            return RemoteDesktopManager.Managers.ImportExportManager.ImportDataSource(fileName);
         }
 
-        public Managers.ImportResult ImportFromRDMFile(string currentGroup, string fileName, Business.ImportParameter parameters = null)
+        public RemoteDesktopManager.Managers.ImportResult ImportFromRDMFile(string currentGroup, string fileName, Business.ImportParameter parameters = null)
         {
-           return Managers.ImportExportManager.ImportFromRDMFile(currentGroup, fileName, parameters);
+           return RemoteDesktopManager.Managers.ImportExportManager.ImportFromRDMFile(currentGroup, fileName, parameters);
         }
 
         /// <summary>
         /// callBeforeImportFromFile defaults to true. Callers that have already done that work
         /// before importing an already deserialized export can pass false.
         /// </summary>
-        public Managers.ImportResult ImportFromRDMFile(string currentGroup, RDMExport export, bool callBeforeImportFromFile = true, Business.ImportParameter parameters = null)
+        public RemoteDesktopManager.Managers.ImportResult ImportFromRDMFile(string currentGroup, RDMExport export, bool callBeforeImportFromFile = true, Business.ImportParameter parameters = null)
         {
-            return Managers.ImportExportManager.ImportFromRDMFile(currentGroup, export, callBeforeImportFromFile, parameters);
+            return RemoteDesktopManager.Managers.ImportExportManager.ImportFromRDMFile(currentGroup, export, callBeforeImportFromFile, parameters);
         }
 
         public bool ImportFromRDPBytes(Connection connection, byte[] bytes)
         {
-            return Managers.ImportExportManager.ImportFromRDPBytes(connection, bytes);
+            return RemoteDesktopManager.Managers.ImportExportManager.ImportFromRDPBytes(connection, bytes);
         }
 
         public void ImportOrLinkFiles(IEnumerable<string> fileNames, bool silent, string currentGroup)
         {
-            Managers.ImportExportManager.ImportOrLinkFiles(fileNames, currentGroup);
+            RemoteDesktopManager.Managers.ImportExportManager.ImportOrLinkFiles(fileNames, currentGroup);
         }
 
         public Connection[] ReadConnectionsFromRDMFile(string fileName, string masterkey = null)
         {
-            return Managers.ImportExportManager.ReadConnectionsFromRDMFile(fileName, masterkey);
+            return RemoteDesktopManager.Managers.ImportExportManager.ReadConnectionsFromRDMFile(fileName, masterkey);
         }
 
         /// <summary>
@@ -133,12 +133,12 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public string Unprotect(string content, string masterKey)
         {
-            return Managers.ImportExportManager.Unprotect(content, masterKey);
+            return RemoteDesktopManager.Managers.ImportExportManager.Unprotect(content, masterKey);
         }
 
         public string WriteToRDP(Connection connection, OpenConnectionMode openConnectionMode)
         {
-            return Managers.ImportExportManager.WriteToRDP(connection, openConnectionMode);
+            return RemoteDesktopManager.Managers.ImportExportManager.WriteToRDP(connection, openConnectionMode);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 		/// </summary>
 		public void InsertLog(LocalLogType logType, string logMessage)
 		{
-			Managers.LocalLogManager.InsertLog(logType, logMessage);
+			RemoteDesktopManager.Managers.LocalLogManager.InsertLog(logType, logMessage);
 		}
 	}
 }

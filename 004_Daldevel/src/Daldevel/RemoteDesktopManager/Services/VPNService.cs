@@ -65,12 +65,12 @@ namespace Daldevel.RemoteDesktopManager.Services
 			return VPNManager.GetInheritedVPNDescriptor(connection, isApplicationInherited, isConnectModeInherited, originalTypeDescriptor);
 		}
 
-		public Daldevel.RemoteDesktopManager.Business.Connection GetInheritedVPNConnection(Business.Connection connection, Business.Connection[] inheritedGroups = null, Managers.ConnectionEngine engine = null)
+		public Daldevel.RemoteDesktopManager.Business.Connection GetInheritedVPNConnection(Business.Connection connection, Business.Connection[] inheritedGroups = null, RemoteDesktopManager.Managers.ConnectionEngine engine = null)
 		{
 			return VPNManager.GetInheritedVPNConnection(connection, inheritedGroups, engine);
 		}
 
-		public Daldevel.RemoteDesktopManager.Business.Connection GetInheritedVPNCredentialConnection(Business.Connection connection, Business.Connection[] inheritedGroups = null, Managers.ConnectionEngine engine = null)
+		public Daldevel.RemoteDesktopManager.Business.Connection GetInheritedVPNCredentialConnection(Business.Connection connection, Business.Connection[] inheritedGroups = null, RemoteDesktopManager.Managers.ConnectionEngine engine = null)
 		{
 			return VPNManager.GetInheritedVPNCredentialConnection(connection, inheritedGroups, engine);
 		}
