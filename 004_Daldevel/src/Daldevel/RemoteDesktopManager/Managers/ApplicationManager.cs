@@ -386,7 +386,7 @@ public static class ApplicationManager
 		}
 		#pragma warning restore 612, 618
 
-		Daldevel.RemoteDesktopManager.Services.Application.Shutdown();
+		Daldevel.RemoteDesktopManager.Application.Shutdown();
 
 		return true;
 	}
@@ -446,7 +446,7 @@ public static class ApplicationManager
 	/// </summary>
 	public static void DoExit()
 	{
-		Daldevel.RemoteDesktopManager.Services.Application.Shutdown();
+		Daldevel.RemoteDesktopManager.Application.Shutdown();
 	}
 	
 	/// <summary>

@@ -25,10 +25,10 @@ using DirectoryUtils = Daldevel.RemoteDesktopManager.DirectoryUtils;
 using FileManager = Daldevel.RemoteDesktopManager.FileManager;
 using FileUtils = Daldevel.Utils.FileUtils;
 using Kernel = Daldevel.RemoteDesktopManager.Kernel;
-using LockManager = Daldevel.RemoteDesktopManager.LockManager;
+using LockManager = Daldevel.RemoteDesktopManager.Managers.LockManager;
 using MapObjectUtils = Daldevel.Utils.MapObjectUtils;
 using Path = System.IO.Path;
-using SystemManager = Daldevel.RemoteDesktopManager.SystemManager;
+using SystemManager = Daldevel.RemoteDesktopManager.Managers.SystemManager;
 using ThreadManager = Daldevel.RemoteDesktopManager.ThreadManager;
 using UnsafeEncryptionUtils = Daldevel.Utils.UnsafeEncryptionUtils;
 
