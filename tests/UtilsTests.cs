@@ -2,6 +2,7 @@ using Android.OS;
 using Daldevel.Utils;
 using Daldevel.Utils.Android;
 using System.Text;
+using FileUtils = Daldevel.Utils.Android.FileUtils;
 using Xunit;
 
 namespace Daldevel.Tests

@@ -368,7 +368,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                             }
                         }
 
-                        string version = FileUtils.GetFileVersion(resourceDllPath);
+                        string version = Daldevel.Utils.FileUtils.GetFileVersion(resourceDllPath);
 
                         // A resource assembly without a file version is ignored and not listed.
                         if (string.IsNullOrEmpty(version))
