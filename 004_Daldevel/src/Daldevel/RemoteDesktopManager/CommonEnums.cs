@@ -1,0 +1,466 @@
+using System;
+
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum AddEntryMode
+    {
+        AutoDetect,
+        Popup
+    }
+
+    public enum AfterConnectionMacroMode
+    {
+        FetchScript,
+        UseMacro
+    }
+
+    public enum ApplicationPlatform
+    {
+        Android
+    }
+
+    public enum ApplicationSource
+    {
+        RemoteDesktopManager
+    }
+
+    public enum ApplicationType
+    {
+        Rdm,
+        Agent,
+        HubImporter,
+        RemoteDesktopManager
+    }
+
+    public enum AutoDisconnectState
+    {
+        Manual
+    }
+
+    public enum BeforeConnectionPowerOnMode
+    {
+        None,
+        WakeOnLan
+    }
+
+    public enum CipherTextVersion
+    {
+        Latest
+    }
+
+    public enum ClipboardCopyMethod
+    {
+        None,
+        Secure,
+        BasicPrefered,
+        Legacy
+    }
+
+    public enum ConnectionCategory
+    {
+        None,
+        RemoteControl
+    }
+
+    public enum ConnectionDisplayMode
+    {
+        Application,
+        External,
+        Undocked,
+        Popup,
+        Embedded,
+        Tab
+    }
+
+    public enum ConnectionEditMode
+    {
+        Undefined,
+        Application
+    }
+
+    public enum ConnectionEventType
+    {
+        None,
+        Command,
+        Script,
+        PowerShell,
+        Prompt,
+        ExecuteConnection,
+        CopyToClipboard
+    }
+
+    public enum ConnectionIsAvailable
+    {
+        Unknown,
+        NotSupported,
+        IsAvailable,
+        IsNotAvailable
+    }
+
+    public enum ConnectionLogCloseMode
+    {
+        All
+    }
+
+    public enum ConnectionLogMessage
+    {
+        None,
+        PasswordViewed,
+        ConnectionStringViewed,
+        CopyCustomData,
+        CopyCustomField,
+        CopyUserName,
+        CopyOneTimePassword,
+        ExecuteTypingMacro,
+        SensitiveDataViewed
+    }
+
+    public enum ConnectionOverrideMode
+    {
+        Undefined
+    }
+
+    public enum ConnectionRootType
+    {
+        Default
+    }
+
+    public enum ConnectionSettingsCategory
+    {
+        None,
+        RemoteDesktopManager,
+        General,
+        SessionHistory,
+        SessionHistory2016,
+        ActiveSessions,
+        RemoteManagement,
+        ActiveDirectory,
+        RemoteMonitoring,
+        Vnc,
+        WayDroid
+    }
+
+    public enum CredentialCopyOptionMode
+    {
+        Default,
+        Password
+    }
+
+    public enum CredentialRepositoryDestination
+    {
+        UI,
+        LocalCredentialRepository,
+        VPN
+    }
+
+    public enum CredentialResolveMode
+    {
+        None,
+        ShowWindow,
+        Resolve,
+        ForceRefresh
+    }
+
+    public enum CustomFieldType
+    {
+        Password,
+        Text
+    }
+
+    public enum DebugLevel
+    {
+        Http,
+        HighDetail,
+        Info,
+        Connection,
+        Debug
+    }
+
+    /// <summary>
+    /// A yes/no setting that can also defer to the application or data source setting (Default and its spellings).
+    /// </summary>
+    public enum DefaultBoolean
+    {
+        Default = 0,
+        AppConfig = Default,
+        Undefined = Default,
+        Unset = Default,
+        None = Default,
+        Auto = Default,
+        True = 1,
+        Enabled = True,
+        False = 2,
+        Disabled = False
+    }
+
+    public enum DefaultEntryAction
+    {
+        NotSpecified,
+        AppConfig,
+        Associated,
+        AssociatedView,
+        Embedded,
+        OneTimePassword,
+        Password,
+        UserName,
+        Serial,
+        Open,
+        Synchronize,
+        Connect,
+        OpenInTab
+    }
+
+    public enum DescriptionMode
+    {
+        Url,
+        RichText,
+        Text,
+        Rtf
+    }
+
+    public enum EmailAuthenticationType
+    {
+        None
+    }
+
+    public enum ExecuteMacroScriptMode
+    {
+        FetchgScriptFromToolTip
+    }
+
+    public enum FeatureType
+    {
+        Events
+    }
+
+    public enum Gender
+    {
+        None
+    }
+
+    public enum ILOVersion
+    {
+        Version2
+    }
+
+    public enum ImageEffect
+    {
+        None
+    }
+
+    public enum ImageSizeType
+    {
+        SmallImage,
+        LargeImage
+    }
+
+    public enum InventoryAttributeFormat
+    {
+        FileSize
+    }
+
+    public enum LastPassModeType
+    {
+        Redirection
+    }
+
+    public enum LocalLogType
+    {
+        Default
+    }
+
+    public enum MacroScriptToolVisibility
+    {
+        Never
+    }
+
+    public enum MandatoryPropertyLengthResult
+    {
+        MinimumLengthExceed,
+        MaximumLengthExceed,
+        RangeLengthExceed,
+        FixedLengthValidation
+    }
+
+    public enum OpenConnectionMode
+    {
+        None,
+        Default,
+        InNewTab,
+        Normal,
+        DisguisedAs,
+        ConsoleDisguisedAs,
+        SendActionStartup,
+        Console,
+        Embedded,
+        View,
+        OneTimePassword,
+        Password,
+        UserName,
+        CopySerial,
+        ReadOnly,
+        Edit,
+        Sync,
+        Connect,
+        OpenInTab
+    }
+
+    public enum PingConnectionMethod
+    {
+        TryAnyMethod,
+        Ping,
+        PortScan,
+        Auto,
+        Tcp
+    }
+
+    public enum PingConnectionMode
+    {
+        Multiple,
+        Both,
+        Disabled
+    }
+
+    public enum ProductNames
+    {
+        Rdm
+    }
+
+    [Flags]
+    public enum ProfilerLevel
+    {
+        None = 0,
+        VERBOSE = 1
+    }
+
+    public enum ProtocolHandlerAction
+    {
+        Open
+    }
+
+    public enum ProtocolHandlerExecuteAction
+    {
+        CopyCustomField1,
+        CopyCustomField2,
+        CopyCustomField3,
+        CopyCustomField4,
+        CopyCustomField5,
+        CopyUsername
+    }
+
+    public enum RiskyEvents
+    {
+        None,
+        PromptUser,
+        UserConfigured,
+        Enable
+    }
+
+    public enum SSHGatewayMode
+    {
+        None,
+        UseApplicationSettings
+    }
+
+    public enum SecureCRTConnectMode
+    {
+        Ssh2
+    }
+
+    public enum SecurityManagementOpenMode
+    {
+        Default
+    }
+
+    public enum SynchronizeDocumentToOfflineMode
+    {
+        Always
+    }
+
+    public enum TemplatePortSource
+    {
+        Default,
+        FromConnection,
+        FromTemplate
+    }
+
+    public enum TriStateBoolean
+    {
+        Unset,
+        True,
+        Disabled
+    }
+
+    public enum TwoFactorAuthenticationType
+    {
+        None,
+        DuoSecurity
+    }
+
+    public enum VPNCloseMode
+    {
+        Auto,
+        AfterXConnections,
+        AfterSynchronization,
+        AfterSynchronizationConfirm
+    }
+
+    public enum VPNConnectionWaitType
+    {
+        None,
+        WaitVPNReady
+    }
+
+    public enum VPNMode
+    {
+        None,
+        Exclusive,
+        Inherited
+    }
+
+    public enum ViewMode
+    {
+        Embedded
+    }
+
+    public enum WarningStateColor
+    {
+        Error,
+        Warning,
+        Danger
+    }
+
+    public enum WebBrowserApplication
+    {
+        Default,
+        Embedded,
+        InternetExplorer
+    }
+
+    public enum WebBrowserExtensionMode
+    {
+        None,
+        Default,
+        Always,
+        Full,
+        Auto
+    }
+
+    public enum WebPrivateSessionMode
+    {
+        Yes,
+        No,
+        PrivateFile
+    }
+
+    public enum WifiSecurity
+    {
+        None
+    }
+
+    public enum WindowsUITheme
+    {
+        Light,
+        Black
+    }
+}

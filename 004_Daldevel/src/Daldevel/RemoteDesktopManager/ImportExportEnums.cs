@@ -1,0 +1,89 @@
+namespace Daldevel.RemoteDesktopManager
+{
+    public enum DuplicateAction
+    {
+        PasteSkipAll,
+        PasteOverwriteAll,
+        PasteGenerateNewIDAll,
+        Cancel,
+        Skip,
+        Paste,
+        PasteGenerateNewID,
+        SkipAll,
+        OverwriteAll,
+        DuplicateAll,
+        Overwrite,
+        Duplicate
+    }
+
+    public enum DuplicateEntrySuffixMethod
+    {
+        Suffix
+    }
+
+    public enum HtmlExportMode
+    {
+        Interactive
+    }
+
+    public enum ImportCreationSource
+    {
+        CSV
+    }
+
+    public enum ImportMode
+    {
+        Paste,
+        Import
+    }
+
+    public enum LogConnectionExportedFormat
+    {
+        XmlEncrypted,
+        CSV,
+        RDMX,
+        RDMJson,
+        RDX,
+        Csv,
+        Html,
+        Rdm
+    }
+
+    public enum LogConnectionType
+    {
+        Online,
+        EveryConnect
+    }
+
+    public enum MissingRightsAction
+    {
+        Skip
+    }
+
+    public enum PrivateAttachmentType
+    {
+        Default,
+        Handbook
+    }
+
+    public enum PrivateKeyType
+    {
+        PrivateKeyTypeEncryptedFile
+    }
+
+    public enum RDMExportVersion
+    {
+        RDM2021AndLater,
+        Legacy,
+        V2,
+        V1
+    }
+
+    public enum SerializationFormat
+    {
+        None,
+        Xml,
+        Json,
+        JsonCompatibility
+    }
+}

@@ -1,0 +1,39 @@
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    public enum ImagePaletteType
+    {
+        Default,
+        Rdm,
+        IconColor,
+        PaletteBlue,
+        PaletteForest,
+        PaletteGreen,
+        PaletteGrey,
+        PaletteOrange,
+        PalettePurple,
+        PaletteRed,
+        PaletteRoyal,
+        PaletteYellow,
+        PaletteBlack,
+        Material2Category,
+        Material2Gray,
+        Greyscale50,
+        Circle,
+        Light,
+        Connection,
+        Group,
+        Contact,
+        DataEntry,
+        Information,
+        Template,
+        Protocol,
+        SessionTool,
+        Credential,
+        Document,
+        VPN,
+        Sync,
+        Focus,
+        VpnApplication,
+        MacroOrTool
+    }
+}
