@@ -1,0 +1,188 @@
+// Stand-in for the maker's Daldevel.Drawing library: an image kept as its encoded bytes (PNG, JPEG, GIF or BMP) with its size.
+using System.IO.Compression;
+using Daldevel.Compression;
+
+namespace Daldevel.Drawing
+{
+    /// <summary>
+    /// An encoded raster image. The size is read from the file header; blank placeholders are
+    /// made as transparent PNGs.
+    /// </summary>
+    public class Image
+    {
+        private static readonly string[] NamedImageExtensions = { ".png", ".jpg", ".jpeg", ".gif", ".bmp" };
+
+        private readonly byte[] data;
+
+        private Image(byte[] data, int width, int height)
+        {
+            this.data = data;
+            Width = width;
+            Height = height;
+        }
+
+        /// <summary>
+        /// A blank (fully transparent) image of the given size.
+        /// </summary>
+        public Image(int width, int height)
+            : this(EncodeBlankPng(width, height), width, height)
+        {
+        }
+
+        public int Height { get; }
+
+        public string ImageName { get; set; }
+
+        public int Width { get; }
+
+        public Image Copy() => new Image((byte[])data.Clone(), Width, Height) { ImageName = ImageName };
+
+        public byte[] ToByteArray() => (byte[])data.Clone();
+
+        /// <summary>
+        /// Reads a PNG, JPEG, GIF or BMP image from the stream's current position to its end.
+        /// Anything else throws ArgumentException.
+        /// </summary>
+        public static Image FromStream(Stream stream)
+        {
+            using var buffer = new MemoryStream();
+            stream.CopyTo(buffer);
+            var bytes = buffer.ToArray();
+            var (width, height) = ReadSize(bytes);
+            return new Image(bytes, width, height);
+        }
+
+        /// <summary>
+        /// Finds an image shipped as an embedded resource named "name.png" (or .jpg, .jpeg,
+        /// .gif, .bmp) in the loaded assemblies. Returns null when there is none.
+        /// </summary>
+        public static Image GetImageNamed(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (assembly.IsDynamic)
+                {
+                    continue;
+                }
+
+                foreach (var resourceName in assembly.GetManifestResourceNames())
+                {
+                    if (NamedImageExtensions.Any(ext => resourceName.EndsWith("." + name + ext, StringComparison.OrdinalIgnoreCase) || resourceName.Equals(name + ext, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        using var stream = assembly.GetManifestResourceStream(resourceName);
+                        var image = FromStream(stream);
+                        image.ImageName = name;
+                        return image;
+                    }
+                }
+            }
+
+            return null;
+        }
+
+        private static (int Width, int Height) ReadSize(byte[] b)
+        {
+            if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
+            {
+                return (BigEndian(b, 16), BigEndian(b, 20));
+            }
+
+            if (b.Length >= 10 && b[0] == 'G' && b[1] == 'I' && b[2] == 'F')
+            {
+                return (b[6] | b[7] << 8, b[8] | b[9] << 8);
+            }
+
+            if (b.Length >= 26 && b[0] == 'B' && b[1] == 'M')
+            {
+                return (BitConverter.ToInt32(b, 18), Math.Abs(BitConverter.ToInt32(b, 22)));
+            }
+
+            if (b.Length >= 4 && b[0] == 0xFF && b[1] == 0xD8)
+            {
+                // Walks the JPEG segments up to the first start-of-frame marker.
+                int i = 2;
+                while (i + 9 < b.Length && b[i] == 0xFF)
+                {
+                    byte marker = b[i + 1];
+                    int length = b[i + 2] << 8 | b[i + 3];
+                    if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                    {
+                        return (b[i + 7] << 8 | b[i + 8], b[i + 5] << 8 | b[i + 6]);
+                    }
+
+                    i += 2 + length;
+                }
+            }
+
+            throw new ArgumentException("Parameter is not valid: the data is not a PNG, JPEG, GIF or BMP image.");
+        }
+
+        private static int BigEndian(byte[] b, int offset) => b[offset] << 24 | b[offset + 1] << 16 | b[offset + 2] << 8 | b[offset + 3];
+
+        private static byte[] EncodeBlankPng(int width, int height)
+        {
+            if (width <= 0 || height <= 0)
+            {
+                throw new ArgumentException("An image needs a positive width and height.");
+            }
+
+            using var output = new MemoryStream();
+            output.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A });
+
+            var header = new byte[13];
+            WriteBigEndian(header, 0, width);
+            WriteBigEndian(header, 4, height);
+            header[8] = 8; // bit depth
+            header[9] = 6; // RGBA
+            WriteChunk(output, "IHDR", header);
+
+            // Each row is a filter byte (none) followed by zeroed RGBA pixels.
+            using var pixels = new MemoryStream();
+            using (var zlib = new ZLibStream(pixels, CompressionLevel.Optimal, true))
+            {
+                var row = new byte[1 + width * 4];
+                for (int y = 0; y < height; y++)
+                {
+                    zlib.Write(row);
+                }
+            }
+
+            WriteChunk(output, "IDAT", pixels.ToArray());
+            WriteChunk(output, "IEND", Array.Empty<byte>());
+            return output.ToArray();
+        }
+
+        private static void WriteChunk(Stream output, string type, byte[] content)
+        {
+            var length = new byte[4];
+            WriteBigEndian(length, 0, content.Length);
+            output.Write(length);
+
+            var typeAndContent = new byte[4 + content.Length];
+            for (int i = 0; i < 4; i++)
+            {
+                typeAndContent[i] = (byte)type[i];
+            }
+
+            content.CopyTo(typeAndContent, 4);
+            output.Write(typeAndContent);
+
+            var crc = new byte[4];
+            WriteBigEndian(crc, 0, (int)Crc32.Compute(typeAndContent));
+            output.Write(crc);
+        }
+
+        private static void WriteBigEndian(byte[] b, int offset, int value)
+        {
+            b[offset] = (byte)(value >> 24);
+            b[offset + 1] = (byte)(value >> 16);
+            b[offset + 2] = (byte)(value >> 8);
+            b[offset + 3] = (byte)value;
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the third-party PasswordManagerAccess library (not served): a LastPass account.
+namespace PasswordManagerAccess.LastPass
+{
+    public class Account
+    {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string Notes { get; set; }
+
+        public string Password { get; set; }
+
+        public string Path { get; set; }
+
+        public string Url { get; set; }
+
+        public string Username { get; set; }
+    }
+}

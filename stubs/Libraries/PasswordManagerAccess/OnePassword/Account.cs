@@ -1,0 +1,18 @@
+// Stand-in for the third-party PasswordManagerAccess library (not served): a 1Password account item.
+namespace PasswordManagerAccess.OnePassword
+{
+    public class Account
+    {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string Note { get; set; }
+
+        public string Password { get; set; }
+
+        public string Url { get; set; }
+
+        public string Username { get; set; }
+    }
+}

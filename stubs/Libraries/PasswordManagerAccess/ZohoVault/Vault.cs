@@ -1,0 +1,35 @@
+// Stand-in for the third-party PasswordManagerAccess library (not served): a Zoho Vault, opened from the stand-in cloud's registered users.
+using PasswordManagerAccess.Common;
+using PasswordManagerAccess.ZohoVault.Ui;
+
+namespace PasswordManagerAccess.ZohoVault
+{
+    public class Vault
+    {
+        private static readonly AccountStore<Account> Cloud = new AccountStore<Account>();
+
+        private Vault(Account[] accounts)
+        {
+            Accounts = accounts;
+        }
+
+        public Account[] Accounts { get; }
+
+        /// <summary>
+        /// Opens the user's vault; an unknown user, a wrong password or a wrong passphrase throws
+        /// BadCredentialsException.
+        /// </summary>
+        public static Vault Open(Credentials credentials, Settings settings, IUi ui, ISecureStorage storage)
+        {
+            return new Vault(Cloud.Open(credentials.Username, credentials.Password, credentials.Passphrase));
+        }
+
+        /// <summary>
+        /// Adds a user, with its accounts, to the stand-in cloud.
+        /// </summary>
+        public static void Register(string username, string password, string passphrase, params Account[] accounts)
+        {
+            Cloud.Register(username, new[] { password, passphrase }, accounts);
+        }
+    }
+}
