@@ -56,12 +56,6 @@ namespace Daldevel.RemoteDesktopManager
         Legacy
     }
 
-    public enum ConnectionCategory
-    {
-        None,
-        RemoteControl
-    }
-
     public enum ConnectionDisplayMode
     {
         Application,
@@ -284,25 +278,25 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum OpenConnectionMode
     {
-        None,
-        Default,
-        InNewTab,
-        Normal,
-        DisguisedAs,
-        ConsoleDisguisedAs,
-        SendActionStartup,
-        Console,
-        Embedded,
-        View,
-        OneTimePassword,
-        Password,
-        UserName,
-        CopySerial,
-        ReadOnly,
-        Edit,
-        Sync,
-        Connect,
-        OpenInTab
+        None = 0,
+        Default = 1,
+        OpenInTab = 2,
+        InNewTab = OpenInTab,
+        Normal = 3,
+        DisguisedAs = 4,
+        ConsoleDisguisedAs = 5,
+        SendActionStartup = 6,
+        Console = 7,
+        Embedded = 8,
+        View = 9,
+        OneTimePassword = 10,
+        Password = 11,
+        UserName = 12,
+        CopySerial = 13,
+        ReadOnly = 14,
+        Edit = 15,
+        Sync = 16,
+        Connect = 17
     }
 
     public enum PingConnectionMethod
@@ -360,11 +354,6 @@ namespace Daldevel.RemoteDesktopManager
     {
         None,
         UseApplicationSettings
-    }
-
-    public enum SecureCRTConnectMode
-    {
-        Ssh2
     }
 
     public enum SecurityManagementOpenMode

@@ -39,14 +39,14 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum LogConnectionExportedFormat
     {
-        XmlEncrypted,
-        CSV,
-        RDMX,
-        RDMJson,
-        RDX,
-        Csv,
-        Html,
-        Rdm
+        Csv = 0,
+        CSV = Csv,
+        XmlEncrypted = 1,
+        RDMX = 2,
+        RDMJson = 3,
+        RDX = 4,
+        Html = 5,
+        Rdm = 6
     }
 
     public enum LogConnectionType

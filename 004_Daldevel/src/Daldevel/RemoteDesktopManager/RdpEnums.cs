@@ -166,16 +166,19 @@ namespace Daldevel.RemoteDesktopManager
         LAN = Lan
     }
 
+    /// <summary>
+    /// Global defers to the options; Smart is the .rdp "smart sizing" and AutoAdjust its "dynamic resolution".
+    /// </summary>
     public enum RDPScreenSizingMode
     {
-        FitAnyWindowSizes,
-        DontResize,
-        Resize,
-        AutoResize,
-        Smart,
-        Global,
-        AutoAdjust,
-        DynamicResize
+        Global = 0,
+        Smart = 1,
+        Resize = Smart,
+        AutoAdjust = 2,
+        DynamicResize = AutoAdjust,
+        AutoResize = AutoAdjust,
+        FitAnyWindowSizes = 3,
+        DontResize = 4
     }
 
     public enum RDPSessionLogoffTimeout
@@ -196,12 +199,15 @@ namespace Daldevel.RemoteDesktopManager
         Version_9_0
     }
 
+    /// <summary>
+    /// The value is the .rdp "videoplaybackmode" setting, which both .rdp importers map onto these names.
+    /// </summary>
     public enum RDPVideoPlaybackMode
     {
-        Default,
-        DoNotUse,
-        AlwaysUse,
-        Off
+        Off = 0,
+        DoNotUse = Off,
+        Default = 1,
+        AlwaysUse = Default
     }
 
     /// <summary>

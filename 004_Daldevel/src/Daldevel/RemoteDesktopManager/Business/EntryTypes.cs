@@ -1,0 +1,13 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public enum ConnectionCategory
+    {
+        None,
+        RemoteControl
+    }
+
+    public enum SecureCRTConnectMode
+    {
+        Ssh2
+    }
+}
