@@ -816,9 +816,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var objLock = data switch
             {
                 Option => saveLocks[typeof(Option)],
-                OptionExtension => saveLocks[typeof(OptionExtension)],
-                OptionEncryption => saveLocks[typeof(OptionEncryption)],
-                OptionSensitive => saveLocks[typeof(OptionSensitive)],
+                Business.Options.OptionExtension => saveLocks[typeof(OptionExtension)],
+                Business.Options.OptionEncryption => saveLocks[typeof(OptionEncryption)],
+                Business.Options.OptionSensitive => saveLocks[typeof(OptionSensitive)],
                 _ => new object()
             };
 

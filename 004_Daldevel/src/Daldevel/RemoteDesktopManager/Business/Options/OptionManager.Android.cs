@@ -236,7 +236,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
             // Options default to the legacy password validation method, keyed with this class's
             // own key.
-            SetPasswordValidationMethod(Key(), OptionsPasswordValidationMethod.Legacy);
+            SetApplicationPasswordInfo(Key(), OptionsPasswordValidationMethod.Legacy);
 
             EnableRDPLogging = false;
 
