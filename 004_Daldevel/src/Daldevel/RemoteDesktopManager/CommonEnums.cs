@@ -171,7 +171,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// A yes/no setting that can also defer to the application or data source setting (Default and its spellings).
+    /// A yes/no setting that can also defer to the application or data source setting (Default and
+    /// its spellings).
     /// </summary>
     public enum DefaultBoolean
     {

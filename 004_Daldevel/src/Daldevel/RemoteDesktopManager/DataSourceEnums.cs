@@ -32,7 +32,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// Default uses the system proxy settings, Disabled uses no proxy and Custom the manual settings.
+    /// Default uses the system proxy settings, Disabled uses no proxy and Custom the manual
+    /// settings.
     /// </summary>
     public enum ProxySettingType
     {

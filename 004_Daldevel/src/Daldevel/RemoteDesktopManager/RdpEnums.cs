@@ -59,7 +59,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// Where Windows key combinations apply. The .rdp "keyboardhook" values 0, 1 and 2 map to Local, Remote and WhileFullScreen (not enum order).
+    /// Where Windows key combinations apply. The .rdp "keyboardhook" values 0, 1 and 2 map to
+    /// Local, Remote and WhileFullScreen (not enum order).
     /// </summary>
     public enum KeyboardHook
     {
@@ -117,7 +118,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// The value is the .rdp "gatewayusagemethod" setting, which both .rdp importers map onto these names.
+    /// The value is the .rdp "gatewayusagemethod" setting, which both .rdp importers map onto these
+    /// names.
     /// </summary>
     public enum RDPGatewayUsageMethod
     {
@@ -167,7 +169,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// Global defers to the options; Smart is the .rdp "smart sizing" and AutoAdjust its "dynamic resolution".
+    /// Global defers to the options; Smart is the .rdp "smart sizing" and AutoAdjust its "dynamic
+    /// resolution".
     /// </summary>
     public enum RDPScreenSizingMode
     {
@@ -200,7 +203,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// The value is the .rdp "videoplaybackmode" setting, which both .rdp importers map onto these names.
+    /// The value is the .rdp "videoplaybackmode" setting, which both .rdp importers map onto these
+    /// names.
     /// </summary>
     public enum RDPVideoPlaybackMode
     {
@@ -211,7 +215,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// Colour depth; the value is the bits per pixel of the .rdp "session bpp" setting, which both .rdp importers map onto these names.
+    /// Colour depth; the value is the bits per pixel of the .rdp "session bpp" setting, which both
+    /// .rdp importers map onto these names.
     /// </summary>
     public enum ScreenColor
     {
@@ -274,7 +279,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// Where sound plays; the value is the .rdp "audiomode" setting, which both .rdp importers map onto these names.
+    /// Where sound plays; the value is the .rdp "audiomode" setting, which both .rdp importers map
+    /// onto these names.
     /// </summary>
     public enum SoundHook
     {
