@@ -1,0 +1,68 @@
+using System.Xml.Serialization;
+
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    public abstract partial class BaseConnectionDataSource
+    {
+        /// <summary>The attachments of the entries; kinds without attachment storage refuse every call.</summary>
+        [XmlIgnore]
+        public virtual DataSourceAttachment Attachment => DataSourceAttachment.Unsupported;
+
+        /// <summary>The documentation (handbook) pages of the entries.</summary>
+        [XmlIgnore]
+        public virtual DataSourceHandbook Handbook => DataSourceHandbook.Unsupported;
+
+        /// <summary>Fills the protected fields of an attachment entry; see <see cref="ResolvePasswords(Connection)"/>.</summary>
+        public virtual void ResolvePasswords(Connection connection, AttachmentItem attachment)
+        {
+            ResolvePasswords(connection);
+        }
+    }
+
+    /// <summary>
+    /// Attachment storage of a data source. This base serves kinds that keep none: IsSupported is
+    /// false and each operation throws NotSupportedException.
+    /// </summary>
+    public class DataSourceAttachment
+    {
+        public static readonly DataSourceAttachment Unsupported = new DataSourceAttachment();
+
+        public virtual bool IsSupported => false;
+
+        public virtual byte[] GetDocument(AttachmentItem attachment, bool throwOnError)
+        {
+            throw new NotSupportedException("This data source keeps no attachments.");
+        }
+
+        public virtual SortableBindingList<AttachmentItem> GetPrivateAttachments(Connection connection, PrivateAttachmentType type)
+        {
+            throw new NotSupportedException("This data source keeps no attachments.");
+        }
+
+        public virtual void SaveAttachment(AttachmentItem attachment, byte[] data)
+        {
+            throw new NotSupportedException("This data source keeps no attachments.");
+        }
+    }
+
+    /// <summary>
+    /// Handbook storage of a data source. This base serves kinds that keep none: IsSupported is
+    /// false and each operation throws NotSupportedException.
+    /// </summary>
+    public class DataSourceHandbook
+    {
+        public static readonly DataSourceHandbook Unsupported = new DataSourceHandbook();
+
+        public virtual bool IsSupported => false;
+
+        public virtual ConnectionHandbookPage[] GetHandbookPages(Connection connection)
+        {
+            throw new NotSupportedException("This data source keeps no handbook.");
+        }
+
+        public virtual ConnectionHandbookPage[] GetAllConnectionHandbookPagesForExport(Guid[] connectionIds)
+        {
+            throw new NotSupportedException("This data source keeps no handbook.");
+        }
+    }
+}

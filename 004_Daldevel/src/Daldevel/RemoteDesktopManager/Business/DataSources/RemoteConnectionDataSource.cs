@@ -1,0 +1,55 @@
+using System.Xml.Serialization;
+
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    /// <summary>
+    /// A data source on another machine or a cloud service. This program holds its settings only:
+    /// no client for it is built in, so it never becomes ready and its entries cannot be read.
+    /// </summary>
+    [Serializable]
+    public abstract class RemoteConnectionDataSource : BaseConnectionDataSource
+    {
+        public string Host { get; set; } = string.Empty;
+
+        public int Port { get; set; }
+
+        public string UserName { get; set; } = string.Empty;
+
+        /// <summary>The port used when none is set.</summary>
+        [XmlIgnore]
+        protected virtual int DefaultPort => 0;
+
+        [XmlIgnore]
+        public override bool IsReady => false;
+
+        public override void SetDefaultSettings()
+        {
+            Port = DefaultPort;
+        }
+    }
+
+    /// <summary>A file of entries kept on a remote file service (folder and file name).</summary>
+    [Serializable]
+    public abstract class RemoteFileConnectionDataSource : RemoteConnectionDataSource
+    {
+        public string Directory { get; set; } = string.Empty;
+
+        public string FileName { get; set; } = string.Empty;
+    }
+
+    /// <summary>A database server holding the entries.</summary>
+    [Serializable]
+    public abstract class DatabaseServerConnectionDataSource : RemoteConnectionDataSource
+    {
+        public string Database { get; set; } = string.Empty;
+
+        [XmlIgnore]
+        public override bool IsAdvancedDataSource => true;
+
+        [XmlIgnore]
+        public override bool IsDataSourceSettingsSupported => true;
+
+        [XmlIgnore]
+        public override bool IsSharedTemplateSupported => true;
+    }
+}

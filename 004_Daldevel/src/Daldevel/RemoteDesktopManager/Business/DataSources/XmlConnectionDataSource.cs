@@ -1,0 +1,128 @@
+using System.Xml.Serialization;
+
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    /// <summary>
+    /// Keeps the entries in one XML file on the device. The whole file is rewritten on each save,
+    /// or once at the end of a batch.
+    /// </summary>
+    [Serializable]
+    public class XmlConnectionDataSource : BaseConnectionDataSource
+    {
+        private static readonly XmlSerializer fileSerializer = new XmlSerializer(typeof(XmlConnectionDataSourceFile));
+
+        private XmlConnectionDataSourceFile content;
+
+        /// <summary>The path of the XML file; it is created by the first save.</summary>
+        public string FileName { get; set; } = string.Empty;
+
+        [XmlIgnore]
+        public override DataSourceType DataSourceType => DataSourceType.XML;
+
+        [XmlIgnore]
+        public override bool IsReady => !string.IsNullOrWhiteSpace(FileName);
+
+        [XmlIgnore]
+        public override bool IsReadOnly => File.Exists(FileName) && new FileInfo(FileName).IsReadOnly;
+
+        protected internal override Connection[] ReadAll(string collection)
+        {
+            content = ReadFile();
+            return List(content, collection).ToArray();
+        }
+
+        protected internal override void Write(string collection, Connection connection)
+        {
+            var list = List(Content, collection);
+            int index = list.FindIndex(c => c.ID == connection.ID);
+            if (index >= 0)
+            {
+                list[index] = connection;
+            }
+            else
+            {
+                list.Add(connection);
+            }
+
+            SaveUnlessInBatch();
+        }
+
+        protected internal override void Remove(string collection, Guid id)
+        {
+            if (List(Content, collection).RemoveAll(c => c.ID == id) > 0)
+            {
+                SaveUnlessInBatch();
+            }
+        }
+
+        protected override void OnBatchEnded()
+        {
+            if (content != null)
+            {
+                WriteFile(content);
+            }
+        }
+
+        private XmlConnectionDataSourceFile Content => content ??= ReadFile();
+
+        private static List<Connection> List(XmlConnectionDataSourceFile file, string collection)
+        {
+            return collection == DataSourceCollections.Images ? file.Images : file.Connections;
+        }
+
+        private void SaveUnlessInBatch()
+        {
+            if (!IsInBatch)
+            {
+                WriteFile(content);
+            }
+        }
+
+        private XmlConnectionDataSourceFile ReadFile()
+        {
+            if (!IsReady)
+            {
+                throw NotConnected();
+            }
+
+            if (!File.Exists(FileName) || new FileInfo(FileName).Length == 0)
+            {
+                return new XmlConnectionDataSourceFile();
+            }
+
+            using var stream = File.OpenRead(FileName);
+            return (XmlConnectionDataSourceFile)fileSerializer.Deserialize(stream) ?? new XmlConnectionDataSourceFile();
+        }
+
+        /// <summary>Writes to a temporary file first, so a failed write leaves the old file whole.</summary>
+        private void WriteFile(XmlConnectionDataSourceFile file)
+        {
+            string directory = Path.GetDirectoryName(Path.GetFullPath(FileName));
+            if (!string.IsNullOrEmpty(directory))
+            {
+                Directory.CreateDirectory(directory);
+            }
+
+            string temporary = FileName + ".tmp";
+            using (var stream = File.Create(temporary))
+            {
+                fileSerializer.Serialize(stream, file);
+            }
+
+            File.Move(temporary, FileName, true);
+        }
+    }
+
+    /// <summary>The root element of the file of an <see cref="XmlConnectionDataSource"/>.</summary>
+    [Serializable]
+    [XmlRoot("Connections")]
+    public class XmlConnectionDataSourceFile
+    {
+        [XmlElement("Connection")]
+        public List<Connection> Connections { get; set; } = new List<Connection>();
+
+        [XmlArray("Images")]
+        [XmlArrayItem("Image")]
+        public List<Connection> Images { get; set; } = new List<Connection>();
+    }
+}
