@@ -59,7 +59,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// Where Windows key combinations apply. The .rdp "keyboardhook" values 0, 1 and 2 map to Local, Remote and WhileFullScreen (not enum order).
+    /// Where Windows key combinations apply. The .rdp "keyboardhook" values 0, 1 and 2 map to
+    /// Local, Remote and WhileFullScreen (not enum order).
     /// </summary>
     public enum KeyboardHook
     {
@@ -117,7 +118,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// The value is the .rdp "gatewayusagemethod" setting, which both .rdp importers map onto these names.
+    /// The value is the .rdp "gatewayusagemethod" setting, which both .rdp importers map onto these
+    /// names.
     /// </summary>
     public enum RDPGatewayUsageMethod
     {
@@ -166,16 +168,20 @@ namespace Daldevel.RemoteDesktopManager
         LAN = Lan
     }
 
+    /// <summary>
+    /// Global defers to the options; Smart is the .rdp "smart sizing" and AutoAdjust its "dynamic
+    /// resolution".
+    /// </summary>
     public enum RDPScreenSizingMode
     {
-        FitAnyWindowSizes,
-        DontResize,
-        Resize,
-        AutoResize,
-        Smart,
-        Global,
-        AutoAdjust,
-        DynamicResize
+        Global = 0,
+        Smart = 1,
+        Resize = Smart,
+        AutoAdjust = 2,
+        DynamicResize = AutoAdjust,
+        AutoResize = AutoAdjust,
+        FitAnyWindowSizes = 3,
+        DontResize = 4
     }
 
     public enum RDPSessionLogoffTimeout
@@ -196,16 +202,21 @@ namespace Daldevel.RemoteDesktopManager
         Version_9_0
     }
 
+    /// <summary>
+    /// The value is the .rdp "videoplaybackmode" setting, which both .rdp importers map onto these
+    /// names.
+    /// </summary>
     public enum RDPVideoPlaybackMode
     {
-        Default,
-        DoNotUse,
-        AlwaysUse,
-        Off
+        Off = 0,
+        DoNotUse = Off,
+        Default = 1,
+        AlwaysUse = Default
     }
 
     /// <summary>
-    /// Colour depth; the value is the bits per pixel of the .rdp "session bpp" setting, which both .rdp importers map onto these names.
+    /// Colour depth; the value is the bits per pixel of the .rdp "session bpp" setting, which both
+    /// .rdp importers map onto these names.
     /// </summary>
     public enum ScreenColor
     {
@@ -268,7 +279,8 @@ namespace Daldevel.RemoteDesktopManager
     }
 
     /// <summary>
-    /// Where sound plays; the value is the .rdp "audiomode" setting, which both .rdp importers map onto these names.
+    /// Where sound plays; the value is the .rdp "audiomode" setting, which both .rdp importers map
+    /// onto these names.
     /// </summary>
     public enum SoundHook
     {
