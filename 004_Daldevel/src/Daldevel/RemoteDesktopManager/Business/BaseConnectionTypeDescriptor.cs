@@ -38,6 +38,11 @@ namespace Daldevel.RemoteDesktopManager.Business
             name = null;
         }
 
+        /// <summary>
+        /// The SVG of the kind for an entry of this sub type; by default the kind's own.
+        /// </summary>
+        public virtual string GetSvgName(string connectionSubType) => SvgName;
+
         public virtual Image GetLargeImage(string connectionSubType) => DefaultLargeImage;
 
         public virtual Image GetSmallImage(string connectionSubType) => DefaultSmallImage;

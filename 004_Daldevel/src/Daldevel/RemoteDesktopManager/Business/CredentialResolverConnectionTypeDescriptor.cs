@@ -12,6 +12,11 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public override object TypeValue => ConnectionType;
 
+        /// <summary>
+        /// The sub type an entry of this kind is created with.
+        /// </summary>
+        public string ConnectionSubType => SubType;
+
         public override string TypeID => "Credential" + ConnectionType + SubType;
 
         public override string SvgName => SvgNames.Credentials;

@@ -297,7 +297,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static bool GetHostHasPromptForCredentials(Connection connection)
         {
-            return connection != null && (connection.PromptCredentials || CredentialTypeManager.IsPromptCredential(connection.CredentialConnectionID));
+            return connection != null && (connection.PromptCredentials || CredentialTypeManager.IsPromptCredential(connection));
         }
 
         public static string GetHostUserName(Connection connection, bool resolving = true)
