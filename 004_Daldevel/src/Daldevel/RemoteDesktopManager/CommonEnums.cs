@@ -93,7 +93,8 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum ConnectionLogCloseMode
     {
-        All
+        All,
+        None
     }
 
     public enum ConnectionLogMessage
@@ -114,9 +115,17 @@ namespace Daldevel.RemoteDesktopManager
         Undefined
     }
 
+    public enum ConnectionLogUserType
+    {
+        DisplayName
+    }
+
     public enum ConnectionRootType
     {
-        Default
+        Default,
+        Group,
+        Credential,
+        Session
     }
 
     public enum ConnectionSettingsCategory

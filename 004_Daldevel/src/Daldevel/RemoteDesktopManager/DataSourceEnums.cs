@@ -23,7 +23,19 @@ namespace Daldevel.RemoteDesktopManager
         HUBPERSONAL = HubDataEntry,
         HUBCONTAINER = 5,
         BrowserData = 6,
-        SecretServerQuickTool = 7
+        SecretServerQuickTool = 7,
+        XML = 8,
+        SQLServer = 9,
+        MySQL = 10,
+        MariaDB = 11,
+        FTP = 12,
+        SFTP = 13,
+        WebDav = 14,
+        AmazonS3 = 15,
+        Dropbox = 16,
+        GoogleDrive = 17,
+        Online = 18,
+        OnlineDrive = 19
     }
 
     public enum MajorVersionMismatchMode

@@ -231,7 +231,8 @@ namespace Daldevel.RemoteDesktopManager
     public enum SessionToolVisibility
     {
         Hidden,
-        Disabled
+        Disabled,
+        Visible
     }
 
     public enum ShortcutOverlayMode

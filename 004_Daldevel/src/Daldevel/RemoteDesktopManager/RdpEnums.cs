@@ -229,7 +229,8 @@ namespace Daldevel.RemoteDesktopManager
         Color24Bit = 24,
         TrueColors = Color24Bit,
         Color32Bit = 32,
-        TrueColors32 = Color32Bit
+        TrueColors32 = Color32Bit,
+        Default = 0
     }
 
     public enum ScreenSize

@@ -120,7 +120,11 @@ namespace Daldevel.RemoteDesktopManager
         SynchronizeConnection,
         ViewDocumentation,
         ViewDocumentationHandbook,
-        EditDocumentationHandbook
+        EditDocumentationHandbook,
+        Edit,
+        PasswordCopy,
+        ViewAttachment,
+        ViewPassword
     }
 
     public enum TemporaryAccessResult
