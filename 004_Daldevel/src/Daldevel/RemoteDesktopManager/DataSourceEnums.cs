@@ -2,7 +2,8 @@ namespace Daldevel.RemoteDesktopManager
 {
     public enum BackupConnectionType
     {
-        UnknownOrBlank
+        UnknownOrBlank,
+        Online
     }
 
     public enum DataSourceLocation

@@ -68,7 +68,10 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum PrivateKeyType
     {
-        PrivateKeyTypeEncryptedFile
+        PrivateKeyTypeEncryptedFile,
+        File,
+        Link,
+        PrivateVaultSearch
     }
 
     public enum RDMExportVersion

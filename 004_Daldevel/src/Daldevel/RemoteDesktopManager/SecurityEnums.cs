@@ -71,7 +71,9 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum PamSyncStatus
     {
-        Error
+        Error,
+        Synchronized,
+        Unknown
     }
 
     public enum SaveResult
