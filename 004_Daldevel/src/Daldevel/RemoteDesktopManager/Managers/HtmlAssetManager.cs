@@ -93,12 +93,16 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var font = ReportManager.GetResourceBytes(OpenSansFontResourceName);
             if (font != null)
             {
-                string url = embedAsset
-                    ? "data:font/ttf;base64," + Convert.ToBase64String(font)
-                    : ToHref(Path.Combine(FontsFolderName, GetResourceFileName(OpenSansFontResourceName)));
-                if (!embedAsset)
+                string url;
+                if (embedAsset)
                 {
-                    WriteAsset(Path.Combine(FontsFolderName, GetResourceFileName(OpenSansFontResourceName)), font);
+                    url = "data:font/ttf;base64," + Convert.ToBase64String(font);
+                }
+                else
+                {
+                    string relativePath = Path.Combine(FontsFolderName, GetResourceFileName(OpenSansFontResourceName));
+                    WriteAsset(relativePath, font);
+                    url = ToHref(relativePath);
                 }
 
                 source += $", url('{url}') format('truetype')";

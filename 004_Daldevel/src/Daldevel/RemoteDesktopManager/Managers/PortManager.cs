@@ -86,30 +86,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Starts at a random port of the range and walks it once, wrapping around, to the first
-        /// port that is not excluded.
+        /// A port drawn at random among the ports of the range that are not excluded; -1 when there
+        /// is none.
         /// </summary>
         private static int PickPort(int fromValue, int toValue, Func<int, bool> isExcluded)
         {
             fromValue = Math.Max(1, fromValue);
             toValue = Math.Min(65535, toValue);
-            if (fromValue > toValue)
-            {
-                return -1;
-            }
-
-            int count = toValue - fromValue + 1;
-            int start = Random.Shared.Next(count);
-            for (int i = 0; i < count; i++)
-            {
-                int port = fromValue + (start + i) % count;
-                if (!isExcluded(port))
-                {
-                    return port;
-                }
-            }
-
-            return -1;
+            var candidates = Enumerable.Range(fromValue, Math.Max(0, toValue - fromValue + 1)).Where(port => !isExcluded(port)).ToArray();
+            return candidates.Length == 0 ? -1 : candidates[Random.Shared.Next(candidates.Length)];
         }
     }
 }
