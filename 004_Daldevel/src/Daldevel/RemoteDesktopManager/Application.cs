@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Helpers;
+using Daldevel.RemoteDesktopManager.Services;
 
 using Net = System.Net;
 using Security = System.Net.Security;
