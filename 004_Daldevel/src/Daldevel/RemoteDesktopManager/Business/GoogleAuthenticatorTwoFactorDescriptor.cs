@@ -67,7 +67,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// <summary>
         /// Decodes RFC 4648 Base32, ignoring case, spaces, dashes and padding; null on a bad letter.
         /// </summary>
-        private static byte[] FromBase32(string text)
+        internal static byte[] FromBase32(string text)
         {
             if (string.IsNullOrEmpty(text))
                 return null;
