@@ -44,6 +44,14 @@ namespace Daldevel.Utils
         }
 
         /// <summary>
+        /// Removes every item that matches; returns how many were removed.
+        /// </summary>
+        public static int Remove<T>(this List<T> items, Func<T, bool> match)
+        {
+            return items.RemoveAll(item => match(item));
+        }
+
+        /// <summary>
         /// An array holding only the given item.
         /// </summary>
         public static T[] ToSingleArray<T>(this T item)

@@ -168,6 +168,25 @@ namespace Daldevel.Utils
         }
 
         /// <summary>
+        /// Removes the prefix from the start as many times as it repeats, so "ab" trimmed of "a"
+        /// gives "b" and "aab" gives "b"; an empty prefix changes nothing.
+        /// </summary>
+        public static string TrimStart(this string value, string prefix)
+        {
+            if (value == null || string.IsNullOrEmpty(prefix))
+            {
+                return value;
+            }
+
+            while (value.StartsWith(prefix, StringComparison.Ordinal))
+            {
+                value = value.Substring(prefix.Length);
+            }
+
+            return value;
+        }
+
+        /// <summary>
         /// UTF-8 bytes of the text, without a byte-order mark; null gives an empty array.
         /// </summary>
         public static byte[] ToBytes(string value)

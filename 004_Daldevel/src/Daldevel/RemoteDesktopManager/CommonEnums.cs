@@ -275,7 +275,8 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum MacroScriptToolVisibility
     {
-        Never
+        Never,
+        Always
     }
 
     public enum MandatoryPropertyLengthResult
@@ -393,7 +394,9 @@ namespace Daldevel.RemoteDesktopManager
     public enum TwoFactorAuthenticationType
     {
         None,
-        DuoSecurity
+        DuoSecurity,
+        GoogleAuthenticator,
+        Yubikey
     }
 
     public enum VPNCloseMode

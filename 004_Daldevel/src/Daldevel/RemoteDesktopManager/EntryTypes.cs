@@ -180,7 +180,12 @@ namespace Daldevel.RemoteDesktopManager
         Keypair = 50,
         Favorite = 51,
         OneDrive = 52,
-        Invoice = 53
+        Invoice = 53,
+        FireArm = 54,
+        IPList = 55,
+        ITAsset = 56,
+        InsuranceNumber = 57,
+        Vehicle = 58
     }
 
     public enum DocumentConnectionType
@@ -226,7 +231,22 @@ namespace Daldevel.RemoteDesktopManager
         vCenter = 37,
         Web = 38,
         Webview = 39,
-        XML = 40
+        XML = 40,
+        Certificate = 41,
+        DaldevelDocumentation = 42,
+        Email = 43,
+        Excel = 44,
+        Html = 45,
+        HtmlInline = 46,
+        Image = 47,
+        OneNote = 48,
+        Phonebook = 49,
+        PowerPoint = 50,
+        Rtf = 51,
+        Text = 52,
+        Video = 53,
+        Visio = 54,
+        Word = 55
     }
 
     public enum GroupConnectionType
@@ -286,13 +306,30 @@ namespace Daldevel.RemoteDesktopManager
         TelnetClient,
         Tera,
         WebBrowser,
-        BashScript
+        BashScript,
+        AppleScript,
+        AutoHotKey,
+        AutoIT,
+        CommandLine,
+        DatabaseQuery,
+        JitbitMacroRecorder,
+        Macro,
+        PSExec,
+        PowerShell,
+        PowerShellLocal,
+        Report,
+        SSHCommandLine,
+        Template,
+        VBScript,
+        WMI,
+        Wasp
     }
 
     public enum SyncConnectionType
     {
         WebBrowser,
-        CredentialVault
+        CredentialVault,
+        EC2
     }
 
     public enum VPNApplication
@@ -310,6 +347,19 @@ namespace Daldevel.RemoteDesktopManager
         WindowsCredentialLink,
         CitrixGateway,
         FortiClient,
-        Custom
+        Custom,
+        AddOn,
+        Apple,
+        Cisco,
+        DaldevelGateway,
+        ExistingDaldevelGatewayTunnel,
+        ExistingSSH,
+        JumpHost,
+        Microsoft,
+        NativeSsh,
+        RDPGateway,
+        SSHGateway,
+        SonicWall,
+        VPNLink
     }
 }

@@ -85,6 +85,123 @@ namespace Daldevel.Drawing
             return null;
         }
 
+        /// <summary>
+        /// The image scaled down (nearest pixel, aspect ratio kept) to fit in width by height, as
+        /// a PNG. An image that already fits, or that is not an 8-bit non-interlaced PNG (the only
+        /// kind this stand-in decodes), is returned as it is.
+        /// </summary>
+        public Image Resize(int width, int height)
+        {
+            if (width <= 0 || height <= 0 || (Width <= width && Height <= height) || !TryDecodePng(data, out var pixels))
+            {
+                return this;
+            }
+
+            double scale = Math.Min((double)width / Width, (double)height / Height);
+            int newWidth = Math.Max(1, (int)Math.Round(Width * scale));
+            int newHeight = Math.Max(1, (int)Math.Round(Height * scale));
+            var rows = new byte[newHeight * (1 + newWidth * 4)];
+            for (int y = 0; y < newHeight; y++)
+            {
+                int sourceY = Math.Min(Height - 1, (int)(y / scale));
+                for (int x = 0; x < newWidth; x++)
+                {
+                    int sourceX = Math.Min(Width - 1, (int)(x / scale));
+                    Array.Copy(pixels, (sourceY * Width + sourceX) * 4, rows, y * (1 + newWidth * 4) + 1 + x * 4, 4);
+                }
+            }
+
+            return new Image(EncodePng(newWidth, newHeight, rows), newWidth, newHeight) { ImageName = ImageName };
+        }
+
+        /// <summary>
+        /// Decodes an 8-bit, non-interlaced PNG into RGBA pixels.
+        /// </summary>
+        private static bool TryDecodePng(byte[] b, out byte[] rgba)
+        {
+            rgba = null;
+            if (b.Length < 33 || b[0] != 0x89 || b[1] != 'P' || b[24] != 8 || b[28] != 0)
+            {
+                return false;
+            }
+
+            int width = BigEndian(b, 16), height = BigEndian(b, 20), colorType = b[25];
+            int channels = colorType switch { 0 => 1, 2 => 3, 3 => 1, 4 => 2, 6 => 4, _ => 0 };
+            if (channels == 0)
+            {
+                return false;
+            }
+
+            byte[] palette = null, alpha = null;
+            using var idat = new MemoryStream();
+            for (int i = 8; i + 8 <= b.Length;)
+            {
+                int length = BigEndian(b, i);
+                string type = System.Text.Encoding.ASCII.GetString(b, i + 4, 4);
+                if (type == "IDAT") idat.Write(b, i + 8, length);
+                else if (type == "PLTE") palette = b.AsSpan(i + 8, length).ToArray();
+                else if (type == "tRNS") alpha = b.AsSpan(i + 8, length).ToArray();
+                i += 12 + length;
+            }
+
+            idat.Position = 0;
+            using var inflated = new MemoryStream();
+            using (var zlib = new ZLibStream(idat, CompressionMode.Decompress))
+            {
+                zlib.CopyTo(inflated);
+            }
+
+            var raw = inflated.ToArray();
+            int stride = width * channels;
+            if (raw.Length < height * (stride + 1))
+            {
+                return false;
+            }
+
+            var current = new byte[stride];
+            var previous = new byte[stride];
+            rgba = new byte[width * height * 4];
+            for (int y = 0; y < height; y++)
+            {
+                int filter = raw[y * (stride + 1)];
+                for (int x = 0; x < stride; x++)
+                {
+                    int left = x >= channels ? current[x - channels] : 0, up = previous[x], upLeft = x >= channels ? previous[x - channels] : 0;
+                    int p = left + up - upLeft;
+                    int predictor = filter switch
+                    {
+                        1 => left,
+                        2 => up,
+                        3 => (left + up) / 2,
+                        4 => Math.Abs(p - left) <= Math.Abs(p - up) && Math.Abs(p - left) <= Math.Abs(p - upLeft) ? left : Math.Abs(p - up) <= Math.Abs(p - upLeft) ? up : upLeft,
+                        _ => 0,
+                    };
+                    current[x] = (byte)(raw[y * (stride + 1) + 1 + x] + predictor);
+                }
+
+                for (int x = 0; x < width; x++)
+                {
+                    int s = x * channels, d = (y * width + x) * 4;
+                    switch (colorType)
+                    {
+                        case 0: rgba[d] = rgba[d + 1] = rgba[d + 2] = current[s]; rgba[d + 3] = 255; break;
+                        case 2: Array.Copy(current, s, rgba, d, 3); rgba[d + 3] = 255; break;
+                        case 3:
+                            int index = current[s];
+                            if (palette != null && index * 3 + 2 < palette.Length) Array.Copy(palette, index * 3, rgba, d, 3);
+                            rgba[d + 3] = alpha != null && index < alpha.Length ? alpha[index] : (byte)255;
+                            break;
+                        case 4: rgba[d] = rgba[d + 1] = rgba[d + 2] = current[s]; rgba[d + 3] = current[s + 1]; break;
+                        default: Array.Copy(current, s, rgba, d, 4); break;
+                    }
+                }
+
+                (previous, current) = (current, previous);
+            }
+
+            return true;
+        }
+
         private static (int Width, int Height) ReadSize(byte[] b)
         {
             if (b.Length >= 24 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G')
@@ -131,6 +248,15 @@ namespace Daldevel.Drawing
                 throw new ArgumentException("An image needs a positive width and height.");
             }
 
+            // Each row is a filter byte (none) followed by zeroed RGBA pixels.
+            return EncodePng(width, height, new byte[height * (1 + width * 4)]);
+        }
+
+        /// <summary>
+        /// An RGBA PNG of the rows, each a filter byte followed by the row's pixels.
+        /// </summary>
+        private static byte[] EncodePng(int width, int height, byte[] rows)
+        {
             using var output = new MemoryStream();
             output.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 0x0D, 0x0A, 0x1A, 0x0A });
 
@@ -141,15 +267,10 @@ namespace Daldevel.Drawing
             header[9] = 6; // RGBA
             WriteChunk(output, "IHDR", header);
 
-            // Each row is a filter byte (none) followed by zeroed RGBA pixels.
             using var pixels = new MemoryStream();
             using (var zlib = new ZLibStream(pixels, CompressionLevel.Optimal, true))
             {
-                var row = new byte[1 + width * 4];
-                for (int y = 0; y < height; y++)
-                {
-                    zlib.Write(row);
-                }
+                zlib.Write(rows);
             }
 
             WriteChunk(output, "IDAT", pixels.ToArray());

@@ -57,6 +57,51 @@ namespace Daldevel.RemoteDesktopManager.Business
         }
 
         /// <summary>
+        /// The overview rows of the entry's values for this kind, one set per item of a list kind.
+        /// Password fields are shown only when the export includes passwords.
+        /// </summary>
+        public IEnumerable<OverviewRow> ExportToHtml(Connection connection, HtmlExportParameters parameters, bool isSubConnection)
+        {
+            var columns = GetCsvColumns(connection);
+            for (int i = 0; i < GetCsvRowCount(connection); i++)
+            {
+                var values = GetCsvValues(connection, i) ?? Array.Empty<string>();
+                foreach (var (column, value) in columns.Zip(values))
+                {
+                    var name = column.Split('.').Last();
+                    if (IsPasswordColumn(name) && parameters?.IncludeConnectionPassword != true)
+                    {
+                        continue;
+                    }
+
+                    yield return IsPasswordColumn(name)
+                        ? new OverviewRowPassword { ClassName = name, Label = name, Value = value }
+                        : new OverviewRow { ClassName = name, Label = name, Value = value };
+                }
+            }
+        }
+
+        /// <summary>
+        /// The entry's values for this kind as XML elements named after their fields.
+        /// </summary>
+        public string ExportToXml(Connection connection)
+        {
+            var columns = GetCsvColumns(connection);
+            var xml = new System.Text.StringBuilder();
+            for (int i = 0; i < GetCsvRowCount(connection); i++)
+            {
+                foreach (var (column, value) in columns.Zip(GetCsvValues(connection, i) ?? Array.Empty<string>()))
+                {
+                    ExportXmlManager.AddXmlNode(xml, column.Split('.').Last(), value);
+                }
+            }
+
+            return xml.ToString();
+        }
+
+        private static bool IsPasswordColumn(string name) => name.Contains("Password", StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
         /// The items of a list kind; null for kinds held in plain fields.
         /// </summary>
         protected virtual DataEntryItem[] GetCsvItems(DataEntryConnection dataEntry) => null;

@@ -90,7 +90,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public int MouseJigglerInterval { get; set; } = 60;
 
-        public string AzureInstanceID { get; set; } = string.Empty;
+        public int AzureInstanceID { get; set; }
 
         public string AzureRoleName { get; set; } = string.Empty;
 

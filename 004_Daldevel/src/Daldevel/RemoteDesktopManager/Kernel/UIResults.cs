@@ -77,6 +77,6 @@ namespace Daldevel.RemoteDesktopManager.Kernel
 
         void SetControlStates();
 
-        void UpdateDisconnectedConnection(string connectionId, string groupMain, string remoteAppName);
+        void UpdateDisconnectedConnection(Guid connectionId, string groupMain, string remoteAppName);
     }
 }

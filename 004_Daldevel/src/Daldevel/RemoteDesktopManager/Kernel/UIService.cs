@@ -9,6 +9,7 @@ using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.RemoteDesktopManager.Services;
+using Daldevel.Utils;
 using Daldevel.Utils.Android;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
@@ -121,6 +122,18 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 Answer.Neutral => DialogResult.No,
                 _ => DialogResult.Cancel,
             };
+        }
+
+        /// <summary>
+        /// Why the user may not do what was asked: the right and the folder (the root when none).
+        /// With addQuestion the message goes on to ask what to do about it.
+        /// </summary>
+        public static string GetAccessDeniedMessage(AccessCheckResult result, bool addQuestion)
+        {
+            var right = LocalizationManager.GetEnumText(result.Right);
+            var folder = string.IsNullOrEmpty(result.GroupName) ? "\\" : result.GroupName;
+            var message = string.Format(MsgResources.YouDoNotHaveTheRightXOnTheFolderY, right, folder);
+            return addQuestion ? message + Environment.NewLine + MsgResources.WhatDoYouWantToDo : message;
         }
 
         public static DialogResult ShowSchemaError(Exception e)
@@ -276,12 +289,66 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// The host has no file browser: the path is typed.
+        /// The host has no file browser: the path is typed. The filter lists the allowed
+        /// extensions (such as "cfg").
         /// </summary>
-        public static void ShowOpenPanel(string filter, bool multiSelect, Action<string[]> onSelected)
+        public static void ShowOpenPanel(string[] filter, bool multiSelect, Action<string[]> onSelected)
         {
-            var path = AskText(null, filter, string.Empty);
+            var path = AskText(null, string.Join(";", (filter ?? Array.Empty<string>()).Select(f => "*." + f)), string.Empty);
             onSelected(string.IsNullOrEmpty(path) ? null : new[] { path });
+        }
+
+        /// <summary>
+        /// Offline use needs the offline cache protected by a password: the password is asked and,
+        /// once given, set with the prompt before each offline access.
+        /// </summary>
+        public static void ShowOfflineSecuritySettings()
+        {
+            var password = AskText(UIResources.lblPassword, MsgResources.EnterTheOfflinePassword, string.Empty);
+            if (string.IsNullOrEmpty(password))
+                return;
+
+            OptionManager.OptionSensitive.OfflineSecurity = OfflineSecurity.ApplicationPassword;
+            OptionManager.OptionSensitive.OfflinePassword = password.ToSecureString();
+            OptionManager.Options.PromptForOfflineAccess = true;
+            OptionManager.SaveOptions();
+        }
+
+        /// <summary>
+        /// The locked application asks for its password; the right one unlocks it, anything else
+        /// leaves it locked.
+        /// </summary>
+        public static void LockUI()
+        {
+            var password = AskText(ApplicationManager.Descriptor?.ApplicationName, MsgResources.TheApplicationIsLockedEnterTheApplicationPassword, string.Empty);
+            if (password != null && LockManager.ValidateApplicationLogon(password))
+            {
+                LockManager.IsLocked = false;
+                RefreshView();
+            }
+        }
+
+        /// <summary>
+        /// Packs the files of the current data source into the zip file whose path is typed, to
+        /// take them to another device.
+        /// </summary>
+        public static void ShowPackDataSource()
+        {
+            var fileName = AskText(ConnectionManager.DataSource?.Name, "*.zip", string.Empty);
+            if (string.IsNullOrEmpty(fileName))
+                return;
+
+            try
+            {
+                if (File.Exists(fileName))
+                    File.Delete(fileName);
+                System.IO.Compression.ZipFile.CreateFromDirectory(FileManager.CurrentDataSourceDirectory, fileName);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is ArgumentException || ex is NotSupportedException)
+            {
+                LogManager.LogSilentError(ex);
+                ShowErrorMessage(ex.Message, false);
+            }
         }
 
         #endregion

@@ -280,6 +280,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return AllowOffline() && OfflineEngine != null;
         }
 
+        /// <summary>Holds the entries of the offline copy in place of those of the store.</summary>
+        public void LoadOffline(Connection[] offlineConnections)
+        {
+            lock (sync)
+            {
+                connections = (offlineConnections ?? Array.Empty<Connection>()).Where(c => c != null).ToList();
+                foreach (var connection in connections)
+                {
+                    connection.IsPrivate = IsPrivate;
+                }
+            }
+        }
+
         /// <summary>Forgets the signed-in user's security and everything read from the store.</summary>
         public void ResetUserSecurityContextAndCaches()
         {

@@ -1,4 +1,5 @@
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -19,7 +20,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string DataSourceID => DataSource?.ID.ToString() ?? string.Empty;
 
-        public static Guid DataSourceIDGuid => DataSource?.ID ?? Guid.Empty;
+        public static Guid? DataSourceIDGuid => DataSource?.ID;
 
         public static DataSourceSettings DataSourceSettings => EngineCurrencyManager.DataSourceEngine?.DataSourceSettings;
 
@@ -159,6 +160,29 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
         }
 
+        /// <summary>
+        /// Before an entry is saved: when its stored copy had another password, that password goes
+        /// into the entry's history with its user name and when and by whom it was replaced.
+        /// </summary>
+        public static void DoSavePasswordHistory(BaseConnectionDataSource dataSource, Connection connection)
+        {
+            var stored = connection == null ? null : (dataSource ?? DataSource)?.Engine.FindConnection(connection.ID);
+            if (stored == null || string.IsNullOrEmpty(stored.SafePassword) || stored.HostPassword == connection.HostPassword)
+            {
+                return;
+            }
+
+            var history = connection.MetaInformation.ClonePasswordHistoryList() ?? new List<PasswordHistory>();
+            history.Add(new PasswordHistory
+            {
+                UserName = stored.HostUserName,
+                SafePassword = stored.SafePassword,
+                ModifiedDateTime = DateTime.UtcNow,
+                ModifiedBy = SecurityManager.CurrentLoggedUserName
+            });
+            connection.MetaInformation.PasswordHistory = history.ToArray();
+        }
+
         public static void DeleteConnection(BaseConnectionDataSource dataSource, Connection connection)
         {
             (dataSource ?? DataSource).Engine.DeleteConnection(connection);
@@ -223,6 +247,46 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var prepared = VariableManager.ApplyVariables(false, false, connection, 0);
             EngineCurrencyManager.EngineOrDefault(connection)?.DataSource.ResolvePasswords(prepared);
             return prepared;
+        }
+
+        /// <summary>
+        /// Opens the entry: the before-connect events run (a refusal stops it), a prepared copy is
+        /// opened - a document in the device's viewer for it, a web page in the device's browser,
+        /// any other session by the host, which the "connection opened" broadcast of the tracked
+        /// session tells - and the after-connect events run. Returns the session, null when it did
+        /// not open.
+        /// </summary>
+        public static ConnectionResult OpenConnection(Connection connection, OpenConnectionMode mode = OpenConnectionMode.Default)
+        {
+            if (connection == null || !EventManager.ExecuteOnBeforeConnect(connection))
+            {
+                return null;
+            }
+
+            var prepared = Prepare(connection);
+            ConnectionResult result;
+            switch (prepared.ConnectionType)
+            {
+                case ConnectionType.Document:
+                    result = DocumentTypeManager.Open(prepared, mode);
+                    break;
+                case ConnectionType.WebBrowser:
+                    TrackingManager.OpenUrlNoTracking(prepared.WebBrowserUrl);
+                    result = new ConnectionResult(prepared, DataSourceID);
+                    break;
+                default:
+                    result = new ConnectionResult(prepared, DataSourceID);
+                    break;
+            }
+
+            if (result == null)
+            {
+                return null;
+            }
+
+            OpenedConnectionManager.AddOpenedConnection(new ConnectionWatcher(result));
+            EventManager.ExecuteOnAfterConnect(prepared);
+            return result;
         }
 
         public static void CloseConnection(Connection connection)

@@ -166,6 +166,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
             WriteConnectionLog(CreateRecord(connection, "AttachmentAdded", title));
         }
 
+        /// <summary>
+        /// Logs the close of a session handed to an outside application, of which nothing more
+        /// is known.
+        /// </summary>
+        public static void LogConnectionClosed(Connection connection)
+        {
+            WriteConnectionLog(CreateRecord(connection, "Closed", null));
+        }
+
         public static void LogConnectionClosed(LogConnectionClosedInfo info)
         {
             var duration = info.ActiveTime.HasValue ? $"active {info.ActiveTime.Value:c}" : null;

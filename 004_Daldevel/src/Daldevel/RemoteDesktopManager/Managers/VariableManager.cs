@@ -22,9 +22,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// <summary>
         /// Expands the application and environment variables.
         /// </summary>
-        public static string ExpandVariables(string value)
+        public static string ExpandVariables(this string value)
         {
             return ReplaceVariables(value, null);
+        }
+
+        /// <summary>
+        /// Expands the application and environment variables, values holding variables again
+        /// included, starting at the given depth.
+        /// </summary>
+        public static string ExpandVariablesRecursive(this string value, int depth)
+        {
+            return ReplaceVariables(value, null, depth);
         }
 
         /// <summary>

@@ -35,6 +35,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string DoYouWantToImportTheSessionInTheCurrentGroup => ResourceManager.GetString(nameof(DoYouWantToImportTheSessionInTheCurrentGroup), Culture);
         public static string DoYouWantToQuit => ResourceManager.GetString(nameof(DoYouWantToQuit), Culture);
         public static string DVLSNotResponding => ResourceManager.GetString(nameof(DVLSNotResponding), Culture);
+        public static string EnterTheOfflinePassword => ResourceManager.GetString(nameof(EnterTheOfflinePassword), Culture);
         public static string EntryContainsCommandLineScriptEvent => ResourceManager.GetString(nameof(EntryContainsCommandLineScriptEvent), Culture);
         public static string ErrorColon => ResourceManager.GetString(nameof(ErrorColon), Culture);
         public static string ErrorInSave => ResourceManager.GetString(nameof(ErrorInSave), Culture);
@@ -86,6 +87,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string SomeSettingsConnectionMayNotSupported => ResourceManager.GetString(nameof(SomeSettingsConnectionMayNotSupported), Culture);
         public static string SynchronizationCanOnlyBeStartedByAnAdministrator => ResourceManager.GetString(nameof(SynchronizationCanOnlyBeStartedByAnAdministrator), Culture);
         public static string Synchronizing => ResourceManager.GetString(nameof(Synchronizing), Culture);
+        public static string TheApplicationIsLockedEnterTheApplicationPassword => ResourceManager.GetString(nameof(TheApplicationIsLockedEnterTheApplicationPassword), Culture);
         public static string TheApplicationLockMustBeConfigured => ResourceManager.GetString(nameof(TheApplicationLockMustBeConfigured), Culture);
         public static string TheDataYouArePastingIsFromADifferentDatabase => ResourceManager.GetString(nameof(TheDataYouArePastingIsFromADifferentDatabase), Culture);
         public static string TheEnteredMasterkeyIsInvalid => ResourceManager.GetString(nameof(TheEnteredMasterkeyIsInvalid), Culture);
@@ -107,6 +109,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string ThisDatasourceRequiresEnhancedOfflineSecurity => ResourceManager.GetString(nameof(ThisDatasourceRequiresEnhancedOfflineSecurity), Culture);
         public static string ThisDatasourceRequiresEnhancedOfflineSecurityAndOfflineCachePrompt => ResourceManager.GetString(nameof(ThisDatasourceRequiresEnhancedOfflineSecurityAndOfflineCachePrompt), Culture);
         public static string ThisEntryIsExpired => ResourceManager.GetString(nameof(ThisEntryIsExpired), Culture);
+        public static string ThisFeatureIsNotSupportedByTheCurrentDataSource => ResourceManager.GetString(nameof(ThisFeatureIsNotSupportedByTheCurrentDataSource), Culture);
         public static string ThisIsASealedEntry => ResourceManager.GetString(nameof(ThisIsASealedEntry), Culture);
         public static string TryingToReachHostOnPortX => ResourceManager.GetString(nameof(TryingToReachHostOnPortX), Culture);
         public static string UnableGetConnectedStateDoYouHaveACCESS_NETWORK_STATEPermission => ResourceManager.GetString(nameof(UnableGetConnectedStateDoYouHaveACCESS_NETWORK_STATEPermission), Culture);
@@ -152,6 +155,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string VersionIsUpToDateMoreDownload => ResourceManager.GetString(nameof(VersionIsUpToDateMoreDownload), Culture);
         public static string WakeOnLANFailedPleaseVerifyYourSettings => ResourceManager.GetString(nameof(WakeOnLANFailedPleaseVerifyYourSettings), Culture);
         public static string Warning => ResourceManager.GetString(nameof(Warning), Culture);
+        public static string WhatDoYouWantToDo => ResourceManager.GetString(nameof(WhatDoYouWantToDo), Culture);
         public static string XAreIsSupportedOnAndroidAtThisTimeY => ResourceManager.GetString(nameof(XAreIsSupportedOnAndroidAtThisTimeY), Culture);
         public static string XAreNotSupportedOnAndroidAtThisTimeY => ResourceManager.GetString(nameof(XAreNotSupportedOnAndroidAtThisTimeY), Culture);
         public static string XCertificatesCouldNotBeRecoveredAndHaveBeenRemoved => ResourceManager.GetString(nameof(XCertificatesCouldNotBeRecoveredAndHaveBeenRemoved), Culture);
@@ -160,6 +164,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string XWereIgnored => ResourceManager.GetString(nameof(XWereIgnored), Culture);
         public static string XWereOverwrites => ResourceManager.GetString(nameof(XWereOverwrites), Culture);
         public static string XWereSkipped => ResourceManager.GetString(nameof(XWereSkipped), Culture);
+        public static string YouDoNotHaveTheRightXOnTheFolderY => ResourceManager.GetString(nameof(YouDoNotHaveTheRightXOnTheFolderY), Culture);
         public static string YouNeedToHaveADuoSetupToLogonDoYouWantToConfigureIt => ResourceManager.GetString(nameof(YouNeedToHaveADuoSetupToLogonDoYouWantToConfigureIt), Culture);
         public static string YouNeedToHaveAGoogleAuthenticatorAccountToLogonDoYouWantToConfigureIt => ResourceManager.GetString(nameof(YouNeedToHaveAGoogleAuthenticatorAccountToLogonDoYouWantToConfigureIt), Culture);
         public static string YouNeedToHaveTwoFactorAuthenticationToLogon => ResourceManager.GetString(nameof(YouNeedToHaveTwoFactorAuthenticationToLogon), Culture);

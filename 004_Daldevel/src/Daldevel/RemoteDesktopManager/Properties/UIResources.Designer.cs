@@ -36,7 +36,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblCheckedOutByX => ResourceManager.GetString(nameof(lblCheckedOutByX), Culture);
         public static string lblClearClipboardDelay => ResourceManager.GetString(nameof(lblClearClipboardDelay), Culture);
         public static string lblClipboardCopyMethod => ResourceManager.GetString(nameof(lblClipboardCopyMethod), Culture);
+        public static string lblComment => ResourceManager.GetString(nameof(lblComment), Culture);
         public static string lblConfigure => ResourceManager.GetString(nameof(lblConfigure), Culture);
+        public static string lblCreatedBy => ResourceManager.GetString(nameof(lblCreatedBy), Culture);
+        public static string lblCreatedOn => ResourceManager.GetString(nameof(lblCreatedOn), Culture);
         public static string lblCredentialCopyOptions => ResourceManager.GetString(nameof(lblCredentialCopyOptions), Culture);
         public static string lblCustomFieldTitle1 => ResourceManager.GetString(nameof(lblCustomFieldTitle1), Culture);
         public static string lblCustomFieldTitle2 => ResourceManager.GetString(nameof(lblCustomFieldTitle2), Culture);
@@ -53,6 +56,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblDevice => ResourceManager.GetString(nameof(lblDevice), Culture);
         public static string lblDisabled => ResourceManager.GetString(nameof(lblDisabled), Culture);
         public static string lblDomain => ResourceManager.GetString(nameof(lblDomain), Culture);
+        public static string lblDontShowAgain => ResourceManager.GetString(nameof(lblDontShowAgain), Culture);
         public static string lblDotNetVersion => ResourceManager.GetString(nameof(lblDotNetVersion), Culture);
         public static string lblEmail => ResourceManager.GetString(nameof(lblEmail), Culture);
         public static string lblEnterPassword => ResourceManager.GetString(nameof(lblEnterPassword), Culture);
@@ -73,7 +77,9 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblInvalidKeySizeSpecified => ResourceManager.GetString(nameof(lblInvalidKeySizeSpecified), Culture);
         public static string lblInvalidPassword => ResourceManager.GetString(nameof(lblInvalidPassword), Culture);
         public static string lblKB => ResourceManager.GetString(nameof(lblKB), Culture);
+        public static string lblKey => ResourceManager.GetString(nameof(lblKey), Culture);
         public static string lblKeyboard => ResourceManager.GetString(nameof(lblKeyboard), Culture);
+        public static string lblKeywords => ResourceManager.GetString(nameof(lblKeywords), Culture);
         public static string lblLastPassCredentialsRedirection => ResourceManager.GetString(nameof(lblLastPassCredentialsRedirection), Culture);
         public static string lblLastSuccessfulHeartbeat => ResourceManager.GetString(nameof(lblLastSuccessfulHeartbeat), Culture);
         public static string lblLocalAccounts => ResourceManager.GetString(nameof(lblLocalAccounts), Culture);
@@ -107,6 +113,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblRegistrationCompany => ResourceManager.GetString(nameof(lblRegistrationCompany), Culture);
         public static string lblRegistrationOwner => ResourceManager.GetString(nameof(lblRegistrationOwner), Culture);
         public static string lblResource => ResourceManager.GetString(nameof(lblResource), Culture);
+        public static string lblRetry => ResourceManager.GetString(nameof(lblRetry), Culture);
         public static string lblRoom => ResourceManager.GetString(nameof(lblRoom), Culture);
         public static string lblRunningSinceValue => ResourceManager.GetString(nameof(lblRunningSinceValue), Culture);
         public static string lblSecLowercase => ResourceManager.GetString(nameof(lblSecLowercase), Culture);
@@ -119,6 +126,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblSkip => ResourceManager.GetString(nameof(lblSkip), Culture);
         public static string lblSkipAll => ResourceManager.GetString(nameof(lblSkipAll), Culture);
         public static string lblSKUNumber => ResourceManager.GetString(nameof(lblSKUNumber), Culture);
+        public static string lblTicketNumber => ResourceManager.GetString(nameof(lblTicketNumber), Culture);
         public static string lblTimeZone => ResourceManager.GetString(nameof(lblTimeZone), Culture);
         public static string lblUnableToFindApplication => ResourceManager.GetString(nameof(lblUnableToFindApplication), Culture);
         public static string lblUnableToFindApplicationWithDefaultConfiguration => ResourceManager.GetString(nameof(lblUnableToFindApplicationWithDefaultConfiguration), Culture);

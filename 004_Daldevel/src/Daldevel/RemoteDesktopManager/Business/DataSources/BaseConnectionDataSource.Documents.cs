@@ -34,6 +34,12 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             throw new NotSupportedException("This data source keeps no attachments.");
         }
 
+        /// <summary>The attachments of the entry that are not private (those the user added).</summary>
+        public virtual SortableBindingList<AttachmentItem> GetAttachments(Connection connection)
+        {
+            throw new NotSupportedException("This data source keeps no attachments.");
+        }
+
         public virtual SortableBindingList<AttachmentItem> GetPrivateAttachments(Connection connection, PrivateAttachmentType type)
         {
             throw new NotSupportedException("This data source keeps no attachments.");
@@ -61,6 +67,12 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         }
 
         public virtual ConnectionHandbookPage[] GetAllConnectionHandbookPagesForExport(Guid[] connectionIds)
+        {
+            throw new NotSupportedException("This data source keeps no handbook.");
+        }
+
+        /// <summary>Stores the pages as pages of the entry, replacing a stored page with the same ID.</summary>
+        public virtual void SaveHandbookPages(Connection connection, ConnectionHandbookPage[] pages)
         {
             throw new NotSupportedException("This data source keeps no handbook.");
         }

@@ -59,6 +59,12 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         public string Yubikey { get; set; } = string.Empty;
 
+        /// <summary>The Google Authenticator key of the application lock, as older versions kept it with the source.</summary>
+        public string GoogleAuthenticator { get; set; } = string.Empty;
+
+        /// <summary>The Duo settings of the application lock, as older versions kept them with the source.</summary>
+        public string Duo { get; set; } = string.Empty;
+
         public string DuoApiHostname { get; set; } = string.Empty;
 
         public string DuoIntegrationKey { get; set; } = string.Empty;
@@ -208,6 +214,30 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             if (ID == Guid.Empty)
             {
                 ID = Guid.NewGuid();
+            }
+        }
+
+        /// <summary>
+        /// Signs out: the signed-in user and what was read for them are forgotten and the
+        /// two-factor check must pass again. With resetCredentials a password typed for the
+        /// session (the source asks each time) is forgotten too; when the application is closing
+        /// nothing is read again.
+        /// </summary>
+        public virtual void Logoff(bool resetCredentials, bool applicationClosing)
+        {
+            IsTwoFactorChecked = false;
+            if (resetCredentials && AlwaysAskForPassword)
+            {
+                Password = string.Empty;
+            }
+
+            if (applicationClosing)
+            {
+                Context.Reset();
+            }
+            else
+            {
+                Engine.ResetUserSecurityContextAndCaches();
             }
         }
 
