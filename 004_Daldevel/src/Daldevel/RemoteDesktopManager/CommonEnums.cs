@@ -43,11 +43,6 @@ namespace Daldevel.RemoteDesktopManager
         WakeOnLan
     }
 
-    public enum CipherTextVersion
-    {
-        Latest
-    }
-
     public enum ClipboardCopyMethod
     {
         None,

@@ -85,6 +85,16 @@ namespace Daldevel.RemoteDesktopManager
         Kerberos_NTLM
     }
 
+    /// <summary>
+    /// How the mouse jiggler keeps a session awake; the value is the .rdp "MouseJigglerMethod"
+    /// setting.
+    /// </summary>
+    public enum RDPMouseJigglerMethod
+    {
+        MouseInput = 0,
+        KeyboardInput = 1
+    }
+
     public enum RDPClientSpec
     {
         NotSet

@@ -153,13 +153,6 @@ namespace Daldevel.RemoteDesktopManager.Ftp.Importer
     }
 }
 
-namespace Daldevel.RemoteDesktopManager.Managers.Migrate
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace Daldevel.RemoteDesktopManager.Notification
 {
     internal static class NamespaceMarker

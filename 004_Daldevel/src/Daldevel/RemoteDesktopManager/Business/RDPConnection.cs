@@ -90,6 +90,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public int MouseJigglerInterval { get; set; } = 60;
 
+        public RDPMouseJigglerMethod MouseJigglerMethod { get; set; }
+
         public int AzureInstanceID { get; set; }
 
         public string AzureRoleName { get; set; } = string.Empty;

@@ -17,7 +17,6 @@ using Daldevel.RemoteDesktopManager.PlatformDependent;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.RemoteDesktopManager.Tools;
-using Daldevel.RemoteDesktopManager.Utils;
 using Daldevel.RemoteDesktopManager.View;
 using Daldevel.Utils;
 using ArrayUtils = Daldevel.Utils.ArrayUtils;

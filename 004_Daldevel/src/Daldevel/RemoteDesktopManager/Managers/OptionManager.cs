@@ -1017,7 +1017,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     }
                     catch (Exception exc)
                     {
-                        Business.Managers.BusinessManager.LogService.LogDebug(exc);
+                        LogManager.LogDebug(exc);
                         options.DeleteOnStartUp.Add(delFile);
                     }
                 }
