@@ -115,6 +115,56 @@ namespace Daldevel.Drawing
         }
 
         /// <summary>
+        /// The image as an Android bitmap drawable. Only 8-bit non-interlaced PNGs are decoded;
+        /// any other image gives a blank bitmap of its size.
+        /// </summary>
+        public static explicit operator Android.Graphics.Drawables.Drawable(Image image)
+        {
+            if (image == null)
+            {
+                return null;
+            }
+
+            var colors = new int[image.Width * image.Height];
+            if (TryDecodePng(image.data, out var rgba))
+            {
+                for (int i = 0; i < colors.Length; i++)
+                {
+                    colors[i] = rgba[i * 4 + 3] << 24 | rgba[i * 4] << 16 | rgba[i * 4 + 1] << 8 | rgba[i * 4 + 2];
+                }
+            }
+
+            return new Android.Graphics.Drawables.BitmapDrawable(null, Android.Graphics.Bitmap.CreateBitmap(colors, image.Width, image.Height, Android.Graphics.Bitmap.Config.Argb8888));
+        }
+
+        /// <summary>
+        /// The bitmap's pixels encoded as an RGBA PNG.
+        /// </summary>
+        public static implicit operator Image(Android.Graphics.Bitmap bitmap)
+        {
+            if (bitmap == null)
+            {
+                return null;
+            }
+
+            int stride = 1 + bitmap.Width * 4;
+            var rows = new byte[bitmap.Height * stride];
+            for (int y = 0; y < bitmap.Height; y++)
+            {
+                for (int x = 0; x < bitmap.Width; x++)
+                {
+                    int color = bitmap.GetPixel(x, y), d = y * stride + 1 + x * 4;
+                    rows[d] = (byte)(color >> 16);
+                    rows[d + 1] = (byte)(color >> 8);
+                    rows[d + 2] = (byte)color;
+                    rows[d + 3] = (byte)(color >> 24);
+                }
+            }
+
+            return new Image(EncodePng(bitmap.Width, bitmap.Height, rows), bitmap.Width, bitmap.Height);
+        }
+
+        /// <summary>
         /// Decodes an 8-bit, non-interlaced PNG into RGBA pixels.
         /// </summary>
         private static bool TryDecodePng(byte[] b, out byte[] rgba)

@@ -192,7 +192,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             // to selected add-on icons.
             tintWhite = new Func<DevoImage, DevoImage>((image) =>
             {
-                return ImageHelper.ChangeColorControls(image, null, 1f);
+                return ImageHelper.ChangeColorControls(image, null, 1f, null);
             });
 
             LargeImageList = new Core.Graphics.ImageList();

@@ -57,7 +57,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 if (refreshCache || refreshHubCache || !cache.TryGetValue(engine.DataSource.ID, out var requests))
                 {
-                    requests = ((RDMSConnectionDataSource)engine.DataSource).WebClient.GetAllAccessRequests()?.Data ?? Array.Empty<AccessRequestEntity>();
+                    requests = engine.DataSource.GetAccessRequests() ?? Array.Empty<AccessRequestEntity>();
                     cache[engine.DataSource.ID] = requests;
                 }
 

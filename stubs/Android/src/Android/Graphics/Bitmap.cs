@@ -26,6 +26,16 @@ namespace Android.Graphics
             return new Bitmap(width, height, config);
         }
 
+        /// <summary>
+        /// A bitmap whose pixels are the given ARGB colours, row by row.
+        /// </summary>
+        public static Bitmap CreateBitmap(int[] colors, int width, int height, Config config)
+        {
+            var bitmap = CreateBitmap(width, height, config);
+            Array.Copy(colors, bitmap.pixels, bitmap.pixels.Length);
+            return bitmap;
+        }
+
         public int GetPixel(int x, int y) => pixels[y * Width + x];
 
         internal void SetPixel(int x, int y, int color) => pixels[y * Width + x] = color;

@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Serialization;
 
+using Daldevel.RemoteDesktopManager.Business.Entities;
 using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business.DataSources
@@ -109,6 +110,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// <summary>The schema upgrader of a database source, null when the source has no schema.</summary>
         [XmlIgnore]
         public virtual DataSourceUpgrader Upgrader => null;
+
+        /// <summary>The privileged access (PAM) accounts and their checkouts; kinds without PAM have none.</summary>
+        [XmlIgnore]
+        public virtual DataSourcePam Pam => DataSourcePam.Unsupported;
 
         [XmlIgnore]
         public string LastSystemMessage { get; set; }
@@ -279,6 +284,15 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public virtual Connection[] BeforeImportFromFile(Connection[] connections)
         {
             return connections;
+        }
+
+        /// <summary>
+        /// The temporary access requests the server shows the user; kinds without a server keep
+        /// none.
+        /// </summary>
+        public virtual AccessRequestEntity[] GetAccessRequests()
+        {
+            return Array.Empty<AccessRequestEntity>();
         }
 
         /// <summary>Saves the settings of the database behind the source (server kinds only).</summary>

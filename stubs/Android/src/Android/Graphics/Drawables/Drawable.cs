@@ -62,6 +62,11 @@ namespace Android.Graphics.Drawables
             }
         }
 
+        public BitmapDrawable(Content.Res.Resources res, Bitmap bitmap)
+        {
+            Bitmap = bitmap;
+        }
+
         public Bitmap Bitmap { get; }
 
         public override void Draw(Canvas canvas)
