@@ -25,6 +25,10 @@ namespace Daldevel.RemoteDesktopManager.Droid
             Client = new AndroidClient();
             Application.PushClient(Client);
             Application.Run();
+
+            // With no application password the sensitive settings are opened at once; with one,
+            // the program starts locked until the user unlocks it.
+            ServiceContainer.Resolve<ILockService>().EnsureLockedIfNeeded();
         }
 
         public override void OnTerminate()

@@ -1,6 +1,7 @@
 // The Android host's part, and no more: a data folder for the host's context, the program's
 // application object created and started, and terminated on exit.
 using Android.Runtime;
+using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Droid;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
