@@ -14,17 +14,17 @@ namespace Services.Android.Options
         public ToolbarItem(
             string svgName,
             Position position,
-            bool isLockedInPlace = false,
-            bool isAvailable = true,
-            Position? minimalistPosition = null)
+            bool isFixed = false,
+            bool isEnabled = true,
+            Position? horizontalPosition = null)
         {
             this.ButtonSvgName = svgName;
             this.Position = position;
-            this.IsLockedInPlace = isLockedInPlace;
-            this.IsAvailable = isAvailable;
+            this.IsLockedInPlace = isFixed;
+            this.IsAvailable = isEnabled;
             // With no minimalist position the item gets (-1, -1), so it has none in minimalist
             // mode.
-            this.MinimalistPosition = minimalistPosition ?? new Position(-1, -1);
+            this.MinimalistPosition = horizontalPosition ?? new Position(-1, -1);
         }
 
         public ToolbarItem(
