@@ -28,7 +28,7 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// <summary>
         /// For example "samsung SM-G991B (Android 14 - API 34)".
         /// </summary>
-        public string OSInfo => $"{Android.OS.Build.Brand} {Android.OS.Build.Model} (Android {Android.OS.Build.VERSION.Release} - API {Android.OS.Build.VERSION.SdkInt})";
+        public string OSInfo => $"{Android.OS.Build.Brand} {Android.OS.Build.Model} (Android {Android.OS.Build.VERSION.Release} - API {(int)Android.OS.Build.VERSION.SdkInt})";
         public Process Process => SystemManager.Process;
         public string RunningArchitectureBit => SystemManager.RunningArchitectureBit;
         public string ServiceName => "SystemService";

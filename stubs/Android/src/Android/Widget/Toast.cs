@@ -1,4 +1,4 @@
-// Stand-in for the Android host: a toast prints its text; an edit text keeps its input filters.
+// Stand-in for the Android host: a toast prints its text and is recorded in Toast.Shown; an edit text keeps its input filters.
 namespace Android.Widget
 {
     public enum ToastLength
@@ -9,6 +9,8 @@ namespace Android.Widget
 
     public class Toast : Java.Lang.Object
     {
+        private static readonly List<string> shown = new List<string>();
+
         private readonly string text;
 
         private Toast(string text)
@@ -18,7 +20,29 @@ namespace Android.Widget
 
         public static Toast MakeText(Content.Context context, string text, ToastLength duration) => new Toast(text);
 
-        public void Show() => Console.WriteLine($"[toast] {text}");
+        /// <summary>
+        /// The texts of the toasts shown so far, oldest first.
+        /// </summary>
+        public static IReadOnlyList<string> Shown
+        {
+            get
+            {
+                lock (shown)
+                {
+                    return shown.ToArray();
+                }
+            }
+        }
+
+        public void Show()
+        {
+            lock (shown)
+            {
+                shown.Add(text);
+            }
+
+            Console.WriteLine($"[toast] {text}");
+        }
     }
 
     public class EditText : Views.View
