@@ -7,14 +7,6 @@ namespace PasswordManagerAccess.LastPass
 
         public string Name { get; set; }
 
-        public string Notes { get; set; }
-
-        public string Password { get; set; }
-
         public string Path { get; set; }
-
-        public string Url { get; set; }
-
-        public string Username { get; set; }
     }
 }

@@ -6,13 +6,5 @@ namespace PasswordManagerAccess.ZohoVault
         public string Id { get; set; }
 
         public string Name { get; set; }
-
-        public string Note { get; set; }
-
-        public string Password { get; set; }
-
-        public string Url { get; set; }
-
-        public string Username { get; set; }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for the third-party PasswordManagerAccess library (not served): a Zoho Vault, opened from the stand-in cloud's registered users.
+using System.Security.Cryptography;
 using PasswordManagerAccess.Common;
 using PasswordManagerAccess.ZohoVault.Ui;
 
@@ -17,11 +18,18 @@ namespace PasswordManagerAccess.ZohoVault
 
         /// <summary>
         /// Opens the user's vault; an unknown user, a wrong password or a wrong passphrase throws
-        /// BadCredentialsException.
+        /// BadCredentialsException. With KeepSession the session cookies are kept in the storage
+        /// (those already kept are used again).
         /// </summary>
         public static Vault Open(Credentials credentials, Settings settings, IUi ui, ISecureStorage storage)
         {
-            return new Vault(Cloud.Open(credentials.Username, credentials.Password, credentials.Passphrase));
+            var accounts = Cloud.Open(credentials.Username, credentials.Password, credentials.Passphrase);
+            if (settings.KeepSession)
+            {
+                storage.StoreString("cookies", storage.LoadString("cookies") ?? "session=" + Convert.ToHexString(RandomNumberGenerator.GetBytes(16)));
+            }
+
+            return new Vault(accounts);
         }
 
         /// <summary>

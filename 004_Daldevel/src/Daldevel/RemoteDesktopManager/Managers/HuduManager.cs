@@ -24,7 +24,16 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static bool GetPassword(string server, string apiKey, HuduCredential credential)
         {
             ArgumentNullException.ThrowIfNull(credential);
-            var json = WebApiHelper.GetJson(WebApiHelper.Combine(server, "api/v1/asset_passwords/" + Uri.EscapeDataString(credential.ID ?? string.Empty)), ("x-api-key", apiKey));
+            JToken json;
+            try
+            {
+                json = WebApiHelper.GetJson(WebApiHelper.Combine(server, "api/v1/asset_passwords/" + Uri.EscapeDataString(credential.ID ?? string.Empty)), ("x-api-key", apiKey));
+            }
+            catch (System.Net.Http.HttpRequestException ex) when (ex.StatusCode == System.Net.HttpStatusCode.NotFound)
+            {
+                return false;
+            }
+
             var item = json?["asset_password"] as JObject ?? json as JObject;
             if (item?["password"] == null)
             {
