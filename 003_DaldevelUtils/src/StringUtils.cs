@@ -98,12 +98,14 @@ namespace Daldevel.Utils
         }
 
         /// <summary>
-        /// Copies the protected text back into a plain string. A null value throws, as there is
-        /// no text held.
+        /// Copies the protected text back into a plain string; null when no text is held.
         /// </summary>
         public static string FromSecureString(this SecureString value)
         {
-            ArgumentNullException.ThrowIfNull(value);
+            if (value == null)
+            {
+                return null;
+            }
 
             IntPtr pointer = IntPtr.Zero;
 
