@@ -271,7 +271,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     result = DocumentTypeManager.Open(prepared, mode);
                     break;
                 case ConnectionType.WebBrowser:
-                    TrackingManager.OpenUrlNoTracking(prepared.WebBrowserUrl);
+                    TrackingManager.OpenUrlNoTracking(string.IsNullOrEmpty(prepared.WebBrowserUrl) ? prepared.HostWithPort : prepared.WebBrowserUrl);
                     result = new ConnectionResult(prepared, DataSourceID);
                     break;
                 default:
