@@ -5,9 +5,10 @@ using Daldevel.RemoteDesktopManager.Properties;
 namespace Daldevel.RemoteDesktopManager.Business.VPNOpeners
 {
     /// <summary>
-    /// Opener of the VPN kinds that need an outside VPN client or a tunnel engine (SSH, gateway,
-    /// existing session). The mobile host has neither, so the VPN is reported as not opened, with
-    /// the reason in the result, and nothing is ever open to close.
+    /// Opener of the VPN kinds the mobile app cannot open: those that need an outside VPN client
+    /// or a tunnel engine (SSH, gateway, existing session). The mobile host has neither, so the
+    /// VPN is reported as not opened, with the reason in the result, and nothing is ever open to
+    /// close.
     /// </summary>
     public class UnavailableVPNOpener : VPNOpener
     {

@@ -11,6 +11,6 @@ namespace Daldevel.RemoteDesktopManager.Business.VPNTypeDescriptors
 
         public override bool SupportCredentials => true;
 
-        protected override VPNOpener NewOpener() => new UnavailableVPNOpener(this);
+        protected override VPNOpener NewOpener() => new IntentVPNOpener(this);
     }
 }
