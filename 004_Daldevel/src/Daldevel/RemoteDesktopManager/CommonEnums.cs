@@ -239,6 +239,7 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum ILOVersion
     {
+        Default,
         Version2
     }
 
