@@ -60,6 +60,10 @@ namespace Daldevel.Tests
             Assert.Equal("admin", types.GetHostUserName(entry));
             Assert.Equal("s3cret", types.GetHostPassword(entry));
             Assert.False(types.GetHostHasPromptForCredentials(entry));
+            entry.PromptCredentials = true;
+            Assert.True(types.GetHostHasPromptForCredentials(entry));
+            Assert.False(types.PrepareCustomOpen(entry));
+            Assert.Equal("admin", types.GetHostUserName(entry));
         }
         [Fact]
         public void DataEntryCleanUpClearsAbsentKindsAndTheDefaultActionFollowsTheKinds()
