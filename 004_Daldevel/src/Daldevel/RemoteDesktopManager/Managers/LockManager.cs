@@ -423,7 +423,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 // Each encrypted value falls back to its plain counterpart only when it is null.
                 // Values already set are kept.
-                OptionManager.Options.EncryptedDataSources = OptionManager.Options.EncryptedDataSources ?? OptionManager.Options.EncryptedDataSourcesPlain;
+                // The getter never gives null once the password is known, so the data sources
+                // parked while locked are taken first, and only once.
+                var parkedDataSources = OptionManager.Options.EncryptedDataSourcesPlain;
+                OptionManager.Options.EncryptedDataSourcesPlain = null;
+                OptionManager.Options.EncryptedDataSources = parkedDataSources ?? OptionManager.Options.EncryptedDataSources;
                 OptionManager.Options.EncryptedTwoFactorDuo = OptionManager.Options.EncryptedTwoFactorDuo ?? OptionManager.Options.EncryptedTwoFactorDuoPlain;
                 OptionManager.Options.EncryptedTwoFactorYubiKey = OptionManager.Options.EncryptedTwoFactorYubiKey ?? OptionManager.Options.EncryptedTwoFactorYubiKeyPlain;
                 OptionManager.Options.EncryptedTwoFactorGoogleAuthenticator = OptionManager.Options.EncryptedTwoFactorGoogleAuthenticator ?? OptionManager.Options.EncryptedTwoFactorGoogleAuthenticatorPlain;

@@ -1,4 +1,6 @@
 using System.Collections.Concurrent;
+using System.ComponentModel;
+using System.Reflection;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
@@ -184,14 +186,25 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// One serializer per type. The (empty) attribute overrides make XmlSerializer build the
-        /// serializer itself rather than load the pregenerated assembly that [XmlSerializerAssembly]
-        /// names on the settings classes, which does not exist here.
+        /// One serializer per type. The attribute overrides make XmlSerializer build the serializer
+        /// itself rather than load the pregenerated assembly that [XmlSerializerAssembly] names on
+        /// the settings classes, which does not exist here. They also drop the [DefaultValue] of
+        /// the type's own members, so every value is written: many constructors set a value other
+        /// than the [DefaultValue], and a value left unwritten would come back as the constructor's.
         /// </summary>
         private static XmlSerializer GetSerializer(Type type, Type[] extraTypes)
         {
             var key = extraTypes == null ? type.AssemblyQualifiedName : type.AssemblyQualifiedName + "|" + string.Join("|", extraTypes.Select(t => t.AssemblyQualifiedName));
-            return Serializers.GetOrAdd(key, _ => new XmlSerializer(type, new XmlAttributeOverrides(), extraTypes ?? Type.EmptyTypes, null, null));
+            return Serializers.GetOrAdd(key, _ =>
+            {
+                var overrides = new XmlAttributeOverrides();
+                foreach (var member in type.GetMembers(BindingFlags.Public | BindingFlags.Instance).Where(m => m.IsDefined(typeof(DefaultValueAttribute), true)))
+                {
+                    overrides.Add(member.DeclaringType, member.Name, new XmlAttributes(member) { XmlDefaultValue = null });
+                }
+
+                return new XmlSerializer(type, overrides, extraTypes ?? Type.EmptyTypes, null, null);
+            });
         }
 
         #endregion

@@ -178,9 +178,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static void SaveObjectToEncryptedFile(string fileName, object value, string salt)
         {
-            using var writer = new StringWriter();
-            new XmlSerializer(value.GetType()).Serialize(writer, value);
-            File.WriteAllText(fileName, EncryptWithSalt(writer.ToString(), EncryptedFileKey, salt ?? Environment.MachineName));
+            File.WriteAllText(fileName, EncryptWithSalt(SerializationManager.SaveObjectToString(value), EncryptedFileKey, salt ?? Environment.MachineName));
         }
 
         private static byte[] SaltedKey(string passPhrase, string saltValue)

@@ -276,7 +276,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 			}
 			set
 			{
-				if (string.IsNullOrEmpty(value.FromSecureString()))
+				if (string.IsNullOrEmpty(value?.FromSecureString()))
 				{
 					this.OfflineSafePassword = string.Empty;
 				}
