@@ -6,9 +6,10 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// The content of an .rdm file: the exported entries with their attachments and handbook
     /// pages. Serialized to XML or JSON, then optionally protected with a master key. Version 1 is
     /// the legacy form (a bare entry array wrapped on read), version 2 the current one; readers
-    /// refuse anything newer.
+    /// refuse anything newer. Its XML shares the root and entry elements of a bare entry array, so
+    /// readers of either form (the personal and default-type .rdt files) read both.
     /// </summary>
-    [XmlRoot("RDMExport")]
+    [XmlRoot("ArrayOfConnection")]
     public class RDMExport
     {
         public int Version { get; set; }
@@ -19,7 +20,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// </summary>
         public string DatabaseID { get; set; } = string.Empty;
 
-        [XmlArrayItem("Connection")]
+        [XmlElement("Connection")]
         public Connection[] Connections { get; set; }
 
         public AttachmentItem[] AttachmentItems { get; set; }

@@ -1,6 +1,7 @@
 using System.Text;
 using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager.Business.Entities;
+using Daldevel.RemoteDesktopManager.Properties;
 
 namespace Daldevel.RemoteDesktopManager.Business.Helpers
 {
@@ -12,13 +13,20 @@ namespace Daldevel.RemoteDesktopManager.Business.Helpers
         /// <summary>
         /// Decrypts the content. The current format (V2) derives the key from the master key's
         /// UTF-8 bytes; the older one (V1) uses the master key as base64 key bytes when it decodes,
-        /// else as a password. The result is Success with the plain text, or Error.
+        /// else as a password. The result is Success with the plain text (plain XML as it is); a key that opens no
+        /// format throws DaldevelCryptoException.
         /// </summary>
         public static InfoDataEntity<string> Unprotect(string content, string masterKey)
         {
             if (string.IsNullOrEmpty(content) || string.IsNullOrEmpty(masterKey))
             {
                 return new InfoDataEntity<string> { Result = SaveResult.Error };
+            }
+
+            // Content that was saved without a master key is already plain.
+            if (Managers.SerializationManager.IsXml(content))
+            {
+                return new InfoDataEntity<string> { Result = SaveResult.Success, Data = content };
             }
 
             foreach (var decrypt in new Func<string>[]
@@ -43,7 +51,8 @@ namespace Daldevel.RemoteDesktopManager.Business.Helpers
                 }
             }
 
-            return new InfoDataEntity<string> { Result = SaveResult.Error };
+            // No format opens it with this key: the callers keep what they had.
+            throw new DaldevelCryptoException(MsgResources.CouldNotUnprotectContentUsingMasterKey);
         }
     }
 }
