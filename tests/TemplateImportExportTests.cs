@@ -7,6 +7,7 @@ using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.Utils;
+using Daldevel.Cryptography;
 using RemoteDesktopManager.Business.Shared.Managers;
 using Xunit;
 
@@ -17,7 +18,21 @@ namespace Daldevel.Tests
     {
         private readonly ILockService locks = ServiceContainer.Resolve<ILockService>();
 
-        private readonly string folder = Directory.CreateTempSubdirectory("daldevel-iex").FullName;
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(TestHost.Context.FilesDir.AbsolutePath, "iex-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        private static ConnectionEngine Engine => EngineCurrencyManager.DataSourceEngine;
+
+        private static Connection Saved(string name, string group, string host = "h.example", string password = "Pw-1")
+        {
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = name, Group = group, Host = host };
+            ConnectionTypeManager.SetHostPassword(entry, password);
+            ConnectionManager.SaveConnection(null, entry);
+            return entry;
+        }
+
+        private static Connection[] InVault(string name) => Engine.Connections.Where(c => c.Name == name).ToArray();
+
+        private static void Remove(string name) => InVault(name).ToList().ForEach(c => ConnectionManager.DeleteConnection(ConnectionManager.DataSource, c));
 
         public TemplateImportExportTests(ProgramFixture program)
         {
@@ -149,6 +164,50 @@ namespace Daldevel.Tests
             }
 
             Assert.False(TemplateManager.HasMyPersonalCredentialTypeTemplate());
+        }
+
+        [Fact]
+        public void RdmIsExportedAndImportedPlainWithAPasswordAndWithTheMasterKey()
+        {
+            var entry = Saved("rdm-1", "RdmSrc", "rdm-host", "Rdm-Secret");
+            try
+            {
+                var plain = Path.Combine(folder, "plain.rdm");
+                ImportExportManager.ExportToRDMFile(plain, new[] { entry }, new ConnectionExportSettings { IncludeCredentials = true }, false);
+                Assert.DoesNotContain("Rdm-Secret", File.ReadAllText(plain));
+
+                // The ID is already in the vault: the options say whether to copy or skip it.
+                var result = ImportExportManager.ImportFromRDMFile("Imported", plain, new ImportParameter { DuplicationAction = DuplicateAction.PasteGenerateNewIDAll });
+                Assert.Equal(1, result.AddCount);
+                var copy = InVault("rdm-1").Single(c => c.ID != entry.ID);
+                Assert.Equal(@"Imported\RdmSrc", copy.Group);
+                Assert.Equal("rdm-host", copy.Host);
+                Assert.Equal("Rdm-Secret", ConnectionTypeManager.GetHostPassword(copy));
+                result = ImportExportManager.ImportFromRDMFile(null, plain, new ImportParameter { DuplicationAction = DuplicateAction.PasteSkipAll });
+                Assert.Equal((0, 1), (result.AddCount, result.IgnoreCount));
+                AlertDialog.Answers.Enqueue((LocalizationManager.GetEnumText(DuplicateAction.Skip), null));
+                Assert.Equal(1, ImportExportManager.ImportFromRDMFile(null, plain).IgnoreCount);
+                Assert.Null(ImportExportManager.ImportFromRDMFile(null, plain));
+                Assert.Equal(2, InVault("rdm-1").Length);
+
+                var withPassword = Path.Combine(folder, "password.rdm");
+                ImportExportManager.ExportToRDMFile(withPassword, new[] { entry }, new ConnectionExportSettings { MasterKey = "Exp-Pass1".ToSecureString() }, false);
+                Assert.DoesNotContain("rdm-host", File.ReadAllText(withPassword));
+                Assert.Equal("rdm-host", ImportExportManager.DeserializeRDMFile(withPassword, "Exp-Pass1").Connections.Single().Host);
+                Assert.Null(ImportExportManager.DeserializeRDMFile(withPassword, "Wrong-Pass"));
+                Assert.Contains(AlertDialog.Shown, d => d.Message?.StartsWith(MsgResources.TheEnteredMasterkeyIsInvalid) == true);
+                AlertDialog.Answers.Enqueue((UIResources.butOk, "Exp-Pass1"));
+                Assert.Equal("rdm-host", ImportExportManager.ReadConnectionsFromRDMFile(withPassword).Single().Host);
+
+                var masterKey = LocalEncryptionManager.Key.EncodeToBase64String();
+                var withKey = Path.Combine(folder, "key.rdm");
+                ImportExportManager.ExportToRDMFile(withKey, new[] { entry }, new ConnectionExportSettings { MasterKey = masterKey.ToSecureString(), Version = RDMExportVersion.V1 }, false);
+                Assert.Equal("rdm-host", ImportExportManager.ReadConnectionsFromRDMFile(withKey, masterKey).Single().Host);
+            }
+            finally
+            {
+                Remove("rdm-1");
+            }
         }
     }
 }

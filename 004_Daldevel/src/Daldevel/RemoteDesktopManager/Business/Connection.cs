@@ -45,7 +45,17 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// <summary>The folders of the entry, separated by ';'; the first is its main folder unless GroupMain says otherwise.</summary>
         public string Group { get; set; } = string.Empty;
 
-        public string GroupMain { get; set; } = string.Empty;
+        /// <summary>The main folder: the one set, else the first of Group.</summary>
+        public string GroupMain
+        {
+            get => string.IsNullOrEmpty(groupMain) ? Groups.FirstOrDefault() ?? string.Empty : groupMain;
+            set => groupMain = value ?? string.Empty;
+        }
+
+        private string groupMain = string.Empty;
+
+        /// <summary>Only a main folder that was set is written.</summary>
+        public bool ShouldSerializeGroupMain() => !string.IsNullOrEmpty(groupMain);
 
         public string RepositoryID { get; set; } = string.Empty;
 

@@ -193,11 +193,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         #region Tests
 
         /// <summary>
-        /// Whether the application handles the entry's type and the data source does not exclude it.
+        /// Whether the entry's type is one the application knows and the data source does not
+        /// exclude it. (The descriptor's IsValidConnectionType is for restricted editions; the
+        /// application's own descriptor leaves it at its default, none.)
         /// </summary>
         public static bool IsTypeSupported(Connection connection, ConnectionEngine engine = null)
         {
-            if (connection == null || !ApplicationManager.Descriptor.IsValidConnectionType(connection.ConnectionType))
+            if (connection == null || !Enum.IsDefined(connection.ConnectionType))
             {
                 return false;
             }
