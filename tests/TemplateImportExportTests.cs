@@ -1,6 +1,7 @@
 using Android.App;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.CsvFormat;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
@@ -207,6 +208,82 @@ namespace Daldevel.Tests
             finally
             {
                 Remove("rdm-1");
+            }
+        }
+
+        [Fact]
+        public void RdpIsWrittenAndReadBackByBothParsersWithScreenGatewayAndRedirections()
+        {
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "rdp-1", Url = "rdp.example:3390", ScreenSize = ScreenSize.Custom, UsesPrinters = true, UsesClipboard = false };
+            entry.RDP.CustomWidth = 1024;
+            entry.RDP.CustomHeight = 768;
+            entry.RDP.GatewayHostname = "gw.example";
+            entry.RDP.GatewayUsageMethod = RDPGatewayUsageMethod.Always;
+            var file = Path.Combine(folder, "srv.rdp");
+            ImportExportManager.ExportToRDPFile(entry, file, OpenConnectionMode.Normal);
+            var text = File.ReadAllText(file);
+            Assert.Equal(text, ImportExportManager.WriteToRDP(entry, OpenConnectionMode.Normal));
+
+            var fromFile = new Connection();
+            Assert.True(ImportExportManager.ImportFromRDPFile(fromFile, file));
+            var fromBytes = new Connection();
+            Assert.True(ImportExportManager.ImportFromRDPBytes(fromBytes, System.Text.Encoding.UTF8.GetBytes(text)));
+            var fromAzure = new Connection();
+            Assert.True(ImportExportManager.ImportFromRDPStringAzure(fromAzure, text));
+            foreach (var read in new[] { fromFile, fromBytes, fromAzure, ImportExportManager.BuildRDPConnection(text, false) })
+            {
+                Assert.Equal(("rdp.example:3390", ScreenSize.Size1024x768), (read.Url, read.ScreenSize));
+                Assert.Equal(("gw.example", RDPGatewayUsageMethod.Always), (read.RDP.GatewayHostname, read.RDP.GatewayUsageMethod));
+                Assert.Equal((true, false), (read.UsesPrinters, read.UsesClipboard));
+            }
+
+            Assert.Equal("srv", fromFile.Name.Replace(".rdp", string.Empty));
+            Assert.False(ImportExportManager.ImportFromRDPFile(new Connection(), Path.Combine(folder, "missing.rdp")));
+
+            // A list export keeps the file that is there and writes beside it.
+            ImportExportManager.ExportToRDPFile(new[] { entry }, new List<string> { file }, OpenConnectionMode.Normal);
+            Assert.True(File.Exists(Path.Combine(folder, "srv (1).rdp")));
+        }
+
+        [Fact]
+        public void CsvIsImportedIntoTheVaultAndEntriesLeaveAsCsvHtmlAndXmlInPasswordZips()
+        {
+            var csv = Path.Combine(folder, "in.csv");
+            File.WriteAllText(csv, "ConnectionType,Name,Group,Host,Password\nRDPConfigured,csv-1,Csv,csv-host,Csv-Secret\n");
+            ImportExportManager.ImportFromCsv(csv, "Dest");
+            var entry = InVault("csv-1").Single();
+            try
+            {
+                Assert.Equal((@"Dest\Csv", "csv-host", "Csv-Secret"), (entry.Group, entry.Host, ConnectionTypeManager.GetHostPassword(entry)));
+                File.WriteAllText(csv, "Nothing\n");
+                ImportExportManager.ImportFromCsv(csv, null);
+                Assert.Contains(AlertDialog.Shown, d => d.Message == string.Format(MsgResources.TheFileXisEmptyOrInvalid, "in.csv"));
+
+                var hosts = Path.Combine(folder, "hosts.csv");
+                ImportExportManager.ExportToCsvFile(hosts, new[] { entry }, true);
+                Assert.Equal("csv-host", Csv.Parse(File.ReadAllText(hosts))[1][0]);
+
+                foreach (var (name, export) in new (string, Action<string, string>)[]
+                {
+                    ("full.zip", (f, p) => ImportExportManager.ExportConnectionToCsvFile(new[] { entry }, f, p)),
+                    ("entries.zip", (f, p) => ImportExportManager.ExportConnectionToXmlFile(new[] { entry }, f, p)),
+                })
+                {
+                    var file = Path.Combine(folder, name);
+                    export(file, string.Empty);
+                    Assert.False(File.Exists(file));
+                    export(file, "Zip-Pass1");
+                    var bytes = File.ReadAllBytes(file);
+                    Assert.DoesNotContain("Csv-Secret", System.Text.Encoding.UTF8.GetString(bytes));
+                    Assert.DoesNotContain("csv-host", System.Text.Encoding.UTF8.GetString(bytes));
+                    Assert.StartsWith(Path.GetFileNameWithoutExtension(name) + ".", new System.IO.Compression.ZipArchive(new MemoryStream(bytes)).Entries.Single().FullName);
+                }
+
+                Assert.Equal(3, File.ReadAllLines(FileManager.ConnectionLogFileName).Count(l => l.Contains(entry.ID.ToString()) && l.Contains("Exported")));
+            }
+            finally
+            {
+                Remove("csv-1");
             }
         }
     }

@@ -195,11 +195,16 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Asks whether the entry read from a CSV file is added to the import.
+        /// Adds an entry read from a CSV file to the current vault, as the add-entry action does;
+        /// false when no vault is open.
         /// </summary>
         public static bool AddConnection(Connection connection)
         {
-            return Ask(null, connection.Name, UIResources.lblYes, UIResources.lblNo) == Answer.Positive;
+            if (ConnectionManager.DataSource == null)
+                return false;
+
+            ConnectionManager.AddConnection(ConnectionManager.DataSource, connection);
+            return true;
         }
 
         public static SystemMessageResult ShowSystemMessage(string systemMessage)
