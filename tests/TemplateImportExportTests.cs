@@ -3,6 +3,7 @@ using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.CsvFormat;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Business.Entities;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
@@ -284,6 +285,130 @@ namespace Daldevel.Tests
             finally
             {
                 Remove("csv-1");
+            }
+        }
+
+
+        [Fact]
+        public void EntriesAndDataSourceDefinitionsRoundTripThroughStringsAndFiles()
+        {
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "str-1", Host = "str-host" };
+            Assert.Equal("str-host", ImportExportManager.ReadConnectionFromString(ImportExportManager.WriteConnectionToString(entry)).Host);
+            var text = ImportExportManager.WriteConnectionsToString(new[] { entry });
+            Assert.Equal(entry.ID, ImportExportManager.ReadConnectionsFromString(text).Single().ID);
+            Assert.Null(ImportExportManager.ReadConnectionsFromString(string.Empty));
+
+            // Pasted text: a bare entry list or a whole export.
+            try
+            {
+                Assert.Equal(1, ImportExportManager.ImportFromRDMString("Pasted", text).AddCount);
+                Assert.Equal("Pasted", InVault("str-1").Single().Group);
+                var export = ImportExportManager.ExportToRDMString(new[] { entry }, new ConnectionExportSettings(), false);
+                Assert.Equal(1, ImportExportManager.ImportFromRDMString(null, export, new ImportParameter { DuplicationAction = DuplicateAction.PasteSkipAll }).IgnoreCount);
+            }
+            finally
+            {
+                Remove("str-1");
+            }
+
+            var first = new XmlConnectionDataSource { ID = Guid.NewGuid(), Name = "Def-1", FileName = "/data/one.xml", VersionStamp = "stamp" };
+            var second = new XmlConnectionDataSource { ID = Guid.NewGuid(), Name = "Def-2", FileName = "/data/two.xml" };
+            var read = Assert.IsType<XmlConnectionDataSource>(ImportExportManager.ImportDataSourceFromSerializedString(ImportExportManager.ExportDataSourceToString(first)).Single());
+            Assert.Equal((first.ID, "/data/one.xml", string.Empty), (read.ID, read.FileName, first.VersionStamp));
+            Assert.Equal(new[] { "Def-1", "Def-2" }, ImportExportManager.ImportDataSourceFromSerializedString(ImportExportManager.ExportArrayDataSourceToString(new BaseConnectionDataSource[] { first, second })).Select(d => d.Name));
+            Assert.Null(ImportExportManager.ImportDataSourceFromSerializedString("<nonsense/>"));
+
+            var file = Path.Combine(folder, "sources.xml");
+            Assert.Throws<FileNotFoundException>(() => ImportExportManager.ExportDataSource(file, first));
+            File.WriteAllText(file, string.Empty);
+            Assert.True(ImportExportManager.ExportDataSource(file, second));
+            Assert.Equal("Def-2", ImportExportManager.ImportDataSource(file).Single().Name);
+        }
+
+        [Fact]
+        public void VncAndRdpFilesAreLinkedAndRdmFilesImported()
+        {
+            var rdp = Path.Combine(folder, "linked.rdp");
+            ImportExportManager.ExportToRDPFile(new Connection { ConnectionType = ConnectionType.RDPConfigured, Url = "link.example" }, rdp, OpenConnectionMode.Normal);
+            var vnc = Path.Combine(folder, "linked.vnc");
+            File.WriteAllText(vnc, "[connection]\nhost=vnc.example\n");
+            var rdm = Path.Combine(folder, "linked-in.rdm");
+            ImportExportManager.ExportToRDMFile(rdm, new[] { new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "linked-in", Host = "in.example" } }, new ConnectionExportSettings(), false);
+            try
+            {
+                // Asked once: "link" for the .rdp file.
+                AlertDialog.Answers.Enqueue((MsgResources.LinkToRDPfile, null));
+                Assert.True(ImportExportManager.ImportOrLinkFiles(new[] { rdp, vnc, rdm }, "Links"));
+                var linkedRdp = InVault("linked").Single(c => c.ConnectionType == ConnectionType.RDPConfigured);
+                Assert.Equal((rdp, (int)RDPMode.Files, "Links"), (linkedRdp.RDPFileName, linkedRdp.SubMode, linkedRdp.Group));
+                Assert.Equal(vnc, InVault("linked").Single(c => c.ConnectionType == ConnectionType.VNC).VNC.ConfigFileName);
+                Assert.Equal(@"Links", InVault("linked-in").Single().Group);
+
+                // Imported rather than linked: the .rdp content is read.
+                Assert.True(ImportExportManager.ImportOrLinkFiles(new[] { rdp }, null, false));
+                Assert.Contains(InVault("linked"), c => c.Url == "link.example");
+                Assert.False(ImportExportManager.ImportOrLinkFiles(new[] { rdp }, null));
+            }
+            finally
+            {
+                Remove("linked");
+                Remove("linked-in");
+            }
+        }
+
+
+        [Fact]
+        public void RdxCarriesTwoVaultsUnderAPassword()
+        {
+            var settings = new ConnectionExportSettings { IncludeCredentials = true };
+            var vaults = new[]
+            {
+                ImportExportManager.ConvertToRDMVaultExport(new RepositoryEntity { ID = Guid.NewGuid(), Name = "Vault-A" }, new[] { new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "rdx-a" } }, settings, Engine, false),
+                ImportExportManager.ConvertToRDMVaultExport(new RepositoryEntity { ID = Guid.NewGuid(), Name = "Vault-B" }, new[] { new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "rdx-b" } }, settings, Engine, false),
+            };
+            var file = Path.Combine(folder, "two.rdx");
+            File.WriteAllText(file, ImportExportManager.ProtectRDMVaultExports("Rdx-Pass1".ToSecureString(), vaults));
+            Assert.DoesNotContain("Vault-A", File.ReadAllText(file));
+
+            var read = ImportExportManager.GetRDMVaultExportsFromFile(file, "Rdx-Pass1");
+            Assert.Equal(new[] { "Vault-A", "Vault-B" }, read.Select(v => v.VaultName));
+            Assert.Equal(new[] { "rdx-a", "rdx-b" }, read.Select(v => v.RDMExport.Connections.Single().Name));
+            Assert.All(read, v => Assert.Equal("two.rdx", v.RDMExport.Connections.Single().ImportSource));
+            Assert.Empty(ImportExportManager.GetRDMVaultExportsFromFile(file, "Wrong-Pass"));
+            Assert.Empty(ImportExportManager.GetRDMVaultExportsFromFile(Path.Combine(folder, "missing.rdx")));
+        }
+
+        [Fact]
+        public void SessionListImportCreatesFoldersHandlesDuplicatesAndProtectsClearTextSecrets()
+        {
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "menu-1", Group = @"Menu\Deep", Host = "menu-host" };
+            try
+            {
+                Assert.True(SessionMenuManager.SelectImportSessionList(Engine, new RDMImport { Connections = new[] { entry } }));
+                Assert.NotNull(Engine.FindConnectionGroup("Menu", true));
+                Assert.NotNull(Engine.FindConnectionGroup(@"Menu\Deep", true));
+                Assert.Equal("menu-host", InVault("menu-1").Single().Host);
+
+                // The same entry again: cancelled, then copied under a new ID.
+                var again = entry.Clone(false, true);
+                again.ID = entry.ID;
+                Assert.False(SessionMenuManager.SelectImportSessionList(Engine, new RDMImport { Connections = new[] { again } }));
+                AlertDialog.Answers.Enqueue((LocalizationManager.GetEnumText(DuplicateAction.Duplicate), null));
+                Assert.True(SessionMenuManager.SelectImportSessionList(Engine, new RDMImport { Connections = new[] { again } }));
+                Assert.Equal(2, InVault("menu-1").Length);
+
+                // Clear-text secrets of an imported entry are kept in their protected fields only.
+                var clear = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "menu-clear", ClearTextPassword = "Clear-Pass1" };
+                Assert.Equal(1, ImportExportManager.ImportFromRDMString(null, ImportExportManager.WriteConnectionsToString(new[] { clear })).AddCount);
+                var saved = InVault("menu-clear").Single();
+                Assert.Equal((string.Empty, "Clear-Pass1"), (saved.ClearTextPassword, ConnectionTypeManager.GetHostPassword(saved)));
+            }
+            finally
+            {
+                Remove("menu-1");
+                Remove("menu-clear");
+                Remove("Deep");
+                Remove("Menu");
             }
         }
     }
