@@ -411,5 +411,23 @@ namespace Daldevel.Tests
                 Remove("Menu");
             }
         }
+
+
+        private sealed class CsvLikeImporter : global::RemoteDesktopManager.AddOn.ISessionImportAddOn
+        {
+            public Guid AddOnID { get; init; }
+
+            public string Name => "Importer";
+        }
+
+        [Fact]
+        public void AddOnImportersAreRegisteredOnlyWithAnID()
+        {
+            var importer = new CsvLikeImporter { AddOnID = Guid.NewGuid() };
+            ImportExportManager.RegisterAddOn(new CsvLikeImporter(), true);
+            ImportExportManager.RegisterAddOn(null, true);
+            ImportExportManager.RegisterAddOn(importer, true);
+            Assert.Same(importer, Assert.Single(ImportExportManager.ImportAddOns, a => a is CsvLikeImporter));
+        }
     }
 }
