@@ -23,7 +23,12 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum HtmlExportMode
     {
-        Interactive
+        Interactive,
+
+        /// <summary>
+        /// A page written to a file: hidden values are encrypted with the export password.
+        /// </summary>
+        File
     }
 
     public enum ImportCreationSource

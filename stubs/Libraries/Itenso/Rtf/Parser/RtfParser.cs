@@ -1,4 +1,4 @@
-// Stand-in for the third-party Itenso.Rtf library (not served): an RTF tokenizer for groups, control words, control symbols, \'hh bytes and \u characters.
+// Stand-in for the third-party Itenso.Rtf library (not served): its parser, handing the tokenizing and decoding to the served RtfPipe package.
 using System.Text;
 
 namespace Itenso.Rtf.Parser
@@ -23,180 +23,68 @@ namespace Itenso.Rtf.Parser
         public bool IgnoreContentAfterRootGroup { get; set; }
 
         /// <summary>
-        /// Unbalanced braces or content before the first group throw FormatException.
+        /// Tells the listeners of RtfPipe's tokens: groups, text (with \'hh bytes and \u
+        /// characters decoded) and control words. Unbalanced braces or content before the first
+        /// group throw FormatException.
         /// </summary>
         public void Parse(IRtfSource source)
         {
-            var reader = source.Reader;
-            var text = new StringBuilder();
-            var bytes = new List<byte>();
-            var encoding = Encoding.GetEncoding(1252);
             int depth = 0;
-            int skipAfterUnicode = 0;
-
-            void FlushBytes()
-            {
-                if (bytes.Count > 0)
-                {
-                    text.Append(encoding.GetString(bytes.ToArray()));
-                    bytes.Clear();
-                }
-            }
-
-            void FlushText()
-            {
-                FlushBytes();
-                if (text.Length > 0)
-                {
-                    var element = new RtfText(text.ToString());
-                    text.Clear();
-                    Notify(l => l.TextFound(element));
-                }
-            }
-
             Notify(l => l.ParseBegin());
-            int c;
-            while ((c = reader.Read()) != -1)
+            foreach (var token in new RtfPipe.Parser(source.Reader).Tokens())
             {
-                char ch = (char)c;
-                if (ch == '{' || ch == '}')
+                switch (token)
                 {
-                    FlushText();
-                    if (ch == '{')
-                    {
+                    case RtfPipe.Group:
                         depth++;
                         Notify(l => l.GroupBegin());
-                        continue;
-                    }
-
-                    if (--depth < 0)
-                    {
-                        throw new FormatException("Unbalanced '}' in RTF.");
-                    }
-
-                    Notify(l => l.GroupEnd());
-                    if (depth == 0 && IgnoreContentAfterRootGroup)
-                    {
                         break;
-                    }
+                    case RtfPipe.GroupEnd:
+                        if (--depth < 0)
+                        {
+                            throw new FormatException("Unbalanced '}' in RTF.");
+                        }
 
-                    continue;
+                        Notify(l => l.GroupEnd());
+                        break;
+                    case RtfPipe.TextToken text when depth > 0:
+                        Notify(l => l.TextFound(new RtfText(text.Value)));
+                        break;
+                    case RtfPipe.IWord word when depth > 0:
+                        var tag = ToTag(word);
+                        Notify(l => l.TagFound(tag));
+                        break;
+                    case RtfPipe.TextToken:
+                    case RtfPipe.IWord:
+                        throw new FormatException("RTF content outside of a group.");
                 }
 
-                if (ch == '\r' || ch == '\n')
-                {
-                    continue;
-                }
-
-                if (ch != '\\')
-                {
-                    if (skipAfterUnicode > 0)
-                    {
-                        skipAfterUnicode--;
-                        continue;
-                    }
-
-                    FlushBytes();
-                    text.Append(ch);
-                    continue;
-                }
-
-                int next = reader.Read();
-                if (next == -1)
+                if (depth == 0 && IgnoreContentAfterRootGroup)
                 {
                     break;
                 }
-
-                char symbol = (char)next;
-                if (symbol == '\'')
-                {
-                    var hex = new string(new[] { (char)reader.Read(), (char)reader.Read() });
-                    if (skipAfterUnicode > 0)
-                    {
-                        skipAfterUnicode--;
-                        continue;
-                    }
-
-                    bytes.Add(Convert.ToByte(hex, 16));
-                    continue;
-                }
-
-                if (!char.IsAsciiLetter(symbol))
-                {
-                    switch (symbol)
-                    {
-                        case '\\':
-                        case '{':
-                        case '}':
-                            FlushBytes();
-                            text.Append(symbol);
-                            break;
-                        case '~':
-                            FlushBytes();
-                            text.Append('\u00A0');
-                            break;
-                        case '\r':
-                        case '\n':
-                            FlushText();
-                            Notify(l => l.TagFound(new RtfTag("par", null)));
-                            break;
-                        default:
-                            FlushText();
-                            var control = new RtfTag(symbol.ToString(), null);
-                            Notify(l => l.TagFound(control));
-                            break;
-                    }
-
-                    continue;
-                }
-
-                var name = new StringBuilder().Append(symbol);
-                while (char.IsAsciiLetter((char)reader.Peek()))
-                {
-                    name.Append((char)reader.Read());
-                }
-
-                var value = new StringBuilder();
-                if (reader.Peek() == '-' || char.IsAsciiDigit((char)reader.Peek()))
-                {
-                    value.Append((char)reader.Read());
-                    while (char.IsAsciiDigit((char)reader.Peek()))
-                    {
-                        value.Append((char)reader.Read());
-                    }
-                }
-
-                if (reader.Peek() == ' ')
-                {
-                    reader.Read();
-                }
-
-                var tag = new RtfTag(name.ToString(), value.Length > 0 ? value.ToString() : null);
-                if (tag.Name == "u" && tag.HasValue)
-                {
-                    // The character that follows stands in for readers without Unicode; skip it.
-                    FlushBytes();
-                    text.Append((char)(short)tag.ValueAsNumber);
-                    skipAfterUnicode = 1;
-                    continue;
-                }
-
-                if (tag.Name == "ansicpg" && tag.HasValue)
-                {
-                    encoding = Encoding.GetEncoding(tag.ValueAsNumber);
-                }
-
-                FlushText();
-                Notify(l => l.TagFound(tag));
             }
 
-            FlushText();
             if (depth != 0)
             {
                 throw new FormatException("Unbalanced '{' in RTF.");
             }
 
             Notify(l => l.ParseEnd());
+        }
+
+        /// <summary>
+        /// RtfPipe reads "\ulnone" as underline off, given back here as Itenso's "\ulnone".
+        /// </summary>
+        private static RtfTag ToTag(RtfPipe.IWord word)
+        {
+            return word switch
+            {
+                RtfPipe.ControlWord<bool> { Name: "ul", Value: false } => new RtfTag("ulnone", null),
+                RtfPipe.ControlWord<bool> flag => new RtfTag(flag.Name, flag.Value ? null : "0"),
+                RtfPipe.ControlWord<int> number => new RtfTag(number.Name, number.Value.ToString()),
+                _ => new RtfTag(word.Name, null)
+            };
         }
 
         private void Notify(Action<IRtfParserListener> action)
