@@ -3,6 +3,7 @@ using System.Security;
 using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.Options;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using Xunit;
@@ -56,6 +57,48 @@ namespace Daldevel.Tests
             Assert.Contains("crypto.subtle.decrypt", html);
             Assert.DoesNotContain("%PleaseEnterThePassword%", html);
             Assert.Contains("<style type=\"text/css\">", html);
+        }
+        [Fact]
+        public void GridClipboardReportsInventoryAndRtfGiveTheirPages()
+        {
+            var grid = HtmlExportManager.ExportDataGridView(new DataGridViewTemplateModel { Title = "Grid", Columns = new[] { "Name" }, Rows = new[] { new[] { "a<b" } } });
+            Assert.Contains("<td class=\"data-section--value\">a&lt;b</td>", grid);
+            Assert.Contains("<style type=\"text/css\">body", grid);
+
+            var delay = new ClipboardDelayConfiguration("keepass.exe", "Vault") { Enabled = true };
+            var clipboard = System.Text.Encoding.UTF8.GetString(HtmlExportManager.CreateClipboardDiagnosticReport(-5, ClipboardCopyMethod.Secure, CredentialCopyOptionMode.Default,
+                Array.Empty<ClipboardRequesterInformation>(), new[] { new ClipboardRequesterInformation { Id = 7, Name = "Notes" } }, Array.Empty<ClipboardBlacklistConfiguration>(), new[] { delay }));
+            Assert.Contains("(5)</td>", clipboard);
+            Assert.Contains("<td>Notes</td>", clipboard);
+            Assert.Contains("<td>Vault</td>", clipboard);
+
+            var reports = ServiceContainer.Resolve<IReportService>();
+            foreach (var property in typeof(IReportService).GetProperties().Where(p => p.Name.EndsWith("Template")))
+            {
+                var template = reports.GetResourceContent((string)property.GetValue(reports));
+                var page = global::HandlebarsDotNet.Handlebars.Compile(template)(new { Title = property.Name, Columns = new[] { "User" }, Rows = new[] { new[] { "<bob>" } } });
+                Assert.Contains("<td class=\"data-section--value\">&lt;bob&gt;</td>", page);
+            }
+
+            var inventory = InventoryManager.GetSystemInformationHtml(new InventorySystemInformation
+            {
+                System = new RemoteSystem { Name = "PC1", Manufacturer = "Acme", TotalPhysicalMemory = 2048 },
+                OperatingSystem = new RemoteOperatingSystem { Caption = "Windows" },
+                LogicalDrives = new[] { new RemoteLogicalDrive { Name = "C:", Size = 1024 } },
+            }, "Inventory <x>");
+            Assert.Contains("Inventory &lt;x&gt;", inventory);
+            Assert.Contains("Acme", inventory);
+            Assert.Contains("C:", inventory);
+            Assert.Contains(".title2", inventory);
+
+            var rtfService = ServiceContainer.Resolve<IRtfHelperService>();
+            const string rtf = @"{\rtf1\ansi\ansicpg1252{\fonttbl{\f0 Arial;}}Caf\'e9 \b bold\b0  \ul u\ulnone\par \u8364?}";
+            Assert.Equal("Café bold u\r\n€", rtfService.ToText(rtf));
+            Assert.Equal("Café <b>bold</b> <u>u</u>\r\n€", rtfService.ToHtml(rtf));
+            Assert.Equal("{\\rtf1 broken", rtfService.ToText("{\\rtf1 broken"));
+            Assert.Equal(string.Empty, rtfService.ToHtml("{\\rtf1 broken"));
+
+            Assert.False(string.IsNullOrEmpty(Daldevel.RemoteDesktopManager.Kernel.DiagnosticService.CreateDiagnosticReport()));
         }
     }
 }
