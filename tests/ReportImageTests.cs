@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Sockets;
 using System.Security;
 using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager;
@@ -99,6 +100,75 @@ namespace Daldevel.Tests
             Assert.Equal(string.Empty, rtfService.ToHtml("{\\rtf1 broken"));
 
             Assert.False(string.IsNullOrEmpty(Daldevel.RemoteDesktopManager.Kernel.DiagnosticService.CreateDiagnosticReport()));
+        }
+        [Fact]
+        public void EntriesGetTheirIconsAndCustomImagesAreKept()
+        {
+            var images = ServiceContainer.Resolve<IImageService>();
+            Assert.Equal(32, images.GetDefaultLargeImage(ConnectionType.RDPConfigured, null).Width);
+            Assert.Equal(16, images.GetDefaultSmallImage(ConnectionType.RDPConfigured, null).Width);
+            Assert.False(string.IsNullOrEmpty(images.GetDefaultSvgName(ConnectionType.RDPConfigured, null, null)));
+            var entries = Entries();
+            Assert.Null(ImageManager.GetMediumImage(entries[0]));
+            entries[0].Image = new Daldevel.Drawing.Image(200, 200).ToByteArray();
+            Assert.InRange(ImageManager.GetMediumImage(entries[0]).Width, 24, 199);
+
+            images.LoadConnectionImages();
+            var rdpIndex = images.GetImageIndex(entries[0]);
+            Assert.InRange(rdpIndex, 0, images.LargeImageList.Images.Count - 1);
+            Assert.Equal(rdpIndex, images.GetImageIndex(new Connection { ConnectionType = ConnectionType.RDPConfigured }));
+            Assert.NotEqual(rdpIndex, images.GetImageIndex(entries[2]));
+            Assert.Equal(-1, images.GetImageIndex(null));
+
+            var custom = new Connection { Name = "Logo", ImageName = "LogoRed" };
+            ServiceContainer.Resolve<ICustomImageService>().SaveImage(custom);
+            Assert.Contains(CustomImageManager.Images, c => c.ID == custom.ID);
+            CustomImageManager.DeleteImage(custom);
+            Assert.DoesNotContain(CustomImageManager.Images, c => c.ID == custom.ID);
+        }
+
+        [Fact]
+        public void TheTenPalettesNameTheirColours()
+        {
+            var definitions = CustomImageManager.Definitions;
+            Assert.Equal(new[] { "Blue", "Forest", "Green", "Grey", "Orange", "Purple", "Red", "Royal", "Yellow", "Black" }, definitions.Select(d => d.Name));
+            Assert.All(definitions, d => Assert.Equal(ImagePaletteManager.ToHexColor(ImagePaletteManager.GetPaletteColorAsColor(d.ImagePaletteType), false), d.ColorHex));
+            Assert.Equal(ImagePaletteType.PaletteRed, CustomImageManager.GetCustomImagePaletteType("ServerRed"));
+            Assert.Equal("Server", CustomImageManager.GetCustomSvgName("ServerRed"));
+            Assert.Equal("000000", CustomImageManager.GetCustomImageColorHex("Server"));
+            Assert.Equal(string.Empty, CustomImageManager.ExtractColorName("Server"));
+            Assert.Null(CustomImageManager.ExtractColorName(null));
+            Assert.Equal(0, CustomImageManager.GetCustomLargesImages().Length % definitions.Length);
+        }
+
+        [Fact]
+        public void SvgsRenderThroughTheHostAndFaviconsAreFetched()
+        {
+            var bitmap = ImageHelper.SvgToBitmap(TestHost.Context.Resources, "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"10\" height=\"10\"/>", 48);
+            Assert.Equal(48, bitmap.Width);
+            Assert.Null(ImageHelper.SvgToBitmap(TestHost.Context.Resources, "<html/>", 48));
+
+            var png = new Daldevel.Drawing.Image(16, 16).ToByteArray();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var server = Task.Run(() =>
+            {
+                using var client = listener.AcceptTcpClient();
+                using var stream = client.GetStream();
+                var request = new StreamReader(stream).ReadLine();
+                var header = System.Text.Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Type: image/png\r\nContent-Length: {png.Length}\r\nConnection: close\r\n\r\n");
+                stream.Write(header);
+                stream.Write(png);
+                return request;
+            });
+            var fallback = new Daldevel.Drawing.Image(1, 1);
+            var favicon = ServiceContainer.Resolve<IImageService>().GetFavicon($"http://127.0.0.1:{port}/some/page", fallback);
+            listener.Stop();
+            Assert.StartsWith("GET /favicon.ico ", server.Result);
+            Assert.NotSame(fallback, favicon);
+            Assert.Equal(16, favicon.Width);
+            Assert.Same(fallback, ServiceContainer.Resolve<IImageService>().GetFavicon("about:blank", fallback));
         }
     }
 }

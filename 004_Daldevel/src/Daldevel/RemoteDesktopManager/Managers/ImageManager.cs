@@ -92,13 +92,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Reads the whole stream in one call. The stream must support Length, and its position
-        /// must be at the start.
+        /// Reads the stream from its position to its end.
         /// </summary>
         public static DevoImage GetImageFromStream(System.IO.Stream stream)
         {
-            var bytes = new byte[stream.Length];
-            stream.Read(bytes, 0, bytes.Length);
+            using var buffer = new System.IO.MemoryStream();
+            stream.CopyTo(buffer);
+            var bytes = buffer.ToArray();
             return GetImageFromImageBytes(bytes, bytes.Length);
         }
 
