@@ -1,4 +1,5 @@
 using Android.Runtime;
+using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 
 namespace Daldevel.RemoteDesktopManager.Droid
@@ -29,6 +30,10 @@ namespace Daldevel.RemoteDesktopManager.Droid
             // With no application password the sensitive settings are opened at once; with one,
             // the program starts locked until the user unlocks it.
             ServiceContainer.Resolve<ILockService>().EnsureLockedIfNeeded();
+
+            // The settings as started are written at once, so a first start leaves all four
+            // files (the sensitive one only when it is open).
+            OptionManager.SaveAllOptions();
         }
 
         public override void OnTerminate()
