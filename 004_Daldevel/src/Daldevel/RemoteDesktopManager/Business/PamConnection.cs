@@ -18,6 +18,9 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public bool LastHeartbeatSuccessful { get; set; }
 
+        /// <summary>Whether the password is reset every <see cref="ScheduleFrequency"/> <see cref="ScheduleFrequencyUnit"/>s.</summary>
+        public Daldevel.Server.Managers.Pam.Enums.ResetPasswordScheduleMode ResetPasswordScheduleMode { get; set; }
+
         /// <summary>How many <see cref="ScheduleFrequencyUnit"/>s pass between two password resets.</summary>
         public int ScheduleFrequency { get; set; }
 
