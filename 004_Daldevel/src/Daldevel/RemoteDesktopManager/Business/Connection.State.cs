@@ -31,10 +31,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         [XmlIgnore]
         public DaldevelGatewaySessionMetadata DaldevelGatewaySessionMetadata { get; set; }
 
-        /// <summary>Whether the entry opens the RemoteApp program of that name (case ignored).</summary>
+        /// <summary>Whether the entry opens the RemoteApp program of that name (case ignored); no name is the whole desktop.</summary>
         public bool IsRemoteApp(string remoteAppName)
         {
-            return !string.IsNullOrEmpty(RemoteAppName) && string.Equals(RemoteAppName, remoteAppName, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(RemoteAppName ?? string.Empty, remoteAppName ?? string.Empty, StringComparison.OrdinalIgnoreCase);
         }
     }
 

@@ -250,10 +250,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Opens the entry: the before-connect events run (a refusal stops it), a prepared copy is
-        /// opened - a document in the device's viewer for it, a web page in the device's browser,
-        /// any other session by the host, which the "connection opened" broadcast of the tracked
-        /// session tells - and the after-connect events run. Returns the session, null when it did
+        /// Opens the entry: the before-connect events run (a refusal stops it), its VPN opens (one
+        /// that doesn't open stops it), a prepared copy is opened - a document in the device's
+        /// viewer for it, a web page in the device's browser, any other session inside the app by
+        /// the host, which the "connection opened" broadcast of the tracked session tells - and
+        /// the after-connect events run. Returns the session, null when it did
         /// not open.
         /// </summary>
         public static ConnectionResult OpenConnection(Connection connection, OpenConnectionMode mode = OpenConnectionMode.Default)
@@ -264,6 +265,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
 
             var prepared = Prepare(connection);
+            VpnResult vpn = null;
+            if (VPNManager.GetInheritedVPNMode(prepared) == VPNMode.Exclusive)
+            {
+                VPNManager.ApplyInheritedVPN(prepared);
+                vpn = VPNManager.OpenVPN(prepared);
+                if (vpn is not { Opened: true })
+                {
+                    return null;
+                }
+            }
+
             ConnectionResult result;
             switch (prepared.ConnectionType)
             {
@@ -275,7 +287,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     result = new ConnectionResult(prepared, DataSourceID);
                     break;
                 default:
-                    result = new ConnectionResult(prepared, DataSourceID);
+                    result = new EmbeddedConnectionResult(prepared, DataSourceID);
                     break;
             }
 
@@ -284,7 +296,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return null;
             }
 
-            OpenedConnectionManager.AddOpenedConnection(new ConnectionWatcher(result));
+            OpenedConnectionManager.AddOpenedConnection(new ConnectionWatcher(result, vpn));
             EventManager.ExecuteOnAfterConnect(prepared);
             return result;
         }

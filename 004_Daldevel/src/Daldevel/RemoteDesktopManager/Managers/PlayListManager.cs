@@ -246,9 +246,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return connection;
         }
 
+        /// <summary>
+        /// The files a play list may be kept in, in the current data source's PlayLists folder:
+        /// its name made safe for a file name, then its name as it is (older files).
+        /// </summary>
         private static System.Collections.Generic.IEnumerable<string> GetPlayListFileNames(string name)
         {
-            return null;
+            string folder = IOPath.Combine(FileManager.CurrentDataSourceDirectory, "PlayLists");
+            string safeName = string.Concat(name.Select(c => IOPath.GetInvalidFileNameChars().Contains(c) ? '_' : c));
+            return new[] { safeName, name }.Distinct().Select(fileName => IOPath.Combine(folder, fileName + ".xml"));
         }
 
         private static bool IsExcluded(string name)
