@@ -59,8 +59,8 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
             // Prompt list layout as used here: [0] caption, [1] message, [2] field descriptions.
             // Fewer than three entries throws.
             var prompts = promptObj.LST;
-            viewModel.ReceiveData(prompts[0].GetValue()?.ToString() ?? string.Empty);
-            viewModel.ReceiveData(prompts[1].GetValue()?.ToString() ?? string.Empty);
+            viewModel.ReceiveData(prompts[0].GetValue()?.ToString() ?? string.Empty, true);
+            viewModel.ReceiveData(prompts[1].GetValue()?.ToString() ?? string.Empty, true);
 
             var properties = prompts[2].GetValue() as Daldevel.NetworkManagement.WinRM.Models.PSObject;
             if (properties?.LST != null)

@@ -53,10 +53,11 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
                 // "b" it sends ["a","b"].
                 obj[propInfo.getProperty("name")] = valueList.ToArray();
                 viewModel.WinRmConnection.send_prompt_response(viewModel.RunningCommandId, obj);
-                // Switches the current state back to RunCommand without entering it, because the
-                // RunCommand loop further up the call stack is still running.
-                powerShellSM.ChangeState(powerShellSM.RunCommandState, shouldEnter: false);
             }
+
+            // Switches the current state back to RunCommand without entering it, because the
+            // RunCommand loop further up the call stack is still running.
+            powerShellSM.ChangeState(powerShellSM.RunCommandState, shouldEnter: false);
         }
      
         public override void Release()

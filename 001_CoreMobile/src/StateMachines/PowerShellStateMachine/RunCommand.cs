@@ -56,7 +56,7 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
                     WriteOutput(output.stderr, runCommandModel.NewLine, true);
                 }
 
-                if (output.stdout.Length > 0)
+                if (output.stdout?.Length > 0)
                 {
                     WriteOutput(output.stdout, runCommandModel.NewLine, false);
                 }
