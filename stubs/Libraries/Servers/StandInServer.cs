@@ -1,8 +1,9 @@
-// Stand-in for the outside password servers the managers call (TeamPass, Password Manager Pro, CyberArk AIM, Hudu): an HTTP listener on 127.0.0.1 at a free port answering JSON.
+// Stand-in for the outside servers the managers call (TeamPass, Password Manager Pro, CyberArk AIM, Hudu, WebDAV): an HTTP listener on 127.0.0.1 at a free port answering JSON, XML or raw bytes.
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
+using System.Xml.Linq;
 
 namespace Daldevel.Servers
 {
@@ -34,7 +35,7 @@ namespace Daldevel.Servers
             listener.Close();
         }
 
-        /// <summary>The status and the body (serialised to JSON) that answer the request.</summary>
+        /// <summary>The status and the body that answer the request: bytes as they are, XML as a document, anything else as JSON.</summary>
         protected abstract (HttpStatusCode Status, object Body) Answer(HttpListenerRequest request);
 
         private async Task Serve()
@@ -52,9 +53,14 @@ namespace Daldevel.Servers
                 }
 
                 var (status, body) = Failure is HttpStatusCode failure ? (failure, new { }) : Answer(context.Request);
-                byte[] bytes = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(body));
+                var (bytes, type) = body switch
+                {
+                    byte[] raw => (raw, "application/octet-stream"),
+                    XDocument xml => (Encoding.UTF8.GetBytes(xml.ToString()), "application/xml"),
+                    _ => (Encoding.UTF8.GetBytes(JsonSerializer.Serialize(body)), "application/json")
+                };
                 context.Response.StatusCode = (int)status;
-                context.Response.ContentType = "application/json";
+                context.Response.ContentType = type;
                 await context.Response.OutputStream.WriteAsync(bytes);
                 context.Response.Close();
             }

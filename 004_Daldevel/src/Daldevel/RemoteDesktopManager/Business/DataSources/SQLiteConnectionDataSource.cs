@@ -20,8 +20,14 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         private SqliteTransaction batchTransaction;
         private DataSourceUpgrader upgrader;
 
-        /// <summary>The path of the database file; it is created when first opened.</summary>
+        /// <summary>
+        /// The path of the file, created when first written; a name without a folder is a file in
+        /// the app's data sources folder (the default: the source's ID).
+        /// </summary>
         public string FileName { get; set; } = string.Empty;
+
+        [XmlIgnore]
+        public string FilePath => Path.IsPathRooted(FileName) ? FileName : Path.Combine(FileManager.GetDataSourcesDirectory(), FileName);
 
         [XmlIgnore]
         public override DataSourceType DataSourceType => DataSourceType.SQLITE;
@@ -34,6 +40,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         [XmlIgnore]
         public override DataSourceUpgrader Upgrader => upgrader ??= new DataSourceUpgrader(ReadSchemaVersion, CreateTables);
+
+        public override void SetDefaultSettings()
+        {
+            FileName = ID + ".db";
+        }
 
         protected internal override Connection[] ReadAll(string collection)
         {
@@ -111,13 +122,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 throw NotConnected();
             }
 
-            string directory = Path.GetDirectoryName(Path.GetFullPath(FileName));
+            string directory = Path.GetDirectoryName(FilePath);
             if (!string.IsNullOrEmpty(directory))
             {
                 Directory.CreateDirectory(directory);
             }
 
-            var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = FileName, Pooling = false }.ToString());
+            var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = FilePath, Pooling = false }.ToString());
             connection.Open();
             return connection;
         }

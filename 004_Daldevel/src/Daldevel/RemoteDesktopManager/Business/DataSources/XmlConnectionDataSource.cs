@@ -13,8 +13,14 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         private XmlConnectionDataSourceFile content;
 
-        /// <summary>The path of the XML file; it is created by the first save.</summary>
+        /// <summary>
+        /// The path of the file, created when first written; a name without a folder is a file in
+        /// the app's data sources folder (the default: the source's ID).
+        /// </summary>
         public string FileName { get; set; } = string.Empty;
+
+        [XmlIgnore]
+        public string FilePath => Path.IsPathRooted(FileName) ? FileName : Path.Combine(FileManager.GetDataSourcesDirectory(), FileName);
 
         [XmlIgnore]
         public override DataSourceType DataSourceType => DataSourceType.XML;
@@ -23,7 +29,12 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public override bool IsReady => !string.IsNullOrWhiteSpace(FileName);
 
         [XmlIgnore]
-        public override bool IsReadOnly => File.Exists(FileName) && new FileInfo(FileName).IsReadOnly;
+        public override bool IsReadOnly => File.Exists(FilePath) && new FileInfo(FilePath).IsReadOnly;
+
+        public override void SetDefaultSettings()
+        {
+            FileName = ID + ".xml";
+        }
 
         protected internal override Connection[] ReadAll(string collection)
         {
@@ -85,31 +96,31 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 throw NotConnected();
             }
 
-            if (!File.Exists(FileName) || new FileInfo(FileName).Length == 0)
+            if (!File.Exists(FilePath) || new FileInfo(FilePath).Length == 0)
             {
                 return new XmlConnectionDataSourceFile();
             }
 
-            using var stream = File.OpenRead(FileName);
+            using var stream = File.OpenRead(FilePath);
             return (XmlConnectionDataSourceFile)fileSerializer.Deserialize(stream) ?? new XmlConnectionDataSourceFile();
         }
 
         /// <summary>Writes to a temporary file first, so a failed write leaves the old file whole.</summary>
         private void WriteFile(XmlConnectionDataSourceFile file)
         {
-            string directory = Path.GetDirectoryName(Path.GetFullPath(FileName));
+            string directory = Path.GetDirectoryName(FilePath);
             if (!string.IsNullOrEmpty(directory))
             {
                 Directory.CreateDirectory(directory);
             }
 
-            string temporary = FileName + ".tmp";
+            string temporary = FilePath + ".tmp";
             using (var stream = File.Create(temporary))
             {
                 fileSerializer.Serialize(stream, file);
             }
 
-            File.Move(temporary, FileName, true);
+            File.Move(temporary, FilePath, true);
         }
     }
 

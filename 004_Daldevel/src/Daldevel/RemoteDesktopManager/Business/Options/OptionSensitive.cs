@@ -62,6 +62,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [XmlArrayItem(typeof(S3ConnectionDataSource))]
         [XmlArrayItem(typeof(SFTPConnectionDataSource))]
         [XmlArrayItem(typeof(SQLServerConnectionDataSource))]
+        [XmlArrayItem(typeof(SQLiteConnectionDataSource))]
         [XmlArrayItem(typeof(WebDavConnectionDataSource))]
         [XmlArrayItem(typeof(XmlConnectionDataSource))]
         [XmlArrayItem(typeof(HubConnectionDataSource))]
