@@ -106,8 +106,10 @@ namespace Daldevel.Tests
             Assert.False(migration.MigrateDataSource(added.Engine));
 
             var privateVault = ServiceContainer.Resolve<IPrivateConnectionService>();
-            Assert.Equal(PrivateConnectionManager.IsSupported(added), privateVault.IsSupported(added));
-            Assert.Same(privateVault.Engine?.DataSource, privateVault.PrivateDataSource);
+            Assert.True(privateVault.IsSupported());
+            privateVault.SaveConnectionContent(SerializationManager.SaveObjectToString(new Connection { Name = "mine", ConnectionType = ConnectionType.SSHShell }));
+            Assert.Single(privateVault.FindConnectionIDByName(new PrivateVaultSearchParameter { SearchString = "MI*" }).ConnectionIDs);
+            Assert.DoesNotContain(added.Engine.Connections, c => c.Name == "mine");
 
             OptionManager.LoadSensitiveOptions();
             var reopened = (XmlConnectionDataSource)dataSources.FindDataSource(added.IDString);

@@ -15,9 +15,6 @@ namespace Daldevel.Servers
         /// <summary>The user and password every request must carry (basic authentication); none when null.</summary>
         public NetworkCredential Credential { get; set; }
 
-        /// <summary>The stored files by path ("/folder/name").</summary>
-        public IReadOnlyDictionary<string, (byte[] Content, DateTime Modified)> Files => files;
-
         protected override (HttpStatusCode Status, object Body) Answer(HttpListenerRequest request)
         {
             if (Credential != null && !IsAuthorized(request.Headers["Authorization"]))
