@@ -539,7 +539,7 @@ namespace Daldevel.Server.ApiWrapper
         /// exception, so synchronous callers catch the same exception types as callers that await
         /// the task.
         /// </summary>
-        private static T RunSynchronous<T>(Task<T> task)
+        private T RunSynchronous<T>(Task<T> task)
         {
             try
             {
@@ -556,7 +556,7 @@ namespace Daldevel.Server.ApiWrapper
         /// Same unwrapping as the generic overload, for tasks that return no value. Wait blocks in
         /// the same way Result does.
         /// </summary>
-        private static void RunSynchronous(Task task)
+        private void RunSynchronous(Task task)
         {
             try
             {
@@ -586,7 +586,7 @@ namespace Daldevel.Server.ApiWrapper
         {
             // Unlike most saves here, this POST returns the stored image in an InfoDataEntity.
             // Callers can read back values the server assigned.
-            return this.PostRequest<CustomImage, InfoDataEntity<CustomImage>>(resource: "/custom-images", data: customImage);
+            return this.PostRequest<CustomImage, InfoDataEntity<CustomImage>>(apiUrl: "/custom-images", postObject: customImage);
         }
 
         /// <summary>
@@ -666,7 +666,7 @@ namespace Daldevel.Server.ApiWrapper
         {
             // The update goes to the collection route with no id in the path. The image to replace
             // is chosen by the identifier inside customImage.
-            return this.PutRequest<CustomImage>(resource: $"/custom-images", data: customImage);
+            return this.PutRequest<CustomImage>(apiUrl: $"/custom-images", putObject: customImage);
         }
 
         /// <summary>

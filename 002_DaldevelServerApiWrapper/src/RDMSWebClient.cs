@@ -234,7 +234,7 @@ namespace Daldevel.Server.ApiWrapper
         {
             // The content bytes are posted raw to the document route of an attachment. The
             // attachment is presumably saved first through SaveAttachmentAsync.
-            return PostRawData($"/attachment/{attachmentID}/document", content, cancellationToken: cancellationToken);
+            return PostRawData<SaveInfoEntity>($"/attachment/{attachmentID}/document", content, cancellationToken: cancellationToken);
         }
 
         #endregion

@@ -64,4 +64,42 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
 
         public T Data { get; set; }
     }
+
+    /// <summary>
+    /// The outcome of a delete.
+    /// </summary>
+    public class DeleteInfoEntity : BaseResultEntity
+    {
+    }
+
+    /// <summary>
+    /// An outcome that carries a list of data.
+    /// </summary>
+    public class InfoMultipleDataEntity<T> : SaveInfoEntity
+    {
+        public InfoMultipleDataEntity()
+        {
+        }
+
+        public InfoMultipleDataEntity(T[] data)
+            : base(SaveResult.Success)
+        {
+            Data = data;
+        }
+
+        public InfoMultipleDataEntity(BaseResultEntity other)
+            : this(null, other)
+        {
+        }
+
+        public InfoMultipleDataEntity(T[] data, BaseResultEntity other)
+        {
+            Data = data;
+            Result = other.Result;
+            ErrorMessage = other.ErrorMessage;
+            DetailedErrorMessage = other.DetailedErrorMessage;
+        }
+
+        public T[] Data { get; set; }
+    }
 }

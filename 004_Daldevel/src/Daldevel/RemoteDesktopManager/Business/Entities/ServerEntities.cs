@@ -1,0 +1,233 @@
+namespace Daldevel.RemoteDesktopManager.Business.Entities
+{
+    /// <summary>
+    /// An entry as the server keeps it: where it is, what it is, and the entry itself serialised in <see cref="Data"/>.
+    /// </summary>
+    public class ConnectionInfoEntity
+    {
+        public Guid ID { get; set; }
+
+        public Guid RepositoryID { get; set; }
+
+        public string Name { get; set; }
+
+        public string Group { get; set; }
+
+        public ConnectionType ConnectionType { get; set; }
+
+        public string Data { get; set; }
+    }
+
+    /// <summary>
+    /// What a sign-in asks of the server besides the user name and password.
+    /// </summary>
+    public class LoginParameters
+    {
+        public string Password { get; set; }
+
+        /// <summary>The vault to open; "nil" stands for none.</summary>
+        public string RepositoryID { get; set; }
+    }
+
+    /// <summary>
+    /// The session a sign-in opened.
+    /// </summary>
+    public class LoginEntity
+    {
+        public Guid TokenId { get; set; }
+
+        public string UserName { get; set; }
+    }
+
+    public enum UserRoamingSettingType
+    {
+        Default
+    }
+
+    public enum SaveRoleElement
+    {
+        All
+    }
+
+    public enum SaveUserElement
+    {
+        All
+    }
+
+    // Payloads the server client passes through as they come; the program reads none of their fields.
+    public class AccountInfoEntity
+    {
+    }
+
+    public class ConnectionOverrideInfoEntity
+    {
+    }
+
+    public class CacheValues
+    {
+    }
+
+    public class ConnectionHandbookPageHistory
+    {
+    }
+
+    public class ConnectionHandbookPageSummary
+    {
+    }
+
+    public class ConnectionHistoryEntity
+    {
+    }
+
+    public class ConnectionLastUsageEntity
+    {
+    }
+
+    public class ConnectionLogEntity
+    {
+    }
+
+    public class ConnectionStateInformation
+    {
+    }
+
+    public class ConnectionStateInformationDetail
+    {
+    }
+
+    public class CustomImage
+    {
+    }
+
+    public class DataOptionsEntity
+    {
+    }
+
+    public class DataSourceInfoEntity
+    {
+    }
+
+    public class DataSourceSettingHistoryEntity
+    {
+    }
+
+    public class DataSourceSettingsEntity
+    {
+    }
+
+    public class EntrySummary
+    {
+    }
+
+    public class Issue
+    {
+    }
+
+    public class LogAdministrationFilter
+    {
+    }
+
+    public class LogFilterEntity
+    {
+    }
+
+    public class LogMessageEntity
+    {
+    }
+
+    public class LogServerFilter
+    {
+    }
+
+    public class LoginAttemptEntity
+    {
+    }
+
+    public class LoginAttemptFilterEntity
+    {
+    }
+
+    public class MultiVaultSearchItemParameters
+    {
+    }
+
+    public class PrivateWebInstanceInfo
+    {
+    }
+
+    public class PublicWebInstanceInfo
+    {
+    }
+
+    public class RDMSTodoFilter
+    {
+    }
+
+    public class RepositoryAccessRequestEntity
+    {
+    }
+
+    public class RepositoryAssignmentEntity
+    {
+    }
+
+    public class RoleAssignment
+    {
+    }
+
+    public class RoleBaseReference
+    {
+    }
+
+    public class RoleEntity
+    {
+    }
+
+    public class SaveInfoItem
+    {
+    }
+
+    public class ServerCacheElement
+    {
+    }
+
+    public class ServerDiagnostic
+    {
+    }
+
+    public class ServerUserType
+    {
+    }
+
+    public class SessionRecordingEpisodeEntity
+    {
+    }
+
+    public class SessionRecordingFilter
+    {
+    }
+
+    public class SessionRecordingUrl
+    {
+    }
+
+    public class SubscriptionEntity
+    {
+    }
+
+    public class TodoEntity
+    {
+    }
+
+    public class UpdateLogEntryEntity
+    {
+    }
+
+    public class UserListItem
+    {
+    }
+
+    public class UserProfileModel
+    {
+    }
+}

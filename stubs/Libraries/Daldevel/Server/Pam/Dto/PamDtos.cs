@@ -1,0 +1,102 @@
+// Stands in for the server library's privileged-access (PAM) data types that the server client sends and reads.
+namespace Daldevel.Server.Pam.Dto
+{
+    public class PamCheckoutPolicy
+    {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
+    }
+
+    public class PamCredential
+    {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
+    }
+
+    public class PamFolder
+    {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
+    }
+
+    public class PamProvider
+    {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
+    }
+
+    /// <summary>A user's check-out of a privileged account.</summary>
+    public class BrarovanPamCheckout
+    {
+        public Guid ID { get; set; }
+
+        public Guid CredentialID { get; set; }
+
+        public Guid? UserID { get; set; }
+
+        public CheckoutStatus Status { get; set; }
+    }
+
+    public enum CheckoutStatus
+    {
+        Pending,
+        Active,
+        CheckedIn
+    }
+
+    public class BrarovanPamAccountQueryParameters
+    {
+        public Guid VaultId { get; set; }
+
+        public int PageSize { get; set; }
+    }
+
+    public class PamLogQueryParams
+    {
+        public int RowCount { get; set; }
+    }
+
+    public class PamHeartbeatResult
+    {
+    }
+
+    public class BrarovanBrokeringTreeItem
+    {
+    }
+
+    public class BrarovanPamAccountViewModel
+    {
+    }
+
+    public class BrarovanPamCredentialForBrokering
+    {
+    }
+
+    public class BrarovanPamTeamFolderQueryParameters
+    {
+    }
+
+    public class BrarovanPamTeamFolderViewModel
+    {
+    }
+
+    public class BrarovanPamUserSummary
+    {
+    }
+
+    public class BrarovanPamCredentialOtpSettings
+    {
+    }
+
+    public class CertificateInfo
+    {
+    }
+
+    public class PamLogsWithCount
+    {
+    }
+}
