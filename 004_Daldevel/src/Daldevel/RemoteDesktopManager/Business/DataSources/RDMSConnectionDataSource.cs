@@ -1,14 +1,49 @@
 using System.Xml.Serialization;
 
+using Daldevel.RemoteDesktopManager.Business.Entities;
+using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.Server.ApiWrapper;
+
 namespace Daldevel.RemoteDesktopManager.Business.DataSources
 {
     /// <summary>
     /// Entries kept by the product's server, reached over HTTP(S) at <see cref="RemoteConnectionDataSource.Host"/>.
-    /// Only its settings and capabilities are here; the server client comes with its own issue.
+    /// It signs in with its user name and password the first time it is needed, then reads and
+    /// writes entries through the server client: each entry travels as its XML in a
+    /// <see cref="ConnectionInfoEntity"/>, each custom image likewise in a <see cref="CustomImage"/>.
     /// </summary>
     [Serializable]
     public class RDMSConnectionDataSource : RemoteConnectionDataSource
     {
+        private static readonly XmlSerializer connectionSerializer = new XmlSerializer(typeof(Connection));
+
+        private string signInError;
+
+        /// <summary>The signed-in server client; null before sign-in, after a refused one and after sign-out.</summary>
+        [XmlIgnore]
+        public RDMSWebClient Client { get; private set; }
+
+        /// <summary>The server's API address: <see cref="RemoteConnectionDataSource.Host"/> (https when it names no scheme, <see cref="RemoteConnectionDataSource.Port"/> when it names no port) with /api.</summary>
+        [XmlIgnore]
+        public string ApiAddress
+        {
+            get
+            {
+                var uri = new UriBuilder(Host.Contains("://") ? Host : "https://" + Host);
+                string authority = Host.Split("://")[^1].Split('/')[0];
+                if (Port > 0 && !authority.Contains(':'))
+                {
+                    uri.Port = Port;
+                }
+
+                return uri.Uri.AbsoluteUri.TrimEnd('/') + "/api";
+            }
+        }
+
+        /// <summary>Signed in, signing in on first use; a refused sign-in is not tried again before <see cref="Logoff"/>.</summary>
+        [XmlIgnore]
+        public override bool IsReady => Client != null || (signInError == null && Connect() == SaveResult.Success);
+
         /// <summary>What the server said about itself when signed in; empty before.</summary>
         [XmlIgnore]
         public RDMSServerInfo ServerInfo { get; set; } = new RDMSServerInfo();
@@ -46,6 +81,125 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         [XmlIgnore]
         protected override int DefaultPort => 443;
+
+        /// <summary>
+        /// Creates the server client and signs in with the source's user name and password; on
+        /// success the client is kept for this source, otherwise the reason is kept for
+        /// <see cref="GetErrorMessageInformation"/>.
+        /// </summary>
+        public SaveResult Connect()
+        {
+            var client = new RDMSWebClient(ApiAddress, (message, level) => LogManager.LogDebug(message, level), product: "RDM", version: ApplicationManager.Version, platform: "Android");
+            try
+            {
+                var login = client.LoginWithPartial(UserName, new LoginParameters { Password = Password });
+                if (login?.Result == SaveResult.Success && client.TokenId != Guid.Empty)
+                {
+                    signInError = null;
+                    Client = client;
+                    return SaveResult.Success;
+                }
+
+                signInError = login?.ErrorMessage ?? string.Empty;
+                client.Dispose();
+                return login?.Result ?? SaveResult.Error;
+            }
+            catch (Exception e)
+            {
+                signInError = e.Message;
+                client.Dispose();
+                throw new TryGoOfflineException(e);
+            }
+        }
+
+        public override void Logoff(bool resetCredentials, bool applicationClosing)
+        {
+            var client = Client;
+            Client = null;
+            signInError = null;
+            if (client != null)
+            {
+                try
+                {
+                    client.LogOut();
+                }
+                finally
+                {
+                    client.Dispose();
+                }
+            }
+
+            base.Logoff(resetCredentials, applicationClosing);
+        }
+
+        /// <summary>Asks the server whether the session is still open.</summary>
+        public override bool PingOnline()
+        {
+            var result = Client?.IsLogged();
+            return result?.Result == SaveResult.Success && result.Data;
+        }
+
+        public override string GetErrorMessageInformation()
+        {
+            return string.IsNullOrEmpty(signInError) ? base.GetErrorMessageInformation() : signInError;
+        }
+
+        protected internal override Connection[] ReadAll(string collection)
+        {
+            var xmls = collection == DataSourceCollections.Images
+                ? Check(SignedIn().GetCustomImages()).Data?.Select(i => i.Data)
+                : Check(SignedIn().GetConnectionsWithMultiVaultFilter(new[] { Guid.Empty }, new MultiVaultSearchItemParameters())).Data?.Select(c => c.Data);
+            return (xmls ?? Array.Empty<string>()).Select(Deserialize).ToArray();
+        }
+
+        protected internal override void Write(string collection, Connection connection)
+        {
+            using var writer = new StringWriter();
+            connectionSerializer.Serialize(writer, connection);
+            if (collection == DataSourceCollections.Images)
+            {
+                Check(SignedIn().UpdateCustomImage(new CustomImage { ID = connection.ID, Data = writer.ToString() }));
+            }
+            else
+            {
+                Check(SignedIn().SaveConnection(new ConnectionInfoEntity { ID = connection.ID, RepositoryID = Guid.TryParse(connection.RepositoryID, out Guid repositoryID) ? repositoryID : Guid.Empty, Name = connection.Name, Group = connection.Group, ConnectionType = connection.ConnectionType, Data = writer.ToString() }));
+            }
+        }
+
+        protected internal override void Remove(string collection, Guid id)
+        {
+            if (collection == DataSourceCollections.Images)
+            {
+                Check(SignedIn().DeleteCustomImage(id));
+            }
+            else
+            {
+                Check(SignedIn().DeleteConnection(id.ToString()));
+            }
+        }
+
+        private RDMSWebClient SignedIn()
+        {
+            return IsReady ? Client : throw NotConnected();
+        }
+
+        /// <summary>Passes a success on; any other outcome (the server's reason or a refusal) becomes an exception.</summary>
+        private T Check<T>(T result)
+            where T : BaseResultEntity
+        {
+            if (result == null || result.Result != SaveResult.Success)
+            {
+                throw new InvalidOperationException(string.Format("The server of the data source {0} answered {1}: {2}", Name, result?.Result.ToString() ?? "nothing", result?.ErrorMessage));
+            }
+
+            return result;
+        }
+
+        private static Connection Deserialize(string xml)
+        {
+            using var reader = new StringReader(xml);
+            return (Connection)connectionSerializer.Deserialize(reader);
+        }
     }
 
     /// <summary>The facts a server reports about itself at sign-in.</summary>

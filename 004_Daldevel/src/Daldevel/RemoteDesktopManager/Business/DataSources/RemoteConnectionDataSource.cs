@@ -4,7 +4,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 {
     /// <summary>
     /// A data source on another machine or a cloud service. This program holds its settings only:
-    /// no client for it is built in, so it never becomes ready and its entries cannot be read.
+    /// unless the kind brings its own client (the server, RDMSConnectionDataSource), it never
+    /// becomes ready and its entries cannot be read.
     /// </summary>
     [Serializable]
     public abstract class RemoteConnectionDataSource : BaseConnectionDataSource

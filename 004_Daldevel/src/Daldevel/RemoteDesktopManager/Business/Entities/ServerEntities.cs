@@ -39,6 +39,16 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
         public string UserName { get; set; }
     }
 
+    /// <summary>
+    /// A custom image kept by the server; the image entry itself is serialised in <see cref="Data"/>.
+    /// </summary>
+    public class CustomImage
+    {
+        public Guid ID { get; set; }
+
+        public string Data { get; set; }
+    }
+
     public enum UserRoamingSettingType
     {
         Default
@@ -95,9 +105,6 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
-    public class CustomImage
-    {
-    }
 
     public class DataOptionsEntity
     {
