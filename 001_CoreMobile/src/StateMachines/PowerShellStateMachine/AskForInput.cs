@@ -85,11 +85,10 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
                     var obj = new System.Collections.Hashtable();
 
                     viewModel.ReceiveData(promptPropObj.getProperty("name") + ": ", false);
-                    viewModel.AskForPrompt();
-
-                    // Reset before waiting so an earlier Release does not let this wait pass
-                    // straight through.
+                    // Reset before asking so an earlier Release does not let this wait pass
+                    // straight through, and an answer given at once is not lost.
                     mre.Reset();
+                    viewModel.AskForPrompt();
                     mre.WaitOne();
 
                     // A null input means the prompt was abandoned; the remaining fields are never

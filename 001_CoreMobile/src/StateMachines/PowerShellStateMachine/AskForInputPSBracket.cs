@@ -34,9 +34,8 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
             while (true)
             {
                 viewModel.ReceiveData(propInfo.getProperty("name") + "[" + i + "]: ", false);
-                viewModel.AskForPrompt();
-
                 mre.Reset();
+                viewModel.AskForPrompt();
                 mre.WaitOne();
 
                 // Null input abandons the prompt without sending anything further.

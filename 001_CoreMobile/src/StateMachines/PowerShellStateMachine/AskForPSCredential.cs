@@ -26,19 +26,17 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
             var obj = new System.Collections.Hashtable();
 
             viewModel.ReceiveData("Username: ", false);
-            viewModel.AskForPrompt();
-
             // Each wait needs a fresh Reset, otherwise the password wait would pass using the
             // Release from the username.
             mre.Reset();
+            viewModel.AskForPrompt();
             mre.WaitOne();
 
             var username = powerShellSM.InputValue;
 
             viewModel.ReceiveData("Password: ", false);
-            viewModel.AskForPrompt();
-            
             mre.Reset();
+            viewModel.AskForPrompt();
             mre.WaitOne();
 
             var password = powerShellSM.InputValue;
