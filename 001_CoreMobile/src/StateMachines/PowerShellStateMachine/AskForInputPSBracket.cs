@@ -34,9 +34,8 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
             while (true)
             {
                 viewModel.ReceiveData(propInfo.getProperty("name") + "[" + i + "]: ", false);
-                viewModel.AskForPrompt();
-
                 mre.Reset();
+                viewModel.AskForPrompt();
                 mre.WaitOne();
 
                 // Null input abandons the prompt without sending anything further.
@@ -53,10 +52,11 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
                 // "b" it sends ["a","b"].
                 obj[propInfo.getProperty("name")] = valueList.ToArray();
                 viewModel.WinRmConnection.send_prompt_response(viewModel.RunningCommandId, obj);
-                // Switches the current state back to RunCommand without entering it, because the
-                // RunCommand loop further up the call stack is still running.
-                powerShellSM.ChangeState(powerShellSM.RunCommandState, shouldEnter: false);
             }
+
+            // Switches the current state back to RunCommand without entering it, because the
+            // RunCommand loop further up the call stack is still running.
+            powerShellSM.ChangeState(powerShellSM.RunCommandState, shouldEnter: false);
         }
      
         public override void Release()
