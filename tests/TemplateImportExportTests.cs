@@ -268,6 +268,8 @@ namespace Daldevel.Tests
                 {
                     ("full.zip", (f, p) => ImportExportManager.ExportConnectionToCsvFile(new[] { entry }, f, p)),
                     ("entries.zip", (f, p) => ImportExportManager.ExportConnectionToXmlFile(new[] { entry }, f, p)),
+                    ("page.zip", (f, p) => ImportExportManager.ExportConnectionToHtmlZipFile(new[] { entry }, f, p)),
+                    ("page.html", (f, p) => ImportExportManager.ExportConnectionToHtmlFile(new[] { entry }, f, p)),
                 })
                 {
                     var file = Path.Combine(folder, name);
@@ -276,11 +278,13 @@ namespace Daldevel.Tests
                     export(file, "Zip-Pass1");
                     var bytes = File.ReadAllBytes(file);
                     Assert.DoesNotContain("Csv-Secret", System.Text.Encoding.UTF8.GetString(bytes));
-                    Assert.DoesNotContain("csv-host", System.Text.Encoding.UTF8.GetString(bytes));
-                    Assert.StartsWith(Path.GetFileNameWithoutExtension(name) + ".", new System.IO.Compression.ZipArchive(new MemoryStream(bytes)).Entries.Single().FullName);
+                    // The page shows the entry and keeps only its secrets behind the password.
+                    Assert.Equal(name.EndsWith(".html"), System.Text.Encoding.UTF8.GetString(bytes).Contains("csv-host"));
+                    if (name.EndsWith(".zip"))
+                        Assert.StartsWith(Path.GetFileNameWithoutExtension(name) + ".", new System.IO.Compression.ZipArchive(new MemoryStream(bytes)).Entries.Single().FullName);
                 }
 
-                Assert.Equal(3, File.ReadAllLines(FileManager.ConnectionLogFileName).Count(l => l.Contains(entry.ID.ToString()) && l.Contains("Exported")));
+                Assert.Equal(5, File.ReadAllLines(FileManager.ConnectionLogFileName).Count(l => l.Contains(entry.ID.ToString()) && l.Contains("Exported")));
             }
             finally
             {
