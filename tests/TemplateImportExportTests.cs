@@ -433,5 +433,31 @@ namespace Daldevel.Tests
             ImportExportManager.RegisterAddOn(importer, true);
             Assert.Same(importer, Assert.Single(ImportExportManager.ImportAddOns, a => a is CsvLikeImporter));
         }
+
+
+        [Fact]
+        public void AServerSourceIsEnterpriseAndKeepsLocalTemplatesWhateverItsSettings()
+        {
+            using var server = new Daldevel.Servers.RdmsServer();
+            server.AddUser("bob", "Bob-Pass1");
+            var local = ConnectionManager.DataSource.ID;
+            var source = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = server.Address, UserName = "bob", Password = "Bob-Pass1" };
+            OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Append(source).ToArray();
+            try
+            {
+                DataSourceManager.SelectDataSource(source.ID);
+                Assert.True(DataSourceManager.IsEnterpriseDataSource());
+                // The server type keeps local templates whatever its settings say.
+                Engine.DataSourceSettings.AllowLocalTemplates = false;
+                Assert.True(TemplateManager.IsLocalTemplateSupported);
+            }
+            finally
+            {
+                DataSourceManager.SelectDataSource(local);
+                OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Where(d => d.ID != source.ID).ToArray();
+            }
+
+            Assert.Equal(local, ConnectionManager.DataSource.ID);
+        }
     }
 }
