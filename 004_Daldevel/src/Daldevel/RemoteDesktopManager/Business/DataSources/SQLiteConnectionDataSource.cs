@@ -1,24 +1,25 @@
 using System.Xml.Serialization;
 
+using Daldevel.RemoteDesktopManager.Managers;
 using Microsoft.Data.Sqlite;
 
 namespace Daldevel.RemoteDesktopManager.Business.DataSources
 {
     /// <summary>
     /// Keeps the entries in a SQLite database on the device: one table per collection, one row
-    /// per entry (its ID and its XML). A batch runs in one transaction.
+    /// per entry (its ID and its XML), and the entries' attachments and handbook pages in tables
+    /// keyed by the entry's ID. A batch runs in one transaction.
     /// </summary>
     [Serializable]
     public class SQLiteConnectionDataSource : BaseConnectionDataSource
     {
-        /// <summary>The schema version this program writes (stored in PRAGMA user_version).</summary>
-        private const int SchemaVersion = 1;
-
         private static readonly XmlSerializer connectionSerializer = new XmlSerializer(typeof(Connection));
 
         private SqliteConnection batchConnection;
         private SqliteTransaction batchTransaction;
         private DataSourceUpgrader upgrader;
+        private DataSourceAttachment attachment;
+        private DataSourceHandbook handbook;
 
         /// <summary>
         /// The path of the file, created when first written; a name without a folder is a file in
@@ -39,7 +40,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public override bool IsAutomaticDatabaseUpgradeSupported => true;
 
         [XmlIgnore]
-        public override DataSourceUpgrader Upgrader => upgrader ??= new DataSourceUpgrader(ReadSchemaVersion, CreateTables);
+        public override DataSourceUpgrader Upgrader => upgrader ??= new DataSourceUpgrader(ReadSchemaVersion, CreateTables, CreateTables);
+
+        [XmlIgnore]
+        public override DataSourceAttachment Attachment => attachment ??= new SQLiteAttachment(this);
+
+        [XmlIgnore]
+        public override DataSourceHandbook Handbook => handbook ??= new SQLiteHandbook(this);
 
         public override void SetDefaultSettings()
         {
@@ -82,6 +89,12 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             Run(command =>
             {
                 command.CommandText = "DELETE FROM " + Table(collection) + " WHERE ID = $id";
+                if (Table(collection) == DataSourceCollections.Connections)
+                {
+                    // The entry's attachments and handbook pages go with it.
+                    command.CommandText += "; DELETE FROM Attachments WHERE ConnectionID = $id; DELETE FROM HandbookPages WHERE ConnectionID = $id";
+                }
+
                 command.Parameters.AddWithValue("$id", id.ToString());
                 return command.ExecuteNonQuery();
             });
@@ -166,6 +179,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return Convert.ToInt32(command.ExecuteScalar());
         }
 
+        /// <summary>
+        /// One upgrade step: creates the missing tables (version 1 the entries and images, 2 the
+        /// attachments and handbook pages) and stores the version.
+        /// </summary>
         private void CreateTables(int version)
         {
             using var connection = Open();
@@ -173,8 +190,167 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             command.CommandText =
                 "CREATE TABLE IF NOT EXISTS Connections (ID TEXT PRIMARY KEY NOT NULL, Data TEXT NOT NULL);" +
                 "CREATE TABLE IF NOT EXISTS Images (ID TEXT PRIMARY KEY NOT NULL, Data TEXT NOT NULL);" +
-                "PRAGMA user_version = " + SchemaVersion + ";";
+                "CREATE TABLE IF NOT EXISTS Attachments (ID TEXT PRIMARY KEY NOT NULL, ConnectionID TEXT NOT NULL, PrivateType INTEGER, Item TEXT NOT NULL, Data BLOB);" +
+                "CREATE TABLE IF NOT EXISTS HandbookPages (ID TEXT PRIMARY KEY NOT NULL, ConnectionID TEXT NOT NULL, Data TEXT NOT NULL);" +
+                "PRAGMA user_version = " + version + ";";
             command.ExecuteNonQuery();
+        }
+
+        /// <summary>
+        /// The attachments: one row each, with the item's XML (without its data) and its data. A
+        /// private attachment is stored with its type (handbook pictures by their "handbook" sub
+        /// type), a public one with none.
+        /// </summary>
+        private sealed class SQLiteAttachment : DataSourceAttachment
+        {
+            private static readonly XmlSerializer itemSerializer = CreateItemSerializer();
+
+            private readonly SQLiteConnectionDataSource owner;
+
+            public SQLiteAttachment(SQLiteConnectionDataSource owner)
+            {
+                this.owner = owner;
+            }
+
+            public override bool IsSupported => true;
+
+            public override byte[] GetDocument(AttachmentItem attachment, bool throwOnError)
+            {
+                try
+                {
+                    var data = owner.Run(command =>
+                    {
+                        command.CommandText = "SELECT Data FROM Attachments WHERE ID = $id";
+                        command.Parameters.AddWithValue("$id", attachment.ID.ToString());
+                        return command.ExecuteScalar();
+                    });
+
+                    return data as byte[] ?? throw new KeyNotFoundException(string.Format("The attachment {0} is not in the data source {1}.", attachment.Title, owner.Name));
+                }
+                catch (Exception ex) when (!throwOnError)
+                {
+                    LogManager.LogSilentError(ex);
+                    return null;
+                }
+            }
+
+            public override SortableBindingList<AttachmentItem> GetAttachments(Connection connection)
+            {
+                return Read(connection, null);
+            }
+
+            public override SortableBindingList<AttachmentItem> GetPrivateAttachments(Connection connection, PrivateAttachmentType type)
+            {
+                return Read(connection, type);
+            }
+
+            public override void SaveAttachment(AttachmentItem attachment, byte[] data)
+            {
+                using var writer = new StringWriter();
+                itemSerializer.Serialize(writer, attachment);
+                owner.Run(command =>
+                {
+                    command.CommandText = "INSERT OR REPLACE INTO Attachments (ID, ConnectionID, PrivateType, Item, Data) VALUES ($id, $connection, $type, $item, $data)";
+                    command.Parameters.AddWithValue("$id", attachment.ID.ToString());
+                    command.Parameters.AddWithValue("$connection", attachment.ConnectionID.ToString());
+                    command.Parameters.AddWithValue("$type", attachment.IsPrivate ? (int)TypeOf(attachment) : DBNull.Value);
+                    command.Parameters.AddWithValue("$item", writer.ToString());
+                    command.Parameters.AddWithValue("$data", data ?? Array.Empty<byte>());
+                    return command.ExecuteNonQuery();
+                });
+            }
+
+            private static PrivateAttachmentType TypeOf(AttachmentItem attachment)
+            {
+                return string.Equals(attachment.PrivateSubType, "handbook", StringComparison.OrdinalIgnoreCase) ? PrivateAttachmentType.Handbook : PrivateAttachmentType.Default;
+            }
+
+            /// <summary>The items of the entry, without their data; the public ones for a null type.</summary>
+            private SortableBindingList<AttachmentItem> Read(Connection connection, PrivateAttachmentType? type)
+            {
+                return owner.Run(command =>
+                {
+                    command.CommandText = "SELECT Item FROM Attachments WHERE ConnectionID = $connection AND PrivateType IS $type";
+                    command.Parameters.AddWithValue("$connection", connection.ID.ToString());
+                    command.Parameters.AddWithValue("$type", type.HasValue ? (int)type.Value : DBNull.Value);
+                    var result = new SortableBindingList<AttachmentItem>();
+                    using var reader = command.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        using var text = new StringReader(reader.GetString(0));
+                        result.Add((AttachmentItem)itemSerializer.Deserialize(text));
+                    }
+
+                    return result;
+                });
+            }
+
+            private static XmlSerializer CreateItemSerializer()
+            {
+                var overrides = new XmlAttributeOverrides();
+                overrides.Add(typeof(AttachmentItem), nameof(AttachmentItem.AttachmentData), new XmlAttributes { XmlIgnore = true });
+                return new XmlSerializer(typeof(AttachmentItem), overrides);
+            }
+        }
+
+        /// <summary>The handbook pages: one row each, with the page's XML.</summary>
+        private sealed class SQLiteHandbook : DataSourceHandbook
+        {
+            private static readonly XmlSerializer pageSerializer = new XmlSerializer(typeof(ConnectionHandbookPage));
+
+            private readonly SQLiteConnectionDataSource owner;
+
+            public SQLiteHandbook(SQLiteConnectionDataSource owner)
+            {
+                this.owner = owner;
+            }
+
+            public override bool IsSupported => true;
+
+            public override ConnectionHandbookPage[] GetHandbookPages(Connection connection)
+            {
+                return Read(connection.ID);
+            }
+
+            public override ConnectionHandbookPage[] GetAllConnectionHandbookPagesForExport(Guid[] connectionIds)
+            {
+                return (connectionIds ?? Array.Empty<Guid>()).SelectMany(Read).ToArray();
+            }
+
+            public override void SaveHandbookPages(Connection connection, ConnectionHandbookPage[] pages)
+            {
+                foreach (var page in pages)
+                {
+                    using var writer = new StringWriter();
+                    pageSerializer.Serialize(writer, page);
+                    owner.Run(command =>
+                    {
+                        command.CommandText = "INSERT OR REPLACE INTO HandbookPages (ID, ConnectionID, Data) VALUES ($id, $connection, $data)";
+                        command.Parameters.AddWithValue("$id", page.ID.ToString());
+                        command.Parameters.AddWithValue("$connection", connection.ID.ToString());
+                        command.Parameters.AddWithValue("$data", writer.ToString());
+                        return command.ExecuteNonQuery();
+                    });
+                }
+            }
+
+            private ConnectionHandbookPage[] Read(Guid connectionId)
+            {
+                return owner.Run(command =>
+                {
+                    command.CommandText = "SELECT Data FROM HandbookPages WHERE ConnectionID = $connection";
+                    command.Parameters.AddWithValue("$connection", connectionId.ToString());
+                    var result = new List<ConnectionHandbookPage>();
+                    using var reader = command.ExecuteReader();
+                    while (reader.Read())
+                    {
+                        using var text = new StringReader(reader.GetString(0));
+                        result.Add((ConnectionHandbookPage)pageSerializer.Deserialize(text));
+                    }
+
+                    return result.ToArray();
+                });
+            }
         }
     }
 }
