@@ -19,6 +19,10 @@ namespace Daldevel.Servers
         private readonly ConcurrentDictionary<string, string> sessions = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, JsonObject> entries = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> images = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, List<JsonObject>> history = new ConcurrentDictionary<string, List<JsonObject>>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, JsonObject> checkouts = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, JsonObject> locks = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, JsonObject> partials = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
 
         public RdmsServer()
         {
@@ -66,7 +70,17 @@ namespace Daldevel.Servers
                     return;
                 }
 
-                var (status, type, body) = Failure ?? Answer(context.Request);
+                (HttpStatusCode, string, string) answer;
+                try
+                {
+                    answer = Failure ?? Answer(context.Request);
+                }
+                catch (Exception ex)
+                {
+                    answer = (HttpStatusCode.InternalServerError, "text/plain", ex.ToString());
+                }
+
+                var (status, type, body) = answer;
                 byte[] bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
                 context.Response.StatusCode = (int)status;
                 context.Response.ContentType = type;
@@ -106,14 +120,30 @@ namespace Daldevel.Servers
 
             string[] segments = route.Split('/');
             string last = segments[^1];
+            string user = sessions[token];
+            string id = segments.Length > 3 ? segments[3] : last;
             switch (route)
             {
                 case "GET /logout":
                     sessions.TryRemove(token, out _);
                     return Envelope(0);
                 case "PUT /connection/save":
-                    entries[(string)body["id"]] = body.AsObject();
+                    SaveEntry(body.AsObject(), user);
                     return Envelope(0);
+                case "POST /global/entry":
+                    return entries.ContainsKey((string)body["id"]) ? Envelope(1, null, "The entry already exists.") : SaveEntry(body.AsObject(), user);
+                case "PUT /global/entry":
+                    return entries.ContainsKey((string)body["id"]) ? SaveEntry(body.AsObject(), user) : Envelope(6, null, "The entry does not exist.");
+                case "POST /connection/checkout":
+                    return Hold(checkouts, (string)body["connectionID"], user, (string)body["comment"]);
+                case "PUT /connections/partial/save":
+                    partials[(string)body["id"]] = body.AsObject();
+                    return Envelope(0, body.DeepClone());
+                case "GET /connection/states":
+                    var vault = request.QueryString["repositoryId"];
+                    return Envelope(0, new JsonArray(entries.Values.Where(e => string.Equals((string)e["repositoryID"] ?? Guid.Empty.ToString(), vault, StringComparison.OrdinalIgnoreCase))
+                        .Select(e => (string)e["id"]).Where(e => checkouts.ContainsKey(e) || locks.ContainsKey(e))
+                        .Select(e => new JsonObject { ["ConnectionID"] = e, ["CheckOutUserName"] = (string)checkouts.GetValueOrDefault(e)?["UserName"], ["LockUserName"] = (string)locks.GetValueOrDefault(e)?["UserName"] }).ToArray()));
                 case "POST /connection/multivault":
                     var vaults = body["repositoryIDs"]?.AsArray().Select(v => (string)v).ToArray() ?? Array.Empty<string>();
                     return Envelope(0, new JsonArray(entries.Values.Where(e => vaults.Contains((string)e["repositoryID"] ?? Guid.Empty.ToString(), StringComparer.OrdinalIgnoreCase)).Select(e => e.DeepClone()).ToArray()));
@@ -130,6 +160,35 @@ namespace Daldevel.Servers
                 return entries.TryGetValue(last, out var entry) ? Envelope(0, entry.DeepClone()) : Envelope(6, null, "The entry does not exist.");
             }
 
+            switch (string.Join('/', segments.Take(3)))
+            {
+                case "GET /connection/history":
+                    var saved = history.GetValueOrDefault(id) ?? new List<JsonObject>();
+                    if (segments.Length == 4)
+                    {
+                        return Envelope(0, new JsonArray(saved.Select(h => new JsonObject { ["ID"] = h["ID"]?.DeepClone(), ["ConnectionID"] = id, ["Name"] = h["Entry"]["name"]?.DeepClone(), ["ModifiedUsername"] = h["ModifiedUsername"]?.DeepClone() }).ToArray()));
+                    }
+
+                    var version = saved.FirstOrDefault(h => (string)h["ID"].ToString() == last);
+                    return version == null ? Envelope(6, null, "The version does not exist.") : Envelope(0, version["Entry"].DeepClone());
+                case "GET /connection/getcheckout":
+                    return checkouts.TryGetValue(id, out var checkout) ? Envelope(0, checkout.DeepClone()) : Envelope(6, null, "The entry is not checked out.");
+                case "PUT /connection/checkin":
+                    return Release(checkouts, id, user);
+                case "POST /connection/lockedit":
+                    return Hold(locks, id, user, null);
+                case "GET /connection/getlockedit":
+                    return locks.TryGetValue(id, out var held) ? Envelope(0, held.DeepClone()) : Envelope(6, null, "The entry is not locked.");
+                case "PUT /connection/releaselockedit":
+                    return Release(locks, id, user);
+                case "DELETE /global/entry":
+                    return entries.TryRemove(id, out _) ? Envelope(0) : Envelope(6, null, "The entry does not exist.");
+                case "GET /connections/partial":
+                    return partials.TryGetValue(id, out var partial) ? Envelope(0, partial.DeepClone()) : Envelope(6, null, "The entry does not exist.");
+                case "DELETE /connections/partial":
+                    return partials.TryRemove(id, out _) ? Envelope(0) : Envelope(6, null, "The entry does not exist.");
+            }
+
             if (route.StartsWith("DELETE /connection/delete/", StringComparison.Ordinal))
             {
                 return entries.TryRemove(last, out _) ? Envelope(0) : Envelope(6, null, "The entry does not exist.");
@@ -141,6 +200,46 @@ namespace Daldevel.Servers
             }
 
             return (HttpStatusCode.NotFound, "text/plain", string.Empty);
+        }
+
+        /// <summary>Keeps an entry; the version it replaces goes to the entry's history.</summary>
+        private (HttpStatusCode, string, string) SaveEntry(JsonObject entry, string user)
+        {
+            string id = (string)entry["id"];
+            if (entries.TryGetValue(id, out var former))
+            {
+                var versions = history.GetOrAdd(id, _ => new List<JsonObject>());
+                lock (versions)
+                {
+                    versions.Add(new JsonObject { ["ID"] = versions.Count + 1, ["ModifiedUsername"] = user, ["Entry"] = former.DeepClone() });
+                }
+            }
+
+            entries[id] = entry;
+            return Envelope(0);
+        }
+
+        /// <summary>Gives a user a check-out or an edit lock of an entry, unless another user holds it.</summary>
+        private (HttpStatusCode, string, string) Hold(ConcurrentDictionary<string, JsonObject> holds, string id, string user, string comment)
+        {
+            if (!entries.ContainsKey(id))
+            {
+                return Envelope(6, null, "The entry does not exist.");
+            }
+
+            var hold = holds.GetOrAdd(id, _ => new JsonObject { ["ConnectionID"] = id, ["UserName"] = user, ["Comment"] = comment });
+            return (string)hold["UserName"] == user ? Envelope(0) : Envelope(1, null, $"The entry is held by {hold["UserName"]}.");
+        }
+
+        /// <summary>Ends a user's own check-out or edit lock.</summary>
+        private (HttpStatusCode, string, string) Release(ConcurrentDictionary<string, JsonObject> holds, string id, string user)
+        {
+            if (!holds.TryGetValue(id, out var hold))
+            {
+                return Envelope(6, null, "The entry is not held.");
+            }
+
+            return (string)hold["UserName"] == user && holds.TryRemove(id, out _) ? Envelope(0) : Envelope(1, null, $"The entry is held by {hold["UserName"]}.");
         }
 
         /// <summary>Opens a session for a known user with the right password (in LoginParameters); anything else is an authentication error.</summary>

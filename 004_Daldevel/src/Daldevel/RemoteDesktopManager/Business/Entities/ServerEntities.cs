@@ -85,8 +85,16 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A saved former version of an entry, as the server lists it.</summary>
     public class ConnectionHistoryEntity
     {
+        public int ID { get; set; }
+
+        public Guid ConnectionID { get; set; }
+
+        public string Name { get; set; }
+
+        public string ModifiedUsername { get; set; }
     }
 
     public class ConnectionLastUsageEntity
@@ -97,12 +105,24 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>Who holds an entry checked out or locked for edit.</summary>
     public class ConnectionStateInformation
     {
+        public Guid ConnectionID { get; set; }
+
+        public string CheckOutUserName { get; set; }
+
+        public string LockUserName { get; set; }
     }
 
+    /// <summary>A check-out or edit lock of an entry: who holds it and why.</summary>
     public class ConnectionStateInformationDetail
     {
+        public Guid ConnectionID { get; set; }
+
+        public string UserName { get; set; }
+
+        public string Comment { get; set; }
     }
 
 
