@@ -80,5 +80,41 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.Success, client.DeleteGlobalEntry(global).Result);
             Assert.Equal(SaveResult.NotFound, client.UpdateGlobalEntry(global).Result);
         }
+
+        [Fact]
+        public void J27_AccessRequestsForAnEntryAndAVaultMadeApprovedDeniedAndListed()
+        {
+            var alice = AddDataSource();
+            var bob = AddDataSource("bob", "pa55").Client;
+            var engine = EngineCurrencyManager.Engine(alice);
+            Guid entryID = Guid.NewGuid(), userID = Guid.NewGuid(), vaultID = Guid.NewGuid();
+            var asked = new AccessRequestEntity { ID = Guid.NewGuid(), ConnectionID = entryID, RequestedUserID = userID.ToString(), RequestMessage = "please" };
+            var other = new AccessRequestEntity { ID = Guid.NewGuid(), ConnectionID = entryID, RequestedUserID = userID.ToString() };
+            Assert.Equal(SaveResult.Success, alice.Client.SaveAccessRequest(asked).Result);
+            Assert.Equal(SaveResult.Success, alice.Client.SaveAccessRequest(other).Result);
+            Assert.Empty(TemporaryAccessManager.GetActiveAccessRequests(entryID, userID, true, false, engine));
+
+            Assert.Equal(SaveResult.Success, bob.ApproveAccessRequest(asked.ID, new AccessRequestEntity { ID = asked.ID, AuthorizationMessage = "ok" }).Result);
+            Assert.Equal(SaveResult.Success, bob.DenyAccessRequest(other.ID, other).Result);
+            Assert.Equal(SaveResult.Error, bob.DenyAccessRequest(asked.ID, asked).Result);
+            var active = TemporaryAccessManager.GetActiveAccessRequests(entryID, userID, true, false, engine).Single();
+            Assert.Equal((asked.ID, "please", "bob", "ok", "alice"), (active.ID, active.RequestMessage, active.AuthorizedLoggedUserName, active.AuthorizationMessage, active.RequestedLoggedUserName));
+            Assert.Equal(AccessRequestStatus.Denied, alice.Client.GetAccessRequest(other.ID.ToString()).Data.Status);
+
+            var vault = new RepositoryAccessRequestEntity { ID = Guid.NewGuid(), RepositoryID = vaultID, RequestMessage = "vault" };
+            var vault2 = new RepositoryAccessRequestEntity { ID = Guid.NewGuid(), RepositoryID = vaultID };
+            Assert.Equal(SaveResult.Success, alice.Client.SaveRepositoryAccessRequest(vault).Result);
+            Assert.Equal(SaveResult.Success, alice.Client.SaveRepositoryAccessRequest(vault2).Result);
+            Assert.Equal(SaveResult.Success, bob.ApproveRepositoryAccessRequest(vault.ID, "bob").Result);
+            Assert.Equal(SaveResult.Success, bob.DenyRepositoryAccessRequest(vault2.ID, "bob").Result);
+            Assert.Equal(SaveResult.Error, bob.ApproveRepositoryAccessRequest(vault2.ID, "bob").Result);
+            var read = bob.GetRepositoryAccessRequestByID(vault.ID).Data;
+            Assert.Equal((vaultID, "vault", "alice", AccessRequestStatus.Approved, "bob"), (read.RepositoryID, read.RequestMessage, read.RequestedUserName, read.Status, read.AuthorizedUserName));
+            Assert.Equal(new[] { AccessRequestStatus.Approved, AccessRequestStatus.Denied }, bob.GetRepositoryAccessRequests().Data.Select(r => r.Status).OrderBy(s => s));
+            vault.RequestMessage = "again";
+            vault.ID = Guid.NewGuid();
+            Assert.Equal(SaveResult.Success, alice.Client.SaveRepositoryAccessRequest(vault).Result);
+            Assert.Equal("again", alice.Client.GetUserPendingRepositoryAccessRequests().Data.Single().RequestMessage);
+        }
     }
 }

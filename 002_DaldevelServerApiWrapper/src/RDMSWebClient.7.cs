@@ -249,7 +249,7 @@ namespace Daldevel.Server.ApiWrapper
 
         private Task<InfoDataEntity<RepositoryAccessRequestEntity>> GetRepositoryAccessRequestByIDAsync(Guid requestID)
         {
-            return GetInfoDataRequest<RepositoryAccessRequestEntity>($"/repository-access-request/{requestID}", null);
+            return GetInfoDataRequest<RepositoryAccessRequestEntity>($"/repository-access-request/{requestID}");
         }
 
         private Task<InfoMultipleDataEntity<RepositoryAccessRequestEntity>> GetRepositoryAccessRequestsAsync()

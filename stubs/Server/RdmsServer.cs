@@ -22,6 +22,8 @@ namespace Daldevel.Servers
         private readonly ConcurrentDictionary<string, List<JsonObject>> history = new ConcurrentDictionary<string, List<JsonObject>>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> checkouts = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> locks = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, JsonObject> accessRequests = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, JsonObject> vaultRequests = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> partials = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
 
         public RdmsServer()
@@ -98,7 +100,7 @@ namespace Daldevel.Servers
             {
                 using var reader = new StreamReader(request.InputStream, Encoding.UTF8);
                 string text = reader.ReadToEnd();
-                body = text.Length == 0 ? null : JsonNode.Parse(text);
+                body = text.Length == 0 ? null : JsonNode.Parse(text, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
             }
 
             if (route == "POST /login/partial" || route == "POST /login")
@@ -136,6 +138,21 @@ namespace Daldevel.Servers
                     return entries.ContainsKey((string)body["id"]) ? SaveEntry(body.AsObject(), user) : Envelope(6, null, "The entry does not exist.");
                 case "POST /connection/checkout":
                     return Hold(checkouts, (string)body["connectionID"], user, (string)body["comment"]);
+                case "PUT /accessrequest/save":
+                    return Request(accessRequests, body.AsObject(), "RequestedLoggedUserName", user);
+                case "PUT /accessrequest/approve":
+                    return Decide(accessRequests, (string)body["id"], 1, "AuthorizedLoggedUserName", user, body["authorizationMessage"]);
+                case "PUT /accessrequest/deny":
+                    return Decide(accessRequests, (string)body["id"], 2, "AuthorizedLoggedUserName", user, body["authorizationMessage"]);
+                case "GET /accessrequest/all":
+                    return Envelope(0, new JsonArray(accessRequests.Values.Select(r => r.DeepClone()).ToArray()));
+                case "POST /repository-access-request":
+                    return Request(vaultRequests, body.AsObject(), "RequestedUserName", user);
+                case "PUT /repository-access-request":
+                    return vaultRequests.ContainsKey((string)body["id"]) ? Request(vaultRequests, body.AsObject(), "RequestedUserName", user) : Envelope(6, null, "The request does not exist.");
+                case "GET /repository-access-request":
+                    var status = request.QueryString["status"];
+                    return Envelope(0, new JsonArray(vaultRequests.Values.Where(r => status == null || ((int)r["status"]).ToString() == status || (status == "Pending" && (int)r["status"] == 3)).Select(r => r.DeepClone()).ToArray()));
                 case "PUT /connections/partial/save":
                     partials[(string)body["id"]] = body.AsObject();
                     return Envelope(0, body.DeepClone());
@@ -160,7 +177,7 @@ namespace Daldevel.Servers
                 return entries.TryGetValue(last, out var entry) ? Envelope(0, entry.DeepClone()) : Envelope(6, null, "The entry does not exist.");
             }
 
-            switch (string.Join('/', segments.Take(3)))
+            switch (string.Join('/', segments.Take(Math.Min(3, segments.Length - 1))))
             {
                 case "GET /connection/history":
                     var saved = history.GetValueOrDefault(id) ?? new List<JsonObject>();
@@ -181,6 +198,15 @@ namespace Daldevel.Servers
                     return locks.TryGetValue(id, out var held) ? Envelope(0, held.DeepClone()) : Envelope(6, null, "The entry is not locked.");
                 case "PUT /connection/releaselockedit":
                     return Release(locks, id, user);
+                case "GET /accessrequest":
+                    return accessRequests.TryGetValue(id, out var asked) ? Envelope(0, asked.DeepClone()) : Envelope(6, null, "The request does not exist.");
+                case "GET /repository-access-request":
+                    return vaultRequests.TryGetValue(id, out var vaultAsked) ? Envelope(0, vaultAsked.DeepClone()) : Envelope(6, null, "The request does not exist.");
+                case "PATCH /repository-access-request":
+                    var patch = body.AsObject();
+                    return vaultRequests.TryGetValue(id, out var patched) && patch["status"] is JsonNode decision
+                        ? Decide(vaultRequests, id, (int)decision, "AuthorizedUserName", (string)patch["AuthorizedUserName"], null)
+                        : Envelope(6, null, "The request does not exist.");
                 case "DELETE /global/entry":
                     return entries.TryRemove(id, out _) ? Envelope(0) : Envelope(6, null, "The entry does not exist.");
                 case "GET /connections/partial":
@@ -200,6 +226,35 @@ namespace Daldevel.Servers
             }
 
             return (HttpStatusCode.NotFound, "text/plain", string.Empty);
+        }
+
+        /// <summary>Keeps a pending request made by the user, with a new ID when it has none.</summary>
+        private static (HttpStatusCode, string, string) Request(ConcurrentDictionary<string, JsonObject> requests, JsonObject asked, string requester, string user)
+        {
+            asked["id"] ??= Guid.NewGuid().ToString();
+            asked["status"] ??= 3;
+            asked[requester] = user;
+            requests[(string)asked["id"]] = asked;
+            return Envelope(0, asked["id"].DeepClone());
+        }
+
+        /// <summary>Approves (1) or denies (2) a pending request, recording who decided and why.</summary>
+        private static (HttpStatusCode, string, string) Decide(ConcurrentDictionary<string, JsonObject> requests, string id, int status, string decider, string user, JsonNode message)
+        {
+            if (id == null || !requests.TryGetValue(id, out var asked))
+            {
+                return Envelope(6, null, "The request does not exist.");
+            }
+
+            if ((int)asked["status"] != 3)
+            {
+                return Envelope(1, null, "The request was already decided.");
+            }
+
+            asked["status"] = status;
+            asked[decider] = user;
+            asked["authorizationMessage"] = message?.DeepClone();
+            return Envelope(0);
         }
 
         /// <summary>Keeps an entry; the version it replaces goes to the entry's history.</summary>

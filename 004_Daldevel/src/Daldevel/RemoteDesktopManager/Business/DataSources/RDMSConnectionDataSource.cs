@@ -144,6 +144,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return string.IsNullOrEmpty(signInError) ? base.GetErrorMessageInformation() : signInError;
         }
 
+        public override AccessRequestEntity[] GetAccessRequests()
+        {
+            return Check(SignedIn().GetAllAccessRequests()).Data;
+        }
+
         protected internal override Connection[] ReadAll(string collection)
         {
             var xmls = collection == DataSourceCollections.Images

@@ -190,8 +190,20 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A request for access to a vault: who asked, for which vault, and who decided.</summary>
     public class RepositoryAccessRequestEntity
     {
+        public Guid ID { get; set; }
+
+        public Guid RepositoryID { get; set; }
+
+        public string RequestMessage { get; set; }
+
+        public string RequestedUserName { get; set; }
+
+        public AccessRequestStatus Status { get; set; } = AccessRequestStatus.Pending;
+
+        public string AuthorizedUserName { get; set; }
     }
 
     public class RepositoryAssignmentEntity
