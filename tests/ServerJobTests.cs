@@ -116,5 +116,47 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.Success, alice.Client.SaveRepositoryAccessRequest(vault).Result);
             Assert.Equal("again", alice.Client.GetUserPendingRepositoryAccessRequests().Data.Single().RequestMessage);
         }
+
+        [Fact]
+        public void J31_AssignmentsUsersRolesPasswordConfigurationSettingsDashboardAndToDosSavedAndRead()
+        {
+            var alice = AddDataSource();
+            var client = alice.Client;
+            var bob = AddDataSource("bob", "pa55").Client;
+            Guid vaultID = Guid.NewGuid(), userID = Guid.NewGuid(), roleID = Guid.NewGuid(), entryID = Guid.NewGuid();
+
+            Assert.Equal(SaveResult.Success, client.SaveRepositoryUsers(vaultID, new[] { new RepositoryAssignmentEntity { ID = userID, Name = "carol" } }).Result);
+            Assert.Equal("carol", bob.GetRepositoryUsers(vaultID).Data.Single().Name);
+            Assert.Empty(bob.GetRepositoryRoles(vaultID).Data);
+
+            Assert.Equal(SaveResult.Success, client.SaveUser(new UserEntity { ID = userID, Name = "carol", Roles = new[] { "ops" } }, SaveUserElement.All).Result);
+            Assert.Equal(new[] { "ops" }, bob.GetUser(userID).Data.Roles);
+            Assert.Equal(SaveResult.Success, client.SaveRole(new RoleEntity { ID = roleID, Name = "ops" }).Result);
+            Assert.Equal(SaveResult.Success, client.SaveRole(new RoleEntity { ID = roleID, Name = "ops2" }, SaveRoleElement.All).Result);
+            Assert.Equal("ops2", bob.GetRoles().Data.Single().Name);
+            Assert.Equal(SaveResult.NotFound, bob.GetRole(Guid.NewGuid()).Result);
+
+            var rules = new PasswordConfiguration { Name = "long", PasswordLength = 30 };
+            Assert.Equal(rules.ID.ToString(), client.CreatePasswordConfiguration(rules).Data);
+            Assert.Equal(SaveResult.Error, client.CreatePasswordConfiguration(rules).Result);
+            Assert.Equal(SaveResult.Success, client.UpdatePasswordConfiguration(rules).Result);
+            Assert.Equal(SaveResult.Success, client.DeletePasswordConfiguration(rules).Result);
+            Assert.Equal(SaveResult.NotFound, client.UpdatePasswordConfiguration(rules).Result);
+
+            var settings = DataSourceManager.CreateNewDataSourceSettings();
+            settings.SystemMessage = "maintenance at noon";
+            DataSourceManager.SaveDataSourceSettings(alice, settings);
+            Assert.Equal("maintenance at noon", bob.GetDataSourceSettings(true).Data.SystemMessage);
+
+            var layout = new global::RemoteDesktopManager.Business.Shared.Dashboard.DashboardWidgetVaultLayout { VaultId = vaultID, Layout = "grid" };
+            Assert.Equal(SaveResult.Success, client.SaveCustomDashboardLayout(layout, userID).Result);
+            Assert.Equal("grid", bob.GetCustomDashboardLayout(Guid.Empty, userID, vaultID).Data.Layout);
+            Assert.Equal(SaveResult.NotFound, bob.GetCustomDashboardLayout(Guid.Empty, userID, Guid.NewGuid()).Result);
+
+            Assert.Equal(SaveResult.Success, client.SaveTodo(new TodoEntity { ID = Guid.NewGuid(), ConnectionID = entryID, Description = "patch" }).Result);
+            Assert.Equal(SaveResult.Success, client.SaveTodo(new TodoEntity { ID = Guid.NewGuid(), ConnectionID = Guid.NewGuid(), Description = "other" }).Result);
+            Assert.Equal("patch", bob.GetTodoData(new RDMSTodoFilter { ConnectionID = entryID }).Data.Single().Description);
+            Assert.Equal(2, bob.GetTodoData(new RDMSTodoFilter()).Data.Length);
+        }
     }
 }

@@ -24,6 +24,7 @@ namespace Daldevel.Servers
         private readonly ConcurrentDictionary<string, JsonObject> locks = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> accessRequests = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> vaultRequests = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, ConcurrentDictionary<string, JsonNode>> tables = new ConcurrentDictionary<string, ConcurrentDictionary<string, JsonNode>>();
         private readonly ConcurrentDictionary<string, JsonObject> partials = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
 
         public RdmsServer()
@@ -153,6 +154,32 @@ namespace Daldevel.Servers
                 case "GET /repository-access-request":
                     var status = request.QueryString["status"];
                     return Envelope(0, new JsonArray(vaultRequests.Values.Where(r => status == null || ((int)r["status"]).ToString() == status || (status == "Pending" && (int)r["status"] == 3)).Select(r => r.DeepClone()).ToArray()));
+                case "PUT /security/users":
+                    return Keep("users", body["userEntity"].AsArray());
+                case "PUT /security/roles":
+                    return Keep("roles", body["roles"].AsArray());
+                case "PUT /security/role/save":
+                    return Keep("roles", new JsonArray(body.DeepClone()));
+                case "GET /security/users":
+                    return List("users");
+                case "GET /security/roles":
+                    return List("roles");
+                case "POST /password-configuration":
+                    return Table("passwords").TryAdd((string)body["id"], body) ? Envelope(0, body["id"].DeepClone()) : Envelope(1, null, "The configuration already exists.");
+                case "PUT /password-configuration":
+                    return Table("passwords").ContainsKey((string)body["id"]) ? Keep("passwords", new JsonArray(body.DeepClone())) : Envelope(6, null, "The configuration does not exist.");
+                case "DELETE /password-configuration":
+                    return Table("passwords").TryRemove((string)body["id"], out _) ? Envelope(0) : Envelope(6, null, "The configuration does not exist.");
+                case "PUT /data-source-settings/entity":
+                    Table("settings")["settings"] = body["settings"].DeepClone();
+                    return Envelope(0);
+                case "GET /data-source-settings":
+                    return Envelope(0, Table("settings").GetValueOrDefault("settings")?.DeepClone());
+                case "POST /todo/savetodo":
+                    return Keep("todos", new JsonArray(body.DeepClone()));
+                case "POST /todo/get-todo-data":
+                    var entry = (string)body?["connectionID"];
+                    return Envelope(0, new JsonArray(Table("todos").Values.Where(t => entry == null || (string)t["connectionID"] == entry).Select(t => t.DeepClone()).ToArray()));
                 case "PUT /connections/partial/save":
                     partials[(string)body["id"]] = body.AsObject();
                     return Envelope(0, body.DeepClone());
@@ -175,6 +202,29 @@ namespace Daldevel.Servers
             if (route.StartsWith("GET /connections/", StringComparison.Ordinal) && segments.Length == 3)
             {
                 return entries.TryGetValue(last, out var entry) ? Envelope(0, entry.DeepClone()) : Envelope(6, null, "The entry does not exist.");
+            }
+
+            if (segments.Length == 4 && segments[1] == "user" && last == "dashboard-layout")
+            {
+                string key = segments[2] + "/" + (request.QueryString["vaultId"] ?? (string)body?["vaultId"] ?? Guid.Empty.ToString());
+                if (request.HttpMethod == "PUT")
+                {
+                    Table("dashboards")[key] = body.DeepClone();
+                    return Envelope(0);
+                }
+
+                return Table("dashboards").TryGetValue(key, out var layout) ? Envelope(0, layout.DeepClone()) : Envelope(6, null, "The user has no layout for the vault.");
+            }
+
+            if (segments.Length == 5 && segments[2] == "repositories" && (last == "users" || last == "roles" || last == "applications"))
+            {
+                if (request.HttpMethod == "PUT")
+                {
+                    Table("assignments")[id + "/" + last] = body.DeepClone();
+                    return Envelope(0, 0);
+                }
+
+                return Envelope(0, Table("assignments").GetValueOrDefault(id + "/" + last)?.DeepClone() ?? new JsonArray());
             }
 
             switch (string.Join('/', segments.Take(Math.Min(3, segments.Length - 1))))
@@ -207,6 +257,10 @@ namespace Daldevel.Servers
                     return vaultRequests.TryGetValue(id, out var patched) && patch["status"] is JsonNode decision
                         ? Decide(vaultRequests, id, (int)decision, "AuthorizedUserName", (string)patch["AuthorizedUserName"], null)
                         : Envelope(6, null, "The request does not exist.");
+                case "GET /security/user":
+                    return Table("users").TryGetValue(id, out var found) ? Envelope(0, found.DeepClone()) : Envelope(6, null, "The user does not exist.");
+                case "GET /security/roles":
+                    return Table("roles").TryGetValue(id, out var role) ? Envelope(0, role.DeepClone()) : Envelope(6, null, "The role does not exist.");
                 case "DELETE /global/entry":
                     return entries.TryRemove(id, out _) ? Envelope(0) : Envelope(6, null, "The entry does not exist.");
                 case "GET /connections/partial":
@@ -226,6 +280,27 @@ namespace Daldevel.Servers
             }
 
             return (HttpStatusCode.NotFound, "text/plain", string.Empty);
+        }
+
+        private ConcurrentDictionary<string, JsonNode> Table(string name)
+        {
+            return tables.GetOrAdd(name, _ => new ConcurrentDictionary<string, JsonNode>(StringComparer.OrdinalIgnoreCase));
+        }
+
+        /// <summary>Keeps each item of the array under its id in the named table.</summary>
+        private (HttpStatusCode, string, string) Keep(string name, JsonArray items)
+        {
+            foreach (var item in items)
+            {
+                Table(name)[(string)item["id"]] = item.DeepClone();
+            }
+
+            return Envelope(0);
+        }
+
+        private (HttpStatusCode, string, string) List(string name)
+        {
+            return Envelope(0, new JsonArray(Table(name).Values.Select(i => i.DeepClone()).ToArray()));
         }
 
         /// <summary>Keeps a pending request made by the user, with a new ID when it has none.</summary>

@@ -149,6 +149,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return Check(SignedIn().GetAllAccessRequests()).Data;
         }
 
+        public override void SaveDataSourceSettings(DataSourceSettings settings)
+        {
+            Check(SignedIn().SaveDataSourceSettings(new DataSourceSettingsEntity { Settings = settings }));
+        }
+
         protected internal override Connection[] ReadAll(string collection)
         {
             var xmls = collection == DataSourceCollections.Images

@@ -138,8 +138,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>The settings of the server's database, as saved.</summary>
     public class DataSourceSettingsEntity
     {
+        public DataSourceSettings Settings { get; set; }
     }
 
     public class EntrySummary
@@ -186,8 +188,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>Which to-do items to read: those of one entry, or all when empty.</summary>
     public class RDMSTodoFilter
     {
+        public Guid ConnectionID { get; set; }
     }
 
     /// <summary>A request for access to a vault: who asked, for which vault, and who decided.</summary>
@@ -206,8 +210,12 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
         public string AuthorizedUserName { get; set; }
     }
 
+    /// <summary>A user, role or application given access to a vault.</summary>
     public class RepositoryAssignmentEntity
     {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
     }
 
     public class RoleAssignment
@@ -218,8 +226,12 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A role (user group) of the server.</summary>
     public class RoleEntity
     {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
     }
 
     public class SaveInfoItem
@@ -254,8 +266,14 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A to-do item kept on an entry.</summary>
     public class TodoEntity
     {
+        public Guid ID { get; set; }
+
+        public Guid ConnectionID { get; set; }
+
+        public string Description { get; set; }
     }
 
     public class UpdateLogEntryEntity
