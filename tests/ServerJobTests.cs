@@ -15,11 +15,12 @@ namespace Daldevel.Tests
     public class ServerJobTests : IDisposable
     {
         private readonly RdmsServer server = new RdmsServer();
+        private readonly Guid bobID;
 
         public ServerJobTests(ProgramFixture program)
         {
             server.AddUser("alice", "s3cret");
-            server.AddUser("bob", "pa55");
+            bobID = server.AddUser("bob", "pa55");
         }
 
         public void Dispose()
@@ -157,6 +158,39 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.Success, client.SaveTodo(new TodoEntity { ID = Guid.NewGuid(), ConnectionID = Guid.NewGuid(), Description = "other" }).Result);
             Assert.Equal("patch", bob.GetTodoData(new RDMSTodoFilter { ConnectionID = entryID }).Data.Single().Description);
             Assert.Equal(2, bob.GetTodoData(new RDMSTodoFilter()).Data.Length);
+        }
+
+        [Fact]
+        public void J30_HandbookPageAttachmentAndSecureMessage()
+        {
+            var client = AddDataSource().Client;
+            var bob = AddDataSource("bob", "pa55").Client;
+            var entryID = Guid.NewGuid();
+
+            var page = new ConnectionHandbookPage { ConnectionID = entryID.ToString(), Title = "How to", Content = "# Steps" };
+            Assert.Equal("How to", client.CreateConnectionHandbookPage(page).Data.Title);
+            Assert.Equal(SaveResult.Error, client.CreateConnectionHandbookPage(page).Result);
+            page.Content = "# Steps 2";
+            Assert.Equal(SaveResult.Success, client.UpdateConnectionHandbookPage(page).Result);
+            Assert.Equal("# Steps 2", bob.GetConnectionHandbookPage(entryID, page.ID).Data.Content);
+            Assert.Equal(page.ID, bob.GetConnectionHandbookPages(entryID).Data.Single().ID);
+            Assert.Equal(SaveResult.NotFound, bob.GetConnectionHandbookPage(Guid.NewGuid(), page.ID).Result);
+
+            var attachment = new AttachmentItem { ConnectionID = entryID, Title = "notes.bin" };
+            var content = new byte[] { 0, 1, 2, 250, 255 };
+            Assert.Equal(SaveResult.NotFound, client.UploadAttachmentDocument(attachment.ID, content).Result);
+            Assert.Equal(SaveResult.Success, client.SaveAttachment(attachment).Result);
+            Assert.Equal(SaveResult.Success, client.UploadAttachmentDocument(attachment.ID, content).Result);
+            Assert.Equal("notes.bin", bob.GetAttachments(entryID.ToString()).Data.Single().Title);
+            Assert.Equal(content, bob.DownloadAttachmentDocument(attachment.ID).Data);
+
+            Assert.Equal(SaveResult.Success, client.SendSecureMessage(new Daldevel.Server.Models.Shared.Models.SecureMessage.SecureMessageSaveModel { Subject = "key", Message = "1234", Recipients = new[] { bobID } }).Result);
+            Assert.Empty(client.GetSecureMessages().Data);
+            var message = bob.GetSecureMessages().Data.Single();
+            Assert.Equal(("key", "1234", false), (message.Subject, message.Message, message.IsRead));
+            Assert.Equal(SaveResult.NotFound, client.SetSecureMessageRead(message.ID.ToString()).Result);
+            Assert.Equal(SaveResult.Success, bob.SetSecureMessageRead(message.ID.ToString()).Result);
+            Assert.True(bob.GetSecureMessages().Data.Single().IsRead);
         }
     }
 }

@@ -15,6 +15,7 @@ namespace Daldevel.Servers
     public class RdmsServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
+        private readonly ConcurrentDictionary<string, Guid> userIDs = new ConcurrentDictionary<string, Guid>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, string> users = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, string> sessions = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, JsonObject> entries = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
@@ -49,9 +50,11 @@ namespace Daldevel.Servers
         /// <summary>The user names of the open sessions.</summary>
         public ICollection<string> SignedIn => sessions.Values;
 
-        public void AddUser(string userName, string password)
+        /// <summary>Adds a user who can sign in; returns the user's ID.</summary>
+        public Guid AddUser(string userName, string password)
         {
             users[userName] = password;
+            return userIDs.GetOrAdd(userName, _ => Guid.NewGuid());
         }
 
         public void Dispose()
@@ -73,10 +76,10 @@ namespace Daldevel.Servers
                     return;
                 }
 
-                (HttpStatusCode, string, string) answer;
+                (HttpStatusCode, string, object) answer;
                 try
                 {
-                    answer = Failure ?? Answer(context.Request);
+                    answer = Failure is { } failure ? failure : Answer(context.Request);
                 }
                 catch (Exception ex)
                 {
@@ -84,7 +87,7 @@ namespace Daldevel.Servers
                 }
 
                 var (status, type, body) = answer;
-                byte[] bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
+                byte[] bytes = body as byte[] ?? Encoding.UTF8.GetBytes((string)body ?? string.Empty);
                 context.Response.StatusCode = (int)status;
                 context.Response.ContentType = type;
                 await context.Response.OutputStream.WriteAsync(bytes);
@@ -92,16 +95,17 @@ namespace Daldevel.Servers
             }
         }
 
-        private (HttpStatusCode, string, string) Answer(HttpListenerRequest request)
+        private (HttpStatusCode, string, object) Answer(HttpListenerRequest request)
         {
             string path = request.Url.AbsolutePath.TrimEnd('/');
             string route = request.HttpMethod + " " + (path.StartsWith("/api", StringComparison.OrdinalIgnoreCase) ? path.Substring(4) : path);
             JsonNode body = null;
+            var raw = new MemoryStream();
             if (request.HasEntityBody)
             {
-                using var reader = new StreamReader(request.InputStream, Encoding.UTF8);
-                string text = reader.ReadToEnd();
-                body = text.Length == 0 ? null : JsonNode.Parse(text, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
+                request.InputStream.CopyTo(raw);
+                string text = Encoding.UTF8.GetString(raw.ToArray());
+                body = text.Length == 0 || request.ContentType == "application/octet-stream" ? null : JsonNode.Parse(text, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
             }
 
             if (route == "POST /login/partial" || route == "POST /login")
@@ -180,6 +184,17 @@ namespace Daldevel.Servers
                 case "POST /todo/get-todo-data":
                     var entry = (string)body?["connectionID"];
                     return Envelope(0, new JsonArray(Table("todos").Values.Where(t => entry == null || (string)t["connectionID"] == entry).Select(t => t.DeepClone()).ToArray()));
+                case "POST /handbook/pages":
+                    return Table("handbook").TryAdd((string)body["id"], body) ? Envelope(0, body.DeepClone()) : Envelope(1, null, "The page already exists.");
+                case "PUT /handbook/pages":
+                    return Table("handbook").ContainsKey((string)body["id"]) ? Keep("handbook", new JsonArray(body.DeepClone()), body.DeepClone()) : Envelope(6, null, "The page does not exist.");
+                case "POST /attachment/save":
+                    return Keep("attachments", new JsonArray(body.DeepClone()));
+                case "POST /secure-messages":
+                    var message = new JsonObject { ["id"] = Guid.NewGuid().ToString(), ["subject"] = body["subject"]?.DeepClone(), ["message"] = body["message"]?.DeepClone(), ["isRead"] = false, ["recipients"] = body["recipients"].DeepClone() };
+                    return Keep("messages", new JsonArray(message));
+                case "GET /secure-messages":
+                    return Envelope(0, new JsonArray(Table("messages").Values.Where(m => ToMe(m, user)).Select(m => m.DeepClone()).ToArray()));
                 case "PUT /connections/partial/save":
                     partials[(string)body["id"]] = body.AsObject();
                     return Envelope(0, body.DeepClone());
@@ -227,6 +242,26 @@ namespace Daldevel.Servers
                 return Envelope(0, Table("assignments").GetValueOrDefault(id + "/" + last)?.DeepClone() ?? new JsonArray());
             }
 
+            if (segments.Length == 4 && segments[1] == "attachment" && last == "document")
+            {
+                if (request.HttpMethod == "POST")
+                {
+                    return Table("attachments").ContainsKey(segments[2]) ? Keep("documents", new JsonArray(new JsonObject { ["id"] = segments[2], ["bytes"] = Convert.ToBase64String(raw.ToArray()) })) : Envelope(6, null, "The attachment does not exist.");
+                }
+
+                return Table("documents").TryGetValue(segments[2], out var document) ? (HttpStatusCode.OK, "application/octet-stream", Convert.FromBase64String((string)document["bytes"])) : (HttpStatusCode.NotFound, "text/plain", string.Empty);
+            }
+
+            if (segments.Length == 5 && segments[1] == "handbook" && segments[3] == "pages")
+            {
+                return Table("handbook").TryGetValue(last, out var page) && (string)page["connectionID"] == segments[2] ? Envelope(0, page.DeepClone()) : Envelope(6, null, "The page does not exist.");
+            }
+
+            if (segments.Length == 4 && segments[1] == "secure-messages" && (last == "read" || last == "unread"))
+            {
+                return Table("messages").TryGetValue(segments[2], out var message) && ToMe(message, user) ? Keep("messages", new JsonArray(Set(message, "isRead", last == "read"))) : Envelope(6, null, "The message does not exist.");
+            }
+
             switch (string.Join('/', segments.Take(Math.Min(3, segments.Length - 1))))
             {
                 case "GET /connection/history":
@@ -257,6 +292,16 @@ namespace Daldevel.Servers
                     return vaultRequests.TryGetValue(id, out var patched) && patch["status"] is JsonNode decision
                         ? Decide(vaultRequests, id, (int)decision, "AuthorizedUserName", (string)patch["AuthorizedUserName"], null)
                         : Envelope(6, null, "The request does not exist.");
+                case "GET /handbook":
+                    return Envelope(0, new JsonArray(Table("handbook").Values.Where(p => (string)p["connectionID"] == last).Select(p => p.DeepClone()).ToArray()));
+                case "DELETE /handbook/pages":
+                    return Table("handbook").TryRemove(id, out _) ? Envelope(0) : Envelope(6, null, "The page does not exist.");
+                case "GET /attachment":
+                    return Envelope(0, new JsonArray(Table("attachments").Values.Where(a => (string)a["connectionID"] == last).Select(a => a.DeepClone()).ToArray()));
+                case "GET /attachment/byId":
+                    return Table("attachments").TryGetValue(id, out var attachment) ? Envelope(0, attachment.DeepClone()) : Envelope(6, null, "The attachment does not exist.");
+                case "DELETE /secure-messages":
+                    return Table("messages").TryGetValue(id, out var deleted) && ToMe(deleted, user) && Table("messages").TryRemove(id, out _) ? Envelope(0) : Envelope(6, null, "The message does not exist.");
                 case "GET /security/user":
                     return Table("users").TryGetValue(id, out var found) ? Envelope(0, found.DeepClone()) : Envelope(6, null, "The user does not exist.");
                 case "GET /security/roles":
@@ -288,23 +333,35 @@ namespace Daldevel.Servers
         }
 
         /// <summary>Keeps each item of the array under its id in the named table.</summary>
-        private (HttpStatusCode, string, string) Keep(string name, JsonArray items)
+        private (HttpStatusCode, string, object) Keep(string name, JsonArray items, JsonNode data = null)
         {
             foreach (var item in items)
             {
                 Table(name)[(string)item["id"]] = item.DeepClone();
             }
 
-            return Envelope(0);
+            return Envelope(0, data);
         }
 
-        private (HttpStatusCode, string, string) List(string name)
+        private bool ToMe(JsonNode message, string user)
+        {
+            return message["recipients"].AsArray().Any(r => (string)r == userIDs.GetValueOrDefault(user).ToString());
+        }
+
+        private static JsonNode Set(JsonNode item, string name, JsonNode value)
+        {
+            item = item.DeepClone();
+            item[name] = value;
+            return item;
+        }
+
+        private (HttpStatusCode, string, object) List(string name)
         {
             return Envelope(0, new JsonArray(Table(name).Values.Select(i => i.DeepClone()).ToArray()));
         }
 
         /// <summary>Keeps a pending request made by the user, with a new ID when it has none.</summary>
-        private static (HttpStatusCode, string, string) Request(ConcurrentDictionary<string, JsonObject> requests, JsonObject asked, string requester, string user)
+        private static (HttpStatusCode, string, object) Request(ConcurrentDictionary<string, JsonObject> requests, JsonObject asked, string requester, string user)
         {
             asked["id"] ??= Guid.NewGuid().ToString();
             asked["status"] ??= 3;
@@ -314,7 +371,7 @@ namespace Daldevel.Servers
         }
 
         /// <summary>Approves (1) or denies (2) a pending request, recording who decided and why.</summary>
-        private static (HttpStatusCode, string, string) Decide(ConcurrentDictionary<string, JsonObject> requests, string id, int status, string decider, string user, JsonNode message)
+        private static (HttpStatusCode, string, object) Decide(ConcurrentDictionary<string, JsonObject> requests, string id, int status, string decider, string user, JsonNode message)
         {
             if (id == null || !requests.TryGetValue(id, out var asked))
             {
@@ -333,7 +390,7 @@ namespace Daldevel.Servers
         }
 
         /// <summary>Keeps an entry; the version it replaces goes to the entry's history.</summary>
-        private (HttpStatusCode, string, string) SaveEntry(JsonObject entry, string user)
+        private (HttpStatusCode, string, object) SaveEntry(JsonObject entry, string user)
         {
             string id = (string)entry["id"];
             if (entries.TryGetValue(id, out var former))
@@ -350,7 +407,7 @@ namespace Daldevel.Servers
         }
 
         /// <summary>Gives a user a check-out or an edit lock of an entry, unless another user holds it.</summary>
-        private (HttpStatusCode, string, string) Hold(ConcurrentDictionary<string, JsonObject> holds, string id, string user, string comment)
+        private (HttpStatusCode, string, object) Hold(ConcurrentDictionary<string, JsonObject> holds, string id, string user, string comment)
         {
             if (!entries.ContainsKey(id))
             {
@@ -362,7 +419,7 @@ namespace Daldevel.Servers
         }
 
         /// <summary>Ends a user's own check-out or edit lock.</summary>
-        private (HttpStatusCode, string, string) Release(ConcurrentDictionary<string, JsonObject> holds, string id, string user)
+        private (HttpStatusCode, string, object) Release(ConcurrentDictionary<string, JsonObject> holds, string id, string user)
         {
             if (!holds.TryGetValue(id, out var hold))
             {
@@ -373,7 +430,7 @@ namespace Daldevel.Servers
         }
 
         /// <summary>Opens a session for a known user with the right password (in LoginParameters); anything else is an authentication error.</summary>
-        private (HttpStatusCode, string, string) Login(JsonNode body)
+        private (HttpStatusCode, string, object) Login(JsonNode body)
         {
             string userName = (string)body?["userName"];
             string password = (string)body?["LoginParameters"]?["Password"];
@@ -387,7 +444,7 @@ namespace Daldevel.Servers
             return Envelope(0, new JsonObject { ["TokenId"] = token, ["UserName"] = userName });
         }
 
-        private static (HttpStatusCode, string, string) Envelope(int result, JsonNode data = null, string errorMessage = null)
+        private static (HttpStatusCode, string, object) Envelope(int result, JsonNode data = null, string errorMessage = null)
         {
             var envelope = new JsonObject { ["Result"] = result, ["ErrorMessage"] = errorMessage, ["Data"] = data };
             return (HttpStatusCode.OK, "application/json", envelope.ToJsonString());
