@@ -192,5 +192,39 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.Success, bob.SetSecureMessageRead(message.ID.ToString()).Result);
             Assert.True(bob.GetSecureMessages().Data.Single().IsRead);
         }
+
+        [Fact]
+        public void J29_GatewayTokenRecordingAndLogs()
+        {
+            var client = AddDataSource().Client;
+            var bob = AddDataSource("bob", "pa55").Client;
+            var entryID = Guid.NewGuid();
+            var gateway = new Daldevel.Server.ApiWrapper.Models.Gateway.Gateway { Id = Guid.NewGuid(), Name = "edge" };
+            Assert.Equal(SaveResult.Success, client.CreateGateway(gateway).Result);
+            Assert.Equal(SaveResult.Error, client.CreateGateway(gateway).Result);
+            Assert.Equal("edge", bob.GetDaldevelGateways().Data.Single().Name);
+            Assert.Equal((true, "edge"), (bob.CheckGatewayHealth(gateway.Id).Data.IsHealthy, bob.CheckGatewayHealth(gateway.Id).Data.Name));
+            Assert.Equal(SaveResult.NotFound, bob.CheckGatewayHealth(Guid.NewGuid()).Result);
+
+            Assert.NotEmpty(bob.GenerateGatewayToken(entryID, gateway.Id).Data.Token);
+            Assert.Equal(SaveResult.NotFound, bob.GenerateGatewayToken(entryID, Guid.NewGuid()).Result);
+            var session = client.GetGatewaySessions(gateway.Id).Data.Single();
+            Assert.Equal((entryID, "bob"), (session.ConnectionID, session.UserName));
+            Assert.Contains($"token issued to bob for {entryID}", client.GetGatewayLogs(gateway.Id).Data);
+
+            var recording = new Daldevel.Server.ApiWrapper.Models.SaveRecordingModel { ID = Guid.NewGuid(), ConnectionID = entryID, Extension = "trp", Content = new byte[] { 7, 8, 9 } };
+            Assert.Equal(SaveResult.Success, client.SaveRecording(recording).Result);
+            var file = bob.DownloadRecording(recording.ID).Data;
+            using var read = new MemoryStream();
+            file.Content.CopyTo(read);
+            Assert.Equal(".trp", Path.GetExtension(file.FileName));
+            Assert.Equal(recording.Content, read.ToArray());
+            Assert.Equal(SaveResult.Error, bob.DownloadRecording(Guid.NewGuid()).Result);
+
+            Assert.Equal(SaveResult.Success, client.AddLogEntry(new ConnectionLogEntity { ConnectionID = entryID, Message = "opened" }, gateway.Id, null).Result);
+            var line = bob.GetLogEntries(new LogFilterEntity { ConnectionID = entryID }).Data.Single();
+            Assert.Equal(("opened", "alice"), (line.Message, line.UserName));
+            Assert.Empty(bob.GetLogEntries(new LogFilterEntity { ConnectionID = Guid.NewGuid() }).Data);
+        }
     }
 }

@@ -165,9 +165,9 @@ namespace Daldevel.Servers
                 case "PUT /security/role/save":
                     return Keep("roles", new JsonArray(body.DeepClone()));
                 case "GET /security/users":
-                    return List("users");
+                    return Envelope(0, Items("users"));
                 case "GET /security/roles":
-                    return List("roles");
+                    return Envelope(0, Items("roles"));
                 case "POST /password-configuration":
                     return Table("passwords").TryAdd((string)body["id"], body) ? Envelope(0, body["id"].DeepClone()) : Envelope(1, null, "The configuration already exists.");
                 case "PUT /password-configuration":
@@ -195,6 +195,16 @@ namespace Daldevel.Servers
                     return Keep("messages", new JsonArray(message));
                 case "GET /secure-messages":
                     return Envelope(0, new JsonArray(Table("messages").Values.Where(m => ToMe(m, user)).Select(m => m.DeepClone()).ToArray()));
+                case "POST /gateway":
+                    return Table("gateways").TryAdd((string)body["id"], body) ? Envelope(0) : Envelope(1, null, "The gateway already exists.");
+                case "GET /gateway-paged":
+                    return Envelope(0, new JsonObject { ["Data"] = Items("gateways"), ["TotalCount"] = Table("gateways").Count });
+                case "POST /recordings":
+                    return Keep("recordings", new JsonArray(body.DeepClone()));
+                case "POST /logentry/add":
+                    return Keep("logs", new JsonArray(Set(Set(body, "id", Guid.NewGuid().ToString()), "userName", user)));
+                case "POST /log-entries":
+                    return Envelope(0, new JsonArray(Table("logs").Values.Where(l => (string)l["connectionID"] == (string)body["connectionID"]).Select(l => l.DeepClone()).ToArray()));
                 case "PUT /connections/partial/save":
                     partials[(string)body["id"]] = body.AsObject();
                     return Envelope(0, body.DeepClone());
@@ -250,6 +260,49 @@ namespace Daldevel.Servers
                 }
 
                 return Table("documents").TryGetValue(segments[2], out var document) ? (HttpStatusCode.OK, "application/octet-stream", Convert.FromBase64String((string)document["bytes"])) : (HttpStatusCode.NotFound, "text/plain", string.Empty);
+            }
+
+            if (segments.Length >= 3 && segments[1] == "gateway")
+            {
+                if (!Table("gateways").TryGetValue(segments[2], out var gateway))
+                {
+                    return Envelope(6, null, "The gateway does not exist.");
+                }
+
+                switch (request.HttpMethod + " " + string.Join('/', segments.Skip(3)))
+                {
+                    case "GET ":
+                        return Envelope(0, gateway.DeepClone());
+                    case "PUT ":
+                        return Keep("gateways", new JsonArray(body.DeepClone()));
+                    case "DELETE ":
+                        return Table("gateways").TryRemove(segments[2], out _) ? Envelope(0) : Envelope(6, null, "The gateway does not exist.");
+                    case "GET healthz":
+                        return Envelope(0, new JsonObject { ["IsHealthy"] = true, ["Name"] = gateway["name"]?.DeepClone() });
+                    case "GET sessions":
+                        return Envelope(0, new JsonArray(Sessions(segments[2]).Select(t => new JsonObject { ["ConnectionID"] = t["ConnectionID"].DeepClone(), ["UserName"] = t["UserName"].DeepClone() }).ToArray()));
+                    case "GET diagnostics/logs":
+                        return (HttpStatusCode.OK, "text/plain", string.Concat(Sessions(segments[2]).Select(t => $"token issued to {t["UserName"]} for {t["ConnectionID"]}\n")));
+                }
+            }
+
+            if (segments.Length == 5 && segments[1] == "connection" && last == "gateway-token")
+            {
+                if (!Table("gateways").ContainsKey(segments[3]))
+                {
+                    return Envelope(6, null, "The gateway does not exist.");
+                }
+
+                var issued = new JsonObject { ["id"] = Guid.NewGuid().ToString("N"), ["GatewayID"] = segments[3], ["ConnectionID"] = segments[2], ["UserName"] = user };
+                Keep("tokens", new JsonArray(issued));
+                return Envelope(0, new JsonObject { ["Token"] = issued["id"].DeepClone() });
+            }
+
+            if (segments.Length == 4 && segments[1] == "recordings" && last == "download")
+            {
+                return Table("recordings").TryGetValue(segments[2], out var recording)
+                    ? (HttpStatusCode.OK, (string)recording["extension"] == "trp" ? "application/daldevel.trp" : "video/webm", Convert.FromBase64String((string)recording["content"]))
+                    : (HttpStatusCode.NotFound, "text/plain", string.Empty);
             }
 
             if (segments.Length == 5 && segments[1] == "handbook" && segments[3] == "pages")
@@ -343,6 +396,11 @@ namespace Daldevel.Servers
             return Envelope(0, data);
         }
 
+        private IEnumerable<JsonNode> Sessions(string gatewayID)
+        {
+            return Table("tokens").Values.Where(t => (string)t["GatewayID"] == gatewayID);
+        }
+
         private bool ToMe(JsonNode message, string user)
         {
             return message["recipients"].AsArray().Any(r => (string)r == userIDs.GetValueOrDefault(user).ToString());
@@ -355,9 +413,9 @@ namespace Daldevel.Servers
             return item;
         }
 
-        private (HttpStatusCode, string, object) List(string name)
+        private JsonArray Items(string name)
         {
-            return Envelope(0, new JsonArray(Table(name).Values.Select(i => i.DeepClone()).ToArray()));
+            return new JsonArray(Table(name).Values.Select(i => i.DeepClone()).ToArray());
         }
 
         /// <summary>Keeps a pending request made by the user, with a new ID when it has none.</summary>

@@ -65,7 +65,15 @@ namespace Daldevel.Server.ApiWrapper.Models
     {
     }
 
+    /// <summary>A session recording sent to the server: the entry it was made on and the file (webm or trp).</summary>
     public class SaveRecordingModel
     {
+        public Guid ID { get; set; }
+
+        public Guid ConnectionID { get; set; }
+
+        public string Extension { get; set; }
+
+        public byte[] Content { get; set; }
     }
 }

@@ -101,8 +101,14 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A line of an entry's activity log.</summary>
     public class ConnectionLogEntity
     {
+        public Guid ConnectionID { get; set; }
+
+        public string Message { get; set; }
+
+        public string UserName { get; set; }
     }
 
     /// <summary>Who holds an entry checked out or locked for edit.</summary>
@@ -156,8 +162,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>Which log lines to read: those of one entry.</summary>
     public class LogFilterEntity
     {
+        public Guid ConnectionID { get; set; }
     }
 
     public class LogMessageEntity
