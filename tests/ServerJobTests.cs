@@ -15,11 +15,11 @@ namespace Daldevel.Tests
     public class ServerJobTests : IDisposable
     {
         private readonly RdmsServer server = new RdmsServer();
-        private readonly Guid bobID;
+        private readonly Guid aliceID, bobID;
 
         public ServerJobTests(ProgramFixture program)
         {
-            server.AddUser("alice", "s3cret");
+            aliceID = server.AddUser("alice", "s3cret");
             bobID = server.AddUser("bob", "pa55");
         }
 
@@ -225,6 +225,29 @@ namespace Daldevel.Tests
             var line = bob.GetLogEntries(new LogFilterEntity { ConnectionID = entryID }).Data.Single();
             Assert.Equal(("opened", "alice"), (line.Message, line.UserName));
             Assert.Empty(bob.GetLogEntries(new LogFilterEntity { ConnectionID = Guid.NewGuid() }).Data);
+        }
+
+        [Fact]
+        public void J28_PamAccountsAndFoldersListedAndAnAccountCheckedOut()
+        {
+            var client = AddDataSource().Client;
+            var bob = AddDataSource("bob", "pa55").Client;
+            var folder = new Daldevel.Server.Pam.Dto.PamFolder { ID = Guid.NewGuid(), Name = "Servers" };
+            Assert.Equal("Servers", client.CreatePamFolder(folder).Data.Name);
+            var account = new Daldevel.Server.Pam.Dto.PamCredential { ID = Guid.NewGuid(), Name = "root", FolderID = folder.ID };
+            Assert.Equal(SaveResult.Success, client.SavePamCredential(account).Result);
+            Assert.Equal("Servers", bob.GetPamFolders().Data.Single().Name);
+            Assert.Equal("root", bob.GetPamCredentialsByFolder(folder.ID).Data.Single().Name);
+            Assert.Equal(account.ID, bob.GetAllPrivilegedAccounts(new Daldevel.Server.Pam.Dto.BrarovanPamAccountQueryParameters { VaultId = folder.ID }).Data.Single().ID);
+
+            var checkout = client.CheckoutPamCredential(new Daldevel.Server.Pam.Dto.BrarovanPamCheckout { CredentialID = account.ID }).Data;
+            Assert.Equal((aliceID, Daldevel.Server.Pam.Dto.CheckoutStatus.Active), (checkout.UserID, checkout.Status));
+            var refused = bob.CheckoutPamCredential(new Daldevel.Server.Pam.Dto.BrarovanPamCheckout { CredentialID = account.ID });
+            Assert.Equal((SaveResult.Error, "Conflict"), (refused.Result, refused.ErrorMessage));
+            Assert.Equal(SaveResult.EntryDoesntExist, bob.PamCheckin(bobID, account.ID));
+            Assert.Equal(SaveResult.Success, client.PamCheckin(aliceID, account.ID));
+            Assert.Equal(Daldevel.Server.Pam.Dto.CheckoutStatus.CheckedIn, bob.GetPamCheckoutForCredential(account.ID).Data.Single().Status);
+            Assert.Equal(SaveResult.Success, bob.CheckoutPamCredential(new Daldevel.Server.Pam.Dto.BrarovanPamCheckout { CredentialID = account.ID }).Result);
         }
     }
 }

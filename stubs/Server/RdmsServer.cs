@@ -315,6 +315,11 @@ namespace Daldevel.Servers
                 return Table("messages").TryGetValue(segments[2], out var message) && ToMe(message, user) ? Keep("messages", new JsonArray(Set(message, "isRead", last == "read"))) : Envelope(6, null, "The message does not exist.");
             }
 
+            if (segments[1] == "pam")
+            {
+                return Pam(request, segments, body, user);
+            }
+
             switch (string.Join('/', segments.Take(Math.Min(3, segments.Length - 1))))
             {
                 case "GET /connection/history":
@@ -394,6 +399,62 @@ namespace Daldevel.Servers
             }
 
             return Envelope(0, data);
+        }
+
+        /// <summary>The privileged-access routes, answered with the bare objects (no envelope) and HTTP statuses for failures.</summary>
+        private (HttpStatusCode, string, object) Pam(HttpListenerRequest request, string[] segments, JsonNode body, string user)
+        {
+            string userID = userIDs.GetValueOrDefault(user).ToString();
+            string credential = request.QueryString["credentialID"];
+            switch (request.HttpMethod + " " + string.Join('/', segments.Skip(2).Take(1)) + (segments.Length > 3 ? "/{id}" : string.Empty) + (segments.Length > 4 ? "/" + segments[4] : string.Empty))
+            {
+                case "POST folders":
+                    Keep("pamfolders", new JsonArray(body.DeepClone()));
+                    return Raw(body);
+                case "GET folders":
+                    return Raw(Items("pamfolders"));
+                case "PUT credentials/{id}":
+                    Keep("pamcredentials", new JsonArray(Set(body, "id", segments[3])));
+                    return Raw(body);
+                case "GET credentials":
+                    string folder = request.QueryString["folderId"];
+                    return Raw(new JsonArray(Items("pamcredentials").Where(c => folder == null || (string)c["folderID"] == folder).Select(c => c.DeepClone()).ToArray()));
+                case "GET vault/{id}/account":
+                    var accounts = Items("pamcredentials").Where(c => (string)c["folderID"] == segments[3]).Select(c => c.DeepClone()).ToArray();
+                    return Raw(new JsonObject { ["Data"] = new JsonArray(accounts), ["TotalCount"] = accounts.Length });
+                case "POST checkouts":
+                    credential = (string)body["credentialID"];
+                    if (!Table("pamcredentials").ContainsKey(credential))
+                    {
+                        return (HttpStatusCode.NotFound, "text/plain", string.Empty);
+                    }
+
+                    if (Table("pamcheckouts").Values.Any(c => (string)c["credentialID"] == credential && (int)c["status"] == 1 && (string)c["userID"] != userID))
+                    {
+                        return (HttpStatusCode.Conflict, "text/plain", string.Empty);
+                    }
+
+                    var checkout = new JsonObject { ["id"] = Guid.NewGuid().ToString(), ["credentialID"] = credential, ["userID"] = userID, ["status"] = 1 };
+                    Keep("pamcheckouts", new JsonArray(checkout.DeepClone()));
+                    return Raw(checkout);
+                case "GET checkouts":
+                    return Raw(new JsonArray(Items("pamcheckouts").Where(c => credential == null || (string)c["credentialID"] == credential).Select(c => c.DeepClone()).ToArray()));
+                case "PUT checkouts/{id}":
+                    if (!Table("pamcheckouts").TryGetValue(segments[3], out var held) || (string)held["userID"] != userID)
+                    {
+                        return (HttpStatusCode.Forbidden, "text/plain", string.Empty);
+                    }
+
+                    Keep("pamcheckouts", new JsonArray(Set(held, "status", body["status"]?.DeepClone())));
+                    return Raw(Table("pamcheckouts")[segments[3]]);
+            }
+
+            return (HttpStatusCode.NotFound, "text/plain", string.Empty);
+        }
+
+        private static (HttpStatusCode, string, object) Raw(JsonNode node)
+        {
+            return (HttpStatusCode.OK, "application/json", node.ToJsonString());
         }
 
         private IEnumerable<JsonNode> Sessions(string gatewayID)

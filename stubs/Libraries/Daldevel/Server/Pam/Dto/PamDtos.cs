@@ -13,6 +13,8 @@ namespace Daldevel.Server.Pam.Dto
         public Guid ID { get; set; }
 
         public string Name { get; set; }
+
+        public Guid FolderID { get; set; }
     }
 
     public class PamFolder
@@ -68,8 +70,14 @@ namespace Daldevel.Server.Pam.Dto
     {
     }
 
+    /// <summary>A privileged account as a vault lists it.</summary>
     public class BrarovanPamAccountViewModel
     {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
+
+        public Guid FolderID { get; set; }
     }
 
     public class BrarovanPamCredentialForBrokering
