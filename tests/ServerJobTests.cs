@@ -1,3 +1,4 @@
+using System.Net;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
@@ -16,9 +17,11 @@ namespace Daldevel.Tests
     {
         private readonly RdmsServer server = new RdmsServer();
         private readonly Guid aliceID, bobID;
+        private readonly ProgramFixture program;
 
         public ServerJobTests(ProgramFixture program)
         {
+            this.program = program;
             aliceID = server.AddUser("alice", "s3cret");
             bobID = server.AddUser("bob", "pa55");
         }
@@ -248,6 +251,45 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.Success, client.PamCheckin(aliceID, account.ID));
             Assert.Equal(Daldevel.Server.Pam.Dto.CheckoutStatus.CheckedIn, bob.GetPamCheckoutForCredential(account.ID).Data.Single().Status);
             Assert.Equal(SaveResult.Success, bob.CheckoutPamCredential(new Daldevel.Server.Pam.Dto.BrarovanPamCheckout { CredentialID = account.ID }).Result);
+        }
+
+        [Fact]
+        public void J25_OAuthDeviceFlowSilentRefreshAndTheLoginPageRedirect()
+        {
+            if (Daldevel.Utils.Android.ApplicationUtils.CurrentFragmentActivity == null)
+            {
+                Daldevel.Utils.Android.ApplicationUtils.SetCurrentActivity(new AndroidX.Fragment.App.FragmentActivity(program.DataFolder));
+            }
+
+            var client = AddDataSource().Client;
+            int opened = global::Android.Content.Context.StartedIntents.Count;
+            var login = Task.Run(() => client.LoginOAuth(CancellationToken.None, 1, null, null, false));
+            var deadline = DateTime.UtcNow.AddSeconds(20);
+            while (global::Android.Content.Context.StartedIntents.Count == opened && DateTime.UtcNow < deadline && !login.IsCompleted)
+            {
+                Thread.Sleep(50);
+            }
+
+            var page = global::Android.Content.Context.StartedIntents.Skip(opened).Single().Data.ToString();
+            using var browser = new HttpClient();
+            Assert.False(browser.PostAsync(page, new FormUrlEncodedContent(new Dictionary<string, string> { ["userName"] = "alice", ["password"] = "wrong" })).Result.IsSuccessStatusCode);
+            Assert.True(browser.PostAsync(page, new FormUrlEncodedContent(new Dictionary<string, string> { ["userName"] = "alice", ["password"] = "s3cret" })).Result.IsSuccessStatusCode);
+            Assert.NotNull(login.Result.RefreshToken);
+            Assert.True(client.HasOAuthTokens);
+
+            var todo = new TodoEntity { ID = Guid.NewGuid(), Description = "after refresh" };
+            server.ExpireAccessTokens();
+            Assert.Equal(SaveResult.Success, client.SaveTodo(todo).Result);
+            server.ExpireAccessTokens();
+            Assert.Equal("after refresh", client.GetTodoData(new RDMSTodoFilter()).Data.Single().Description);
+
+            Assert.Equal(2, server.SignedIn.Count);
+            client.LogOut();
+            Assert.False(client.HasOAuthTokens);
+            Assert.Equal(new[] { "alice" }, server.SignedIn);
+
+            server.Failure = (HttpStatusCode.Found, "text/html", server.Address + "login?ReturnUrl=%2Fapi%2Ftodo");
+            Assert.Equal(SaveResult.AuthenticationError, client.SaveTodo(todo).Result);
         }
     }
 }

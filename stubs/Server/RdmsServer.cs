@@ -57,6 +57,15 @@ namespace Daldevel.Servers
             return userIDs.GetOrAdd(userName, _ => Guid.NewGuid());
         }
 
+        /// <summary>Ends the lifetime of every OAuth access token handed out so far (their refresh tokens stay valid).</summary>
+        public void ExpireAccessTokens()
+        {
+            foreach (var token in sessions.Keys.Where(t => t.StartsWith("Bearer ", StringComparison.Ordinal)))
+            {
+                sessions.TryRemove(token, out _);
+            }
+        }
+
         public void Dispose()
         {
             listener.Close();
@@ -90,6 +99,12 @@ namespace Daldevel.Servers
                 byte[] bytes = body as byte[] ?? Encoding.UTF8.GetBytes((string)body ?? string.Empty);
                 context.Response.StatusCode = (int)status;
                 context.Response.ContentType = type;
+                if (status == HttpStatusCode.Found)
+                {
+                    context.Response.RedirectLocation = (string)body;
+                    bytes = Array.Empty<byte>();
+                }
+
                 await context.Response.OutputStream.WriteAsync(bytes);
                 context.Response.Close();
             }
@@ -105,7 +120,12 @@ namespace Daldevel.Servers
             {
                 request.InputStream.CopyTo(raw);
                 string text = Encoding.UTF8.GetString(raw.ToArray());
-                body = text.Length == 0 || request.ContentType == "application/octet-stream" ? null : JsonNode.Parse(text, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
+                body = text.Length == 0 || request.ContentType?.StartsWith("application/json") != true ? null : JsonNode.Parse(text, new JsonNodeOptions { PropertyNameCaseInsensitive = true });
+            }
+
+            if (!path.StartsWith("/api", StringComparison.OrdinalIgnoreCase))
+            {
+                return OpenIdConnect(request, path, Encoding.UTF8.GetString(raw.ToArray()));
             }
 
             if (route == "POST /login/partial" || route == "POST /login")
@@ -113,7 +133,7 @@ namespace Daldevel.Servers
                 return Login(body);
             }
 
-            string token = request.Headers["tokenId"];
+            string token = request.Headers["Authorization"] ?? request.Headers["tokenId"];
             bool signedIn = token != null && sessions.ContainsKey(token);
             if (route == "GET /is-logged")
             {
@@ -546,6 +566,65 @@ namespace Daldevel.Servers
             }
 
             return (string)hold["UserName"] == user && holds.TryRemove(id, out _) ? Envelope(0) : Envelope(1, null, $"The entry is held by {hold["UserName"]}.");
+        }
+
+        /// <summary>
+        /// The OpenID Connect side: discovery, the device flow (the user signs in with a form POST to the
+        /// verification page), the token endpoint (device code and rotating refresh tokens) and end-session.
+        /// </summary>
+        private (HttpStatusCode, string, object) OpenIdConnect(HttpListenerRequest request, string path, string text)
+        {
+            string root = Address.TrimEnd('/');
+            var form = System.Web.HttpUtility.ParseQueryString(text);
+            var oauth = Table("oauth");
+            switch (request.HttpMethod + " " + path)
+            {
+                case "GET /.well-known/openid-configuration":
+                    return Raw(new JsonObject { ["issuer"] = root, ["jwks_uri"] = root + "/.well-known/jwks", ["device_authorization_endpoint"] = root + "/connect/device", ["token_endpoint"] = root + "/connect/token", ["end_session_endpoint"] = root + "/connect/logout" });
+                case "GET /.well-known/jwks":
+                    return Raw(new JsonObject { ["keys"] = new JsonArray() });
+                case "POST /connect/device":
+                    string device = Guid.NewGuid().ToString("N"), userCode = Guid.NewGuid().ToString("N").Substring(0, 8);
+                    oauth["device:" + device] = new JsonObject { ["userCode"] = userCode };
+                    return Raw(new JsonObject { ["device_code"] = device, ["user_code"] = userCode, ["verification_uri"] = root + "/connect/verify", ["verification_uri_complete"] = root + "/connect/verify?user_code=" + userCode, ["expires_in"] = 300, ["interval"] = 1 });
+                case "POST /connect/verify":
+                    var pending = oauth.FirstOrDefault(d => d.Key.StartsWith("device:") && (string)d.Value["userCode"] == request.QueryString["user_code"]).Value;
+                    if (pending == null || form["userName"] == null || !users.TryGetValue(form["userName"], out string password) || password != form["password"])
+                    {
+                        return (HttpStatusCode.Unauthorized, "text/plain", "The sign-in failed.");
+                    }
+
+                    pending["user"] = form["userName"];
+                    return (HttpStatusCode.OK, "text/plain", "Signed in; return to the application.");
+                case "POST /connect/token":
+                    string grant = form["grant_type"] == "refresh_token" ? "refresh:" + form["refresh_token"] : "device:" + form["device_code"];
+                    if (!oauth.TryGetValue(grant, out var granted))
+                    {
+                        return (HttpStatusCode.BadRequest, "application/json", new JsonObject { ["error"] = "invalid_grant" }.ToJsonString());
+                    }
+
+                    if (granted["user"] == null)
+                    {
+                        return (HttpStatusCode.BadRequest, "application/json", new JsonObject { ["error"] = "authorization_pending" }.ToJsonString());
+                    }
+
+                    oauth.TryRemove(grant, out _);
+                    string access = Guid.NewGuid().ToString("N"), refresh = Guid.NewGuid().ToString("N"), identity = Guid.NewGuid().ToString("N");
+                    sessions["Bearer " + access] = (string)granted["user"];
+                    oauth["refresh:" + refresh] = new JsonObject { ["user"] = (string)granted["user"], ["identity"] = identity, ["access"] = access };
+                    return Raw(new JsonObject { ["access_token"] = access, ["refresh_token"] = refresh, ["id_token"] = identity, ["token_type"] = "Bearer", ["expires_in"] = 3600 });
+                case "GET /connect/logout":
+                    var ended = oauth.Where(r => (string)r.Value["identity"] == request.QueryString["id_token_hint"]).ToArray();
+                    foreach (var (key, value) in ended)
+                    {
+                        oauth.TryRemove(key, out _);
+                        sessions.TryRemove("Bearer " + value["access"], out _);
+                    }
+
+                    return ended.Length == 0 ? (HttpStatusCode.BadRequest, "text/plain", "Unknown session.") : (HttpStatusCode.Found, "text/plain", request.QueryString["post_logout_redirect_uri"] ?? root);
+            }
+
+            return (HttpStatusCode.NotFound, "text/plain", string.Empty);
         }
 
         /// <summary>Opens a session for a known user with the right password (in LoginParameters); anything else is an authentication error.</summary>
