@@ -228,6 +228,10 @@ namespace Daldevel.Tests
             var line = bob.GetLogEntries(new LogFilterEntity { ConnectionID = entryID }).Data.Single();
             Assert.Equal(("opened", "alice"), (line.Message, line.UserName));
             Assert.Empty(bob.GetLogEntries(new LogFilterEntity { ConnectionID = Guid.NewGuid() }).Data);
+
+            server.Failure = (HttpStatusCode.Unauthorized, "text/plain", string.Empty);
+            var refused = bob.GetDaldevelGateways();
+            Assert.Equal((SaveResult.AuthenticationError, 0), (refused.Result, refused.Data.Length));
         }
 
         [Fact]
@@ -251,6 +255,9 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.Success, client.PamCheckin(aliceID, account.ID));
             Assert.Equal(Daldevel.Server.Pam.Dto.CheckoutStatus.CheckedIn, bob.GetPamCheckoutForCredential(account.ID).Data.Single().Status);
             Assert.Equal(SaveResult.Success, bob.CheckoutPamCredential(new Daldevel.Server.Pam.Dto.BrarovanPamCheckout { CredentialID = account.ID }).Result);
+
+            server.Failure = (HttpStatusCode.Forbidden, "text/plain", string.Empty);
+            Assert.Equal(SaveResult.Error, bob.GetAllPrivilegedAccounts(new Daldevel.Server.Pam.Dto.BrarovanPamAccountQueryParameters { VaultId = folder.ID }).Result);
         }
 
         [Fact]

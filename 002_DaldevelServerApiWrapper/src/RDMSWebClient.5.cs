@@ -221,9 +221,9 @@ namespace Daldevel.Server.ApiWrapper
             var result = await GetPamDataRequest<PagedResult<BrarovanPamAccountViewModel>>($"/pam/vault/{filter.VaultId}/account", filter).ConfigureAwait(false);
 
             // The paged envelope is unwrapped here: result.Data is the PagedResult and its Data
-            // holds the rows. If the request failed and result.Data is null, this line throws
-            // instead of returning an error entity. Any paging metadata is dropped.
-            return new InfoDataEntity<List<BrarovanPamAccountViewModel>>(result.Data.Data.ToList());
+            // holds the rows. If the request failed, result.Data is null and its error entity is
+            // returned. Any paging metadata is dropped.
+            return result.Data == null ? new(result) : new(result.Data.Data.ToList());
         }
 
         public InfoDataEntity<OtpResult> GetOTPInfo(Guid credentialId)

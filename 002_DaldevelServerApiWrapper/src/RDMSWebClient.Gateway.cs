@@ -146,7 +146,7 @@ namespace Daldevel.Server.ApiWrapper
                 if (infodata.Result != SaveResult.Ok)
                 {
                     thegatewayyouarelookingfor = new InfoMultipleDataEntity<Gateway>(infodata);
-                    thegatewayyouarelookingfor.Data = ArrayUtils.OrEmpty(infodata.Data.Data).ToArray();
+                    thegatewayyouarelookingfor.Data = ArrayUtils.OrEmpty(infodata.Data?.Data).ToArray();
                 }
                 else
                 {
