@@ -1,4 +1,4 @@
-// Stand-in for the product's server that the server client (part 002) calls: an HTTP listener on 127.0.0.1 at a free port, keeping users, sessions, entries and images in memory.
+// Stand-in for the product's server that the server client (part 002) calls: an HTTP listener on 127.0.0.1 at a free port, keeping users, sessions, entries and everything else it is sent in memory.
 using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
@@ -9,8 +9,9 @@ namespace Daldevel.Servers
 {
     /// <summary>
     /// Answers the routes under /api with the envelope the client reads ({Result, ErrorMessage, Data};
-    /// Result 0 success, 1 error, 2 authentication error, 6 not found). Every route but sign-in and
-    /// is-logged needs the tokenId header of an open session, else 401.
+    /// Result 0 success, 1 error, 2 authentication error, 6 not found); the PAM routes answer bare objects.
+    /// Every route but sign-in and is-logged needs an open session (an OAuth bearer token in Authorization,
+    /// else the tokenId header), else 401. The OpenID Connect endpoints sit outside /api.
     /// </summary>
     public class RdmsServer : IDisposable
     {
@@ -349,7 +350,7 @@ namespace Daldevel.Servers
                         return Envelope(0, new JsonArray(saved.Select(h => new JsonObject { ["ID"] = h["ID"]?.DeepClone(), ["ConnectionID"] = id, ["Name"] = h["Entry"]["name"]?.DeepClone(), ["ModifiedUsername"] = h["ModifiedUsername"]?.DeepClone() }).ToArray()));
                     }
 
-                    var version = saved.FirstOrDefault(h => (string)h["ID"].ToString() == last);
+                    var version = saved.FirstOrDefault(h => h["ID"].ToString() == last);
                     return version == null ? Envelope(6, null, "The version does not exist.") : Envelope(0, version["Entry"].DeepClone());
                 case "GET /connection/getcheckout":
                     return checkouts.TryGetValue(id, out var checkout) ? Envelope(0, checkout.DeepClone()) : Envelope(6, null, "The entry is not checked out.");
