@@ -144,6 +144,16 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return string.IsNullOrEmpty(signInError) ? base.GetErrorMessageInformation() : signInError;
         }
 
+        public override AccessRequestEntity[] GetAccessRequests()
+        {
+            return Check(SignedIn().GetAllAccessRequests()).Data;
+        }
+
+        public override void SaveDataSourceSettings(DataSourceSettings settings)
+        {
+            Check(SignedIn().SaveDataSourceSettings(new DataSourceSettingsEntity { Settings = settings }));
+        }
+
         protected internal override Connection[] ReadAll(string collection)
         {
             var xmls = collection == DataSourceCollections.Images

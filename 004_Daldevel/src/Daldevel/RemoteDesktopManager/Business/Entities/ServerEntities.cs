@@ -85,24 +85,50 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A saved former version of an entry, as the server lists it.</summary>
     public class ConnectionHistoryEntity
     {
+        public int ID { get; set; }
+
+        public Guid ConnectionID { get; set; }
+
+        public string Name { get; set; }
+
+        public string ModifiedUsername { get; set; }
     }
 
     public class ConnectionLastUsageEntity
     {
     }
 
+    /// <summary>A line of an entry's activity log.</summary>
     public class ConnectionLogEntity
     {
+        public Guid ConnectionID { get; set; }
+
+        public string Message { get; set; }
+
+        public string UserName { get; set; }
     }
 
+    /// <summary>Who holds an entry checked out or locked for edit.</summary>
     public class ConnectionStateInformation
     {
+        public Guid ConnectionID { get; set; }
+
+        public string CheckOutUserName { get; set; }
+
+        public string LockUserName { get; set; }
     }
 
+    /// <summary>A check-out or edit lock of an entry: who holds it and why.</summary>
     public class ConnectionStateInformationDetail
     {
+        public Guid ConnectionID { get; set; }
+
+        public string UserName { get; set; }
+
+        public string Comment { get; set; }
     }
 
 
@@ -118,8 +144,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>The settings of the server's database, as saved.</summary>
     public class DataSourceSettingsEntity
     {
+        public DataSourceSettings Settings { get; set; }
     }
 
     public class EntrySummary
@@ -134,8 +162,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>Which log lines to read: those of one entry.</summary>
     public class LogFilterEntity
     {
+        public Guid ConnectionID { get; set; }
     }
 
     public class LogMessageEntity
@@ -166,16 +196,34 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>Which to-do items to read: those of one entry, or all when empty.</summary>
     public class RDMSTodoFilter
     {
+        public Guid ConnectionID { get; set; }
     }
 
+    /// <summary>A request for access to a vault: who asked, for which vault, and who decided.</summary>
     public class RepositoryAccessRequestEntity
     {
+        public Guid ID { get; set; }
+
+        public Guid RepositoryID { get; set; }
+
+        public string RequestMessage { get; set; }
+
+        public string RequestedUserName { get; set; }
+
+        public AccessRequestStatus Status { get; set; } = AccessRequestStatus.Pending;
+
+        public string AuthorizedUserName { get; set; }
     }
 
+    /// <summary>A user, role or application given access to a vault.</summary>
     public class RepositoryAssignmentEntity
     {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
     }
 
     public class RoleAssignment
@@ -186,8 +234,12 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A role (user group) of the server.</summary>
     public class RoleEntity
     {
+        public Guid ID { get; set; }
+
+        public string Name { get; set; }
     }
 
     public class SaveInfoItem
@@ -222,8 +274,14 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
     }
 
+    /// <summary>A to-do item kept on an entry.</summary>
     public class TodoEntity
     {
+        public Guid ID { get; set; }
+
+        public Guid ConnectionID { get; set; }
+
+        public string Description { get; set; }
     }
 
     public class UpdateLogEntryEntity
