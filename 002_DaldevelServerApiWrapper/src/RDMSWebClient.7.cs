@@ -121,7 +121,7 @@ namespace Daldevel.Server.ApiWrapper
 
         public Task<InfoDataEntity<ServerDiagnostic>> GetServerDiagnosticAsync()
         {
-            return GetInfoDataRequest<ServerDiagnostic>("/support/diagnostic", null);
+            return GetInfoDataRequest<ServerDiagnostic>("/support/diagnostic");
         }
 
         #endregion

@@ -36,7 +36,7 @@ namespace Daldevel.Server.ApiWrapper
         }
         public System.Threading.Tasks.Task<Daldevel.RemoteDesktopManager.Business.Entities.InfoDataEntity<object>> GetDomainConfigurationAsync(System.Guid domainId)
         {
-            return this.GetInfoDataRequest<object>($"/active-directory/domain-configurations/{domainId}", null);
+            return this.GetInfoDataRequest<object>($"/active-directory/domain-configurations/{domainId}");
         }
 
         public Daldevel.RemoteDesktopManager.Business.Entities.InfoMultipleDataEntity<object> GetDomainConfigurations()
