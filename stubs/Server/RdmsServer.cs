@@ -18,6 +18,7 @@ namespace Daldevel.Servers
         private readonly HttpListener listener = new HttpListener();
         private readonly ConcurrentDictionary<string, Guid> userIDs = new ConcurrentDictionary<string, Guid>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, string> users = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, (bool Administrator, bool CanExport)> rights = new ConcurrentDictionary<string, (bool, bool)>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, string> sessions = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, JsonObject> entries = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> images = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
@@ -51,10 +52,14 @@ namespace Daldevel.Servers
         /// <summary>The user names of the open sessions.</summary>
         public ICollection<string> SignedIn => sessions.Values;
 
-        /// <summary>Adds a user who can sign in; returns the user's ID.</summary>
-        public Guid AddUser(string userName, string password)
+        /// <summary>When set, the one licence the server lists for every user, ending then; else none.</summary>
+        public DateTime? SubscriptionExpires { get; set; }
+
+        /// <summary>Adds a user who can sign in, an administrator unless told otherwise; returns the user's ID.</summary>
+        public Guid AddUser(string userName, string password, bool administrator = true, bool canExport = true)
         {
             users[userName] = password;
+            rights[userName] = (administrator, canExport);
             return userIDs.GetOrAdd(userName, _ => Guid.NewGuid());
         }
 
@@ -152,6 +157,11 @@ namespace Daldevel.Servers
             string id = segments.Length > 3 ? segments[3] : last;
             switch (route)
             {
+                case "POST /security/currentuser":
+                    var security = $"<CustomSecurity><CanExport>{(rights[user].CanExport ? "true" : "false")}</CanExport></CustomSecurity>";
+                    return Envelope(0, new JsonObject { ["ID"] = userIDs[user].ToString(), ["Name"] = user, ["IsAdministrator"] = rights[user].Administrator, ["UserSecurity"] = new JsonObject { ["CustomSecurity"] = security } });
+                case "GET /security/licenses":
+                    return Envelope(0, SubscriptionExpires is DateTime end ? new JsonArray(new JsonObject { ["ExpirationDate"] = end.ToString("o") }) : new JsonArray());
                 case "GET /logout":
                     sessions.TryRemove(token, out _);
                     return Envelope(0);

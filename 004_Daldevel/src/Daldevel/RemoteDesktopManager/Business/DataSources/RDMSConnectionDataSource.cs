@@ -62,6 +62,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public override bool IsEnterpriseDataSource => true;
 
         [XmlIgnore]
+        public override bool IsSecuritySupported => true;
+
+        /// <summary>Whether the server lists licences for the signed-in user and all of them have expired.</summary>
+        [XmlIgnore]
+        public override bool IsExpired => Engine.Licenses is { Length: > 0 } licenses && licenses.All(l => l.IsExpired);
+
+        [XmlIgnore]
         public override bool IsDataSourceSettingsSupported => true;
 
         [XmlIgnore]
@@ -84,7 +91,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         /// <summary>
         /// Creates the server client and signs in with the source's user name and password; on
-        /// success the client is kept for this source, otherwise the reason is kept for
+        /// success the client is kept for this source with the user's record, rights and licences
+        /// read from the server, otherwise the reason is kept for
         /// <see cref="GetErrorMessageInformation"/>.
         /// </summary>
         public SaveResult Connect()
@@ -95,6 +103,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 var login = client.LoginWithPartial(UserName, new LoginParameters { Password = Password });
                 if (login?.Result == SaveResult.Success && client.TokenId != Guid.Empty)
                 {
+                    var user = Check(client.GetCurrentUser(new LoginParameters())).Data;
+                    Context.User.UserEntity = user;
+                    Context.CustomSecurity = SerializationManager.LoadObjectFromString<CustomSecurity>(user?.UserSecurity?.CustomSecurity, false);
+                    Engine.Licenses = Check(client.GetDataSourceLicenses()).Data ?? Array.Empty<DataSourceLicense>();
                     signInError = null;
                     Client = client;
                     return SaveResult.Success;

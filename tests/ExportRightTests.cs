@@ -1,0 +1,82 @@
+using Android.App;
+using Daldevel.RemoteDesktopManager;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.Servers;
+using Xunit;
+
+namespace Daldevel.Tests
+{
+    /// <summary>
+    /// The export right and the subscription's expiry, as the server data source takes them from
+    /// the stand-in server at sign-in, checked by the program's export and import.
+    /// </summary>
+    [Collection("Program")]
+    public class ExportRightTests : IDisposable
+    {
+        private readonly RdmsServer server = new RdmsServer();
+        private readonly BaseConnectionDataSource[] sources = OptionManager.OptionSensitive.DataSources;
+        private readonly BaseConnectionDataSource selected = ConnectionManager.DataSource;
+        private readonly Guid last = OptionManager.Options.LastDataSourceGuid;
+        private readonly string folder = Directory.CreateDirectory(Path.Combine(TestHost.Context.FilesDir.AbsolutePath, "right-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public ExportRightTests(ProgramFixture program)
+        {
+            server.AddUser("eve", "pw-1", administrator: false, canExport: false);
+            server.AddUser("ann", "pw-2", administrator: false, canExport: true);
+        }
+
+        public void Dispose()
+        {
+            OptionManager.OptionSensitive.DataSources = sources;
+            ConnectionManager.DataSource = selected;
+            OptionManager.Options.LastDataSourceGuid = last;
+            server.Dispose();
+        }
+
+        /// <summary>A server data source for the user, selected as the current one.</summary>
+        private RDMSConnectionDataSource Select(string userName, string password)
+        {
+            var dataSource = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = server.Address, UserName = userName, Password = password };
+            OptionManager.OptionSensitive.DataSources = sources.Append(dataSource).ToArray();
+            Assert.NotNull(DataSourceManager.SelectDataSource(dataSource.ID));
+            Assert.True(dataSource.IsReady);
+            return dataSource;
+        }
+
+        [Fact]
+        public void J9_AnExportIsRefusedWithoutTheServersExportRightAndLoggedWithIt()
+        {
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "right-1", Host = "right-host" };
+            foreach (var (user, password, allowed) in new[] { ("eve", "pw-1", false), ("ann", "pw-2", true) })
+            {
+                Select(user, password);
+                var csv = Path.Combine(folder, user + ".zip");
+                var html = Path.Combine(folder, user + ".html");
+                ImportExportManager.ExportConnectionToCsvFile(new[] { entry }, csv, "Zip-Pass1");
+                ImportExportManager.ExportConnectionToHtmlFile(new[] { entry }, html, "Zip-Pass1");
+                Assert.Equal((allowed, allowed), (File.Exists(csv), File.Exists(html)));
+                var logged = File.Exists(FileManager.ConnectionLogFileName) ? File.ReadAllLines(FileManager.ConnectionLogFileName) : Array.Empty<string>();
+                Assert.Equal(allowed ? 2 : 0, logged.Count(l => l.Contains(entry.ID.ToString()) && l.Contains("\tExported\t") && l.Contains("\t" + user + "\t")));
+            }
+        }
+
+        [Fact]
+        public void J9_AnImportIsRefusedOnAnExpiredSubscription()
+        {
+            var rdp = Path.Combine(folder, "in.rdp");
+            File.WriteAllText(rdp, "full address:s:rdp-host\r\n");
+            server.SubscriptionExpires = DateTime.UtcNow.AddDays(-1);
+            var dataSource = Select("ann", "pw-2");
+            Assert.False(ImportExportManager.ImportOrLinkFiles(new[] { rdp }, null, false, engine: dataSource.Engine));
+            Assert.Equal("The subscription of this data source has expired. Renew it to add or import entries.", AlertDialog.Shown[^1].Message);
+            Assert.Empty(dataSource.Engine.Connections);
+
+            server.SubscriptionExpires = DateTime.UtcNow.AddDays(30);
+            dataSource = Select("ann", "pw-2");
+            Assert.True(ImportExportManager.ImportOrLinkFiles(new[] { rdp }, null, false, engine: dataSource.Engine));
+            Assert.Equal("rdp-host", dataSource.Engine.Connections.Single().Host);
+        }
+    }
+}
