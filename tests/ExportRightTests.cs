@@ -51,14 +51,14 @@ namespace Daldevel.Tests
             var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "right-1", Host = "right-host" };
             foreach (var (user, password, allowed) in new[] { ("eve", "pw-1", false), ("ann", "pw-2", true) })
             {
-                Select(user, password);
+                var source = Select(user, password);
                 var csv = Path.Combine(folder, user + ".zip");
                 var html = Path.Combine(folder, user + ".html");
                 ImportExportManager.ExportConnectionToCsvFile(new[] { entry }, csv, "Zip-Pass1");
                 ImportExportManager.ExportConnectionToHtmlFile(new[] { entry }, html, "Zip-Pass1");
                 Assert.Equal((allowed, allowed), (File.Exists(csv), File.Exists(html)));
-                var logged = File.Exists(FileManager.ConnectionLogFileName) ? File.ReadAllLines(FileManager.ConnectionLogFileName) : Array.Empty<string>();
-                Assert.Equal(allowed ? 2 : 0, logged.Count(l => l.Contains(entry.ID.ToString()) && l.Contains("\tExported\t") && l.Contains("\t" + user + "\t")));
+                var logged = source.Client.GetLogEntries(new Daldevel.RemoteDesktopManager.Business.Entities.LogFilterEntity { ConnectionID = entry.ID }).Data;
+                Assert.Equal(allowed ? 2 : 0, logged.Count(l => l.Action == "Exported" && l.UserName == user));
             }
         }
 

@@ -13,7 +13,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     /// <see cref="ConnectionInfoEntity"/>, each custom image likewise in a <see cref="CustomImage"/>.
     /// </summary>
     [Serializable]
-    public class RDMSConnectionDataSource : RemoteConnectionDataSource
+    public class RDMSConnectionDataSource : RemoteConnectionDataSource, IConnectionLogDataSource
     {
         private static readonly XmlSerializer connectionSerializer = new XmlSerializer(typeof(Connection));
 
@@ -164,6 +164,25 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public override void SaveDataSourceSettings(DataSourceSettings settings)
         {
             Check(SignedIn().SaveDataSourceSettings(new DataSourceSettingsEntity { Settings = settings }));
+        }
+
+        /// <summary>The entries' activity goes to the server's log, under the signed-in user.</summary>
+        public void AddConnectionLog(ConnectionLogRecord record)
+        {
+            Guid.TryParse(record.ConnectionID, out Guid connectionID);
+            Check(SignedIn().AddLogEntry(new ConnectionLogEntity { ConnectionID = connectionID, Action = record.Action, Message = record.Message, Comment = record.Comment, TicketNumber = record.TicketNumber }, null, null));
+        }
+
+        /// <summary>The close-comment rules of the server's data-source settings; null while the server has none.</summary>
+        public CloseLogOptions GetCloseLogOptions(Connection connection)
+        {
+            var settings = Check(SignedIn().GetDataSourceSettings(false)).Data;
+            return settings == null ? null : new CloseLogOptions
+            {
+                PromptComment = settings.ConnectionLogPromptCommentOnClose,
+                CommentRequired = settings.ConnectionLogCommentRequiredOnClose,
+                TicketNumberRequiered = settings.ConnectionLogTicketNumberRequiredOnClose,
+            };
         }
 
         protected internal override Connection[] ReadAll(string collection)

@@ -106,7 +106,13 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     {
         public Guid ConnectionID { get; set; }
 
+        public string Action { get; set; }
+
         public string Message { get; set; }
+
+        public string Comment { get; set; }
+
+        public string TicketNumber { get; set; }
 
         public string UserName { get; set; }
     }
