@@ -38,18 +38,7 @@ namespace Daldevel.Tests
 
         public TemplateImportExportTests(ProgramFixture program)
         {
-            // Entries live in a local XML data source, added as a user would when none is set.
-            if (ConnectionManager.DataSource == null)
-            {
-                var dataSource = new XmlConnectionDataSource
-                {
-                    ID = Guid.NewGuid(),
-                    Name = "Local",
-                    FileName = Path.Combine(Directory.CreateTempSubdirectory("daldevel-xml").FullName, "Connections.xml"),
-                };
-                OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Append(dataSource).ToArray();
-                DataSourceManager.SelectDataSource(dataSource.ID);
-            }
+            TestHost.EnsureLocalDataSource();
 
             AlertDialog.Answers.Clear();
             AlertDialog.Shown.Clear();

@@ -1,7 +1,7 @@
 using System.Globalization;
-using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Serialization;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -533,45 +533,18 @@ namespace Daldevel.RemoteDesktopManager.Business
             return value.Substring(0, index);
         }
 
-        private static readonly byte[] ProtectionKey = SHA256.HashData(Encoding.UTF8.GetBytes("Daldevel.RemoteDesktopManager.Business.Connection"));
+        private const string ProtectionKey = "Daldevel.RemoteDesktopManager.Business.Connection";
 
-        /// <summary>Protects a stored secret: AES with a random IV, written as base64 of IV and cipher text.</summary>
+        /// <summary>Protects a stored secret with the program's obfuscation under the entry key.</summary>
         internal static string Protect(string clearText)
         {
-            if (string.IsNullOrEmpty(clearText))
-                return string.Empty;
-
-            using var aes = Aes.Create();
-            aes.Key = ProtectionKey;
-            aes.GenerateIV();
-            var cipher = aes.EncryptCbc(Encoding.UTF8.GetBytes(clearText), aes.IV);
-            return Convert.ToBase64String(aes.IV.Concat(cipher).ToArray());
+            return string.IsNullOrEmpty(clearText) ? string.Empty : UnsafeEncryptionManager.Obfuscate(clearText, ProtectionKey);
         }
 
         /// <summary>Reverses <see cref="Protect"/>; a value that is not protected is returned as is.</summary>
         internal static string Unprotect(string protectedText)
         {
-            if (string.IsNullOrEmpty(protectedText))
-                return string.Empty;
-
-            try
-            {
-                var data = Convert.FromBase64String(protectedText);
-                if (data.Length < 32)
-                    return protectedText;
-
-                using var aes = Aes.Create();
-                aes.Key = ProtectionKey;
-                return Encoding.UTF8.GetString(aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16)));
-            }
-            catch (FormatException)
-            {
-                return protectedText;
-            }
-            catch (CryptographicException)
-            {
-                return protectedText;
-            }
+            return string.IsNullOrEmpty(protectedText) ? string.Empty : UnsafeEncryptionManager.Deobfuscate(protectedText, ProtectionKey) ?? protectedText;
         }
 
         #endregion
