@@ -10,5 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public override bool CanExecuteStandalone => true;
 
         public override bool IsQuickScriptSupported => true;
+
+        public override BaseSessionToolRunner CreateRunner() => new CommandLineSessionToolRunner();
     }
 }

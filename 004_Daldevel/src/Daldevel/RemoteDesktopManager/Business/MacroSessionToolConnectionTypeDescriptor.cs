@@ -8,5 +8,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public override SessionToolConnectionType ConnectionType => SessionToolConnectionType.Macro;
 
         public override bool CanExecuteStandalone => true;
+
+        public override BaseSessionToolRunner CreateRunner() => new MacroSessionToolRunner();
     }
 }

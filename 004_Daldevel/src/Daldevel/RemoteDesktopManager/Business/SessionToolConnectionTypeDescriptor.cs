@@ -32,11 +32,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public virtual MacroScriptToolVisibility DefaultVisibility => MacroScriptToolVisibility.Always;
 
         /// <summary>
-        /// Every tool starts a local program or script engine (cmd, PowerShell, WSH, AutoIt...) that
-        /// the mobile host does not have, so no kind has a runner here and running one gives no
-        /// result.
+        /// Only the command line and the typing macro run on the mobile host; the other kinds need
+        /// a local program or script engine (PowerShell, WSH, AutoIt...) it does not have, so they
+        /// have no runner and running one gives no result.
         /// </summary>
-        public BaseSessionToolRunner CreateRunner() => null;
+        public virtual BaseSessionToolRunner CreateRunner() => null;
 
         /// <summary>
         /// The notice shown before a quick script runs; kinds without quick script have none.

@@ -1,6 +1,6 @@
 namespace Daldevel.RemoteDesktopManager.Business
 {
-    /// <summary>The settings of a session tool entry (<see cref="Connection.Tools"/>): which tool and the credentials it runs with.</summary>
+    /// <summary>The settings of a session tool entry (<see cref="Connection.Tools"/>): which tool, what it runs and the credentials it runs with.</summary>
     [Serializable]
     public class ToolConnection
     {
@@ -9,6 +9,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string ConnectionSubType { get; set; } = string.Empty;
 
         public string CredentialConnectionID { get; set; } = string.Empty;
+
+        /// <summary>What the tool runs: the command line of a command-line tool, the keys a typing macro types.</summary>
+        public string Script { get; set; } = string.Empty;
 
         public string UserName { get; set; } = string.Empty;
 
