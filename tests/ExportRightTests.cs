@@ -9,8 +9,8 @@ using Xunit;
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// The export right and the subscription's expiry, as the server data source takes them from
-    /// the stand-in server at sign-in, checked by the program's export and import.
+    /// The export and execute rights and the subscription's expiry, as the server data source takes
+    /// them from the stand-in server at sign-in, checked by the program's export, import and open.
     /// </summary>
     [Collection("Program")]
     public class ExportRightTests : IDisposable
@@ -77,6 +77,19 @@ namespace Daldevel.Tests
             dataSource = Select("ann", "pw-2");
             Assert.True(ImportExportManager.ImportOrLinkFiles(new[] { rdp }, null, false, engine: dataSource.Engine));
             Assert.Equal("rdp-host", dataSource.Engine.Connections.Single().Host);
+        }
+
+        [Fact]
+        public void ABeforeConnectEventRunningAToolTheUserMayNotExecuteStopsTheOpen()
+        {
+            Select("eve", "pw-1");
+            var tool = new Connection { ConnectionType = ConnectionType.MacroScript, Name = "restricted" };
+            tool.Tools.ConnectionType = SessionToolConnectionType.CommandLine;
+            tool.Security.Permissions = new[] { new ConnectionPermission { Right = SecurityRoleRight.CanExecute, Override = SecurityRoleOverride.Custom, Roles = new[] { "ann" } } };
+            ConnectionManager.SaveConnection(null, tool);
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "guarded", Host = "127.0.0.1" };
+            entry.Events.BeforeConnection = new ConnectionEventInfo { EventType = ConnectionEventType.ExecuteConnection, MacroScriptConnectionID = tool.IDString };
+            Assert.Null(ConnectionManager.OpenConnection(entry));
         }
     }
 }
