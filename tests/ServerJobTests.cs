@@ -151,6 +151,13 @@ namespace Daldevel.Tests
             settings.SystemMessage = "maintenance at noon";
             DataSourceManager.SaveDataSourceSettings(alice, settings);
             Assert.Equal("maintenance at noon", bob.GetDataSourceSettings(true).Data.SystemMessage);
+            // The vault reads the settings it was saved with, and shows their system message once.
+            var vault = EngineCurrencyManager.Engine(alice);
+            Assert.Equal("maintenance at noon", vault.DataSourceSettings.SystemMessage);
+            int shown = global::Android.App.AlertDialog.Shown.Count;
+            DataSourceManager.ProcessDataSourceSystemMessage(vault);
+            DataSourceManager.ProcessDataSourceSystemMessage(vault);
+            Assert.Equal("maintenance at noon", global::Android.App.AlertDialog.Shown.Skip(shown).Single().Message);
 
             var layout = new global::RemoteDesktopManager.Business.Shared.Dashboard.DashboardWidgetVaultLayout { VaultId = vaultID, Layout = "grid" };
             Assert.Equal(SaveResult.Success, client.SaveCustomDashboardLayout(layout, userID).Result);

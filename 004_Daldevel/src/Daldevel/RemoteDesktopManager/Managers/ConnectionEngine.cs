@@ -16,6 +16,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         private List<Connection> connections;
         private List<Connection> images;
         private DataSourceSettings dataSourceSettings;
+        private bool dataSourceSettingsRead;
         private UserEntity user;
 
         #endregion
@@ -68,14 +69,31 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public DataSourceLicense[] Licenses { get; set; } = Array.Empty<DataSourceLicense>();
 
-        /// <summary>The settings of the database; the defaults until the source has loaded its own.</summary>
+        /// <summary>The settings of the database, read once from a ready source; the defaults while it keeps none.</summary>
         public DataSourceSettings DataSourceSettings
         {
-            get => dataSourceSettings ?? DefaultSettings;
+            get => LoadedDataSourceSettings ?? DefaultSettings;
             set => dataSourceSettings = value;
         }
 
-        public bool IsDataSourceSettingsLoaded => dataSourceSettings != null;
+        public bool IsDataSourceSettingsLoaded => LoadedDataSourceSettings != null;
+
+        private DataSourceSettings LoadedDataSourceSettings
+        {
+            get
+            {
+                lock (sync)
+                {
+                    if (!dataSourceSettingsRead && DataSource.IsDataSourceSettingsSupported && DataSource.IsReady)
+                    {
+                        dataSourceSettings ??= DataSource.LoadDataSourceSettings();
+                        dataSourceSettingsRead = true;
+                    }
+
+                    return dataSourceSettings;
+                }
+            }
+        }
 
         private static DataSourceSettings DefaultSettings { get; } = new DataSourceSettings();
 
@@ -254,13 +272,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
         }
 
-        /// <summary>Drops what was read from the store, so the next access reads it again.</summary>
+        /// <summary>Drops what was read from the store (entries, images, settings), so the next access reads it again.</summary>
         public void Refresh()
         {
             lock (sync)
             {
                 connections = null;
                 images = null;
+                dataSourceSettings = null;
+                dataSourceSettingsRead = false;
             }
         }
 

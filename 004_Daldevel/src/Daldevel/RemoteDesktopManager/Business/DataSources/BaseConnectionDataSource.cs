@@ -295,6 +295,9 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return Array.Empty<AccessRequestEntity>();
         }
 
+        /// <summary>Reads the settings of the database behind the source; null when it keeps none.</summary>
+        public virtual DataSourceSettings LoadDataSourceSettings() => null;
+
         /// <summary>Saves the settings of the database behind the source (server kinds only).</summary>
         public virtual void SaveDataSourceSettings(DataSourceSettings settings)
         {

@@ -161,6 +161,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return Check(SignedIn().GetAllAccessRequests()).Data;
         }
 
+        public override DataSourceSettings LoadDataSourceSettings() => Check(SignedIn().GetDataSourceSettings(false)).Data;
+
         public override void SaveDataSourceSettings(DataSourceSettings settings)
         {
             Check(SignedIn().SaveDataSourceSettings(new DataSourceSettingsEntity { Settings = settings }));
@@ -176,7 +178,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// <summary>The close-comment rules of the server's data-source settings; null while the server has none.</summary>
         public CloseLogOptions GetCloseLogOptions(Connection connection)
         {
-            var settings = Check(SignedIn().GetDataSourceSettings(false)).Data;
+            var settings = LoadDataSourceSettings();
             return settings == null ? null : new CloseLogOptions
             {
                 PromptComment = settings.ConnectionLogPromptCommentOnClose,
