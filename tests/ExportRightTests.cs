@@ -9,8 +9,9 @@ using Xunit;
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// The export and execute rights and the subscription's expiry, as the server data source takes
-    /// them from the stand-in server at sign-in, checked by the program's export, import and open.
+    /// What the server data source takes from the stand-in server at sign-in: the export and execute
+    /// rights and the subscription's expiry, checked by the program's export, import and open, and
+    /// the user's own settings.
     /// </summary>
     [Collection("Program")]
     public class ExportRightTests : IDisposable
@@ -90,6 +91,19 @@ namespace Daldevel.Tests
             var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "guarded", Host = "127.0.0.1" };
             entry.Events.BeforeConnection = new ConnectionEventInfo { EventType = ConnectionEventType.ExecuteConnection, MacroScriptConnectionID = tool.IDString };
             Assert.Null(ConnectionManager.OpenConnection(entry));
+        }
+
+        [Fact]
+        public void TheUsersOwnSettingsAreSavedToTheServerAndWinOverTheOptionsAtTheNextSignIn()
+        {
+            var source = Select("ann", "pw-2");
+            Assert.False(OptionManager.Options.TreeViewHideArchivedEntries);
+            DataSourceManager.UserSettings.Values = new[] { new DataSourceUserSetting { Name = nameof(Daldevel.RemoteDesktopManager.Business.Options.Option.TreeViewHideArchivedEntries), Value = bool.TrueString } };
+            DataSourceManager.SaveUserSettings(source.Engine);
+
+            Select("ann", "pw-2");
+            Assert.True(OptionManager.GetTreeViewHideArchivedEntries());
+            Assert.False(OptionManager.GetTreeViewHideDisabledEntries());
         }
     }
 }

@@ -19,6 +19,7 @@ namespace Daldevel.Servers
         private readonly ConcurrentDictionary<string, Guid> userIDs = new ConcurrentDictionary<string, Guid>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, string> users = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, (bool Administrator, bool CanExport)> rights = new ConcurrentDictionary<string, (bool, bool)>(StringComparer.OrdinalIgnoreCase);
+        private readonly ConcurrentDictionary<string, string> userSettings = new ConcurrentDictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, string> sessions = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, JsonObject> entries = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
         private readonly ConcurrentDictionary<string, JsonObject> images = new ConcurrentDictionary<string, JsonObject>(StringComparer.OrdinalIgnoreCase);
@@ -158,8 +159,11 @@ namespace Daldevel.Servers
             switch (route)
             {
                 case "POST /security/currentuser":
-                    var security = $"<CustomSecurity><CanExport>{(rights[user].CanExport ? "true" : "false")}</CanExport></CustomSecurity>";
+                    var security = $"<CustomSecurity><CanExport>{(rights[user].CanExport ? "true" : "false")}</CanExport><UserSettingsXml>{System.Security.SecurityElement.Escape(userSettings.GetValueOrDefault(user, string.Empty))}</UserSettingsXml></CustomSecurity>";
                     return Envelope(0, new JsonObject { ["ID"] = userIDs[user].ToString(), ["Name"] = user, ["IsAdministrator"] = rights[user].Administrator, ["UserSecurity"] = new JsonObject { ["CustomSecurity"] = security } });
+                case "PUT /security/usersettings":
+                    userSettings[user] = body?.GetValue<string>() ?? string.Empty;
+                    return Envelope(0);
                 case "GET /security/licenses":
                     return Envelope(0, SubscriptionExpires is DateTime end ? new JsonArray(new JsonObject { ["ExpirationDate"] = end.ToString("o") }) : new JsonArray());
                 case "GET /logout":

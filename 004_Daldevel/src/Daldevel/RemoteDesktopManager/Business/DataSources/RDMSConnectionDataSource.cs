@@ -19,6 +19,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         private string signInError;
 
+        private DataSourceSecurity security;
+
         /// <summary>The signed-in server client; null before sign-in, after a refused one and after sign-out.</summary>
         [XmlIgnore]
         public RDMSWebClient Client { get; private set; }
@@ -43,6 +45,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// <summary>Signed in, signing in on first use; a refused sign-in is not tried again before <see cref="Logoff"/>.</summary>
         [XmlIgnore]
         public override bool IsReady => Client != null || (signInError == null && Connect() == SaveResult.Success);
+
+        /// <summary>The server keeps users: the signed-in user's own settings are saved to it.</summary>
+        [XmlIgnore]
+        public override DataSourceSecurity Security => security ??= new ServerSecurity(this);
 
         /// <summary>What the server said about itself when signed in; empty before.</summary>
         [XmlIgnore]
@@ -106,6 +112,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                     var user = Check(client.GetCurrentUser(new LoginParameters())).Data;
                     Context.User.UserEntity = user;
                     Context.CustomSecurity = SerializationManager.LoadObjectFromString<CustomSecurity>(user?.UserSecurity?.CustomSecurity, false);
+                    Context.CustomSecurity?.SetUserSettings(Context.CustomSecurity.UserSettingsXml);
                     Engine.Licenses = Check(client.GetDataSourceLicenses()).Data ?? Array.Empty<DataSourceLicense>();
                     signInError = null;
                     Client = client;
@@ -242,6 +249,23 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         {
             using var reader = new StringReader(xml);
             return (Connection)connectionSerializer.Deserialize(reader);
+        }
+
+        private sealed class ServerSecurity : DataSourceSecurity
+        {
+            private readonly RDMSConnectionDataSource dataSource;
+
+            public ServerSecurity(RDMSConnectionDataSource dataSource)
+            {
+                this.dataSource = dataSource;
+            }
+
+            public override bool IsSupported => true;
+
+            public override void SaveUserSettings()
+            {
+                dataSource.Check(dataSource.SignedIn().SaveUserSettings(dataSource.Context.CustomSecurity?.UserSettingsXml));
+            }
         }
     }
 
