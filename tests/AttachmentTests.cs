@@ -84,5 +84,34 @@ namespace Daldevel.Tests
             Assert.Equal("picture", Encoding.UTF8.GetString(storage.GetDocument(picture, true)));
             Assert.Equal("# Start here", Assert.Single(ConnectionManager.DataSource.Handbook.GetHandbookPages(imported)).Content);
         }
+
+        [Fact]
+        public void AServerVaultsAttachmentsAndHandbookGoIntoAnRdmExportReadInLocally()
+        {
+            using var server = new Daldevel.Servers.RdmsServer();
+            server.AddUser("ann", "pw-1");
+            var remote = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = server.Address, UserName = "ann", Password = "pw-1" };
+            OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Append(remote).ToArray();
+            Assert.NotNull(DataSourceManager.SelectDataSource(remote.ID));
+
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "served files", Host = "files.example" };
+            ConnectionManager.SaveConnection(null, entry);
+            Attach(entry, "runbook.txt", null, "steps");
+            Attach(entry, "diagram.png", "handbook", "picture");
+            var page = new ConnectionHandbookPage { Title = "Start", Content = "# Start" };
+            HandbookManager.SaveHandbookPagesToConnection(new[] { page }, entry);
+            page.Content = "# Start here";
+            HandbookManager.SaveHandbookPagesToConnection(new[] { page }, entry);
+            var file = Path.Combine(folder, "served.rdm");
+            ImportExportManager.ExportToRDMFile(file, new[] { entry }, new ConnectionExportSettings { IncludeAttachments = true, IncludeDocumentation = true }, false);
+
+            Assert.NotNull(DataSourceManager.SelectDataSource(dataSource.ID));
+            Assert.NotNull(ImportExportManager.ImportFromRDMFile(null, file));
+            var imported = Assert.Single(EngineCurrencyManager.DataSourceEngine.Connections, c => c.Name == "served files");
+            var storage = ConnectionManager.DataSource.Attachment;
+            Assert.Equal("steps", Encoding.UTF8.GetString(storage.GetDocument(Assert.Single(storage.GetAttachments(imported)), true)));
+            Assert.Equal("picture", Encoding.UTF8.GetString(storage.GetDocument(Assert.Single(storage.GetPrivateAttachments(imported, PrivateAttachmentType.Handbook)), true)));
+            Assert.Equal("# Start here", Assert.Single(ConnectionManager.DataSource.Handbook.GetHandbookPages(imported)).Content);
+        }
     }
 }

@@ -49,6 +49,12 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         {
             throw new NotSupportedException("This data source keeps no attachments.");
         }
+
+        /// <summary>The type of a private attachment: handbook pictures by their "handbook" sub type, the others Default.</summary>
+        protected static PrivateAttachmentType TypeOf(AttachmentItem attachment)
+        {
+            return string.Equals(attachment.PrivateSubType, "handbook", StringComparison.OrdinalIgnoreCase) ? PrivateAttachmentType.Handbook : PrivateAttachmentType.Default;
+        }
     }
 
     /// <summary>

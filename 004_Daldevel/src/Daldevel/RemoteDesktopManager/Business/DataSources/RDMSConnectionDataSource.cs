@@ -21,6 +21,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         private DataSourceSecurity security;
 
+        private DataSourceAttachment attachment;
+
+        private DataSourceHandbook handbook;
+
         /// <summary>The signed-in server client; null before sign-in, after a refused one and after sign-out.</summary>
         [XmlIgnore]
         public RDMSWebClient Client { get; private set; }
@@ -49,6 +53,14 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// <summary>The server keeps users: the signed-in user's own settings are saved to it.</summary>
         [XmlIgnore]
         public override DataSourceSecurity Security => security ??= new ServerSecurity(this);
+
+        /// <summary>The server keeps the entries' attachments and their data.</summary>
+        [XmlIgnore]
+        public override DataSourceAttachment Attachment => attachment ??= new ServerAttachment(this);
+
+        /// <summary>The server keeps the entries' handbook pages.</summary>
+        [XmlIgnore]
+        public override DataSourceHandbook Handbook => handbook ??= new ServerHandbook(this);
 
         /// <summary>What the server said about itself when signed in; empty before.</summary>
         [XmlIgnore]
@@ -265,6 +277,90 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             public override void SaveUserSettings()
             {
                 dataSource.Check(dataSource.SignedIn().SaveUserSettings(dataSource.Context.CustomSecurity?.UserSettingsXml));
+            }
+        }
+
+        /// <summary>The server lists all the attachments of an entry; public and private ones are told apart here.</summary>
+        private sealed class ServerAttachment : DataSourceAttachment
+        {
+            private readonly RDMSConnectionDataSource dataSource;
+
+            public ServerAttachment(RDMSConnectionDataSource dataSource)
+            {
+                this.dataSource = dataSource;
+            }
+
+            public override bool IsSupported => true;
+
+            public override byte[] GetDocument(AttachmentItem attachment, bool throwOnError)
+            {
+                try
+                {
+                    return dataSource.Check(dataSource.SignedIn().DownloadAttachmentDocument(attachment.ID)).Data;
+                }
+                catch (Exception ex) when (!throwOnError)
+                {
+                    LogManager.LogSilentError(ex);
+                    return null;
+                }
+            }
+
+            public override SortableBindingList<AttachmentItem> GetAttachments(Connection connection)
+            {
+                return Read(connection).Where(a => !a.IsPrivate).ToSortableBindingList();
+            }
+
+            public override SortableBindingList<AttachmentItem> GetPrivateAttachments(Connection connection, PrivateAttachmentType type)
+            {
+                return Read(connection).Where(a => a.IsPrivate && TypeOf(a) == type).ToSortableBindingList();
+            }
+
+            public override void SaveAttachment(AttachmentItem attachment, byte[] data)
+            {
+                dataSource.Check(dataSource.SignedIn().SaveAttachment(attachment));
+                dataSource.Check(dataSource.SignedIn().UploadAttachmentDocument(attachment.ID, data ?? Array.Empty<byte>()));
+            }
+
+            private AttachmentItem[] Read(Connection connection)
+            {
+                return dataSource.Check(dataSource.SignedIn().GetAttachments(connection.IDString)).Data ?? Array.Empty<AttachmentItem>();
+            }
+        }
+
+        private sealed class ServerHandbook : DataSourceHandbook
+        {
+            private readonly RDMSConnectionDataSource dataSource;
+
+            public ServerHandbook(RDMSConnectionDataSource dataSource)
+            {
+                this.dataSource = dataSource;
+            }
+
+            public override bool IsSupported => true;
+
+            public override ConnectionHandbookPage[] GetHandbookPages(Connection connection)
+            {
+                return Read(connection.ID);
+            }
+
+            public override ConnectionHandbookPage[] GetAllConnectionHandbookPagesForExport(Guid[] connectionIds)
+            {
+                return (connectionIds ?? Array.Empty<Guid>()).SelectMany(Read).ToArray();
+            }
+
+            /// <summary>A page the entry already has is updated, a new one created.</summary>
+            public override void SaveHandbookPages(Connection connection, ConnectionHandbookPage[] pages)
+            {
+                var stored = Read(connection.ID).Select(p => p.ID).ToHashSet();
+                foreach (var page in pages)
+                {
+                    dataSource.Check(stored.Contains(page.ID) ? dataSource.SignedIn().UpdateConnectionHandbookPage(page) : dataSource.SignedIn().CreateConnectionHandbookPage(page));
+                }
+            }
+
+            private ConnectionHandbookPage[] Read(Guid connectionId)
+            {
+                return dataSource.Check(dataSource.SignedIn().GetConnectionHandbookPages(connectionId)).Data ?? Array.Empty<ConnectionHandbookPage>();
             }
         }
     }

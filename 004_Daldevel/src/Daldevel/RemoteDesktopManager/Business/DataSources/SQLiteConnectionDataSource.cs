@@ -260,11 +260,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 });
             }
 
-            private static PrivateAttachmentType TypeOf(AttachmentItem attachment)
-            {
-                return string.Equals(attachment.PrivateSubType, "handbook", StringComparison.OrdinalIgnoreCase) ? PrivateAttachmentType.Handbook : PrivateAttachmentType.Default;
-            }
-
             /// <summary>The items of the entry, without their data; the public ones for a null type.</summary>
             private SortableBindingList<AttachmentItem> Read(Connection connection, PrivateAttachmentType? type)
             {
