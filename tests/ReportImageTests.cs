@@ -58,6 +58,10 @@ namespace Daldevel.Tests
             Assert.Contains("crypto.subtle.decrypt", html);
             Assert.DoesNotContain("%PleaseEnterThePassword%", html);
             Assert.Contains("<style type=\"text/css\">", html);
+
+            // An empty table is left out unless the caller asks to show that there is no data.
+            Assert.Empty(service.GetRowTable(new[] { "Name" }, Array.Empty<string[]>()));
+            Assert.Contains(Daldevel.RemoteDesktopManager.Properties.UIResources.lblNoDataToDisplay, service.GetRowTable(new[] { "Name" }, Array.Empty<string[]>(), true));
         }
         [Fact]
         public void GridClipboardReportsInventoryAndRtfGiveTheirPages()
