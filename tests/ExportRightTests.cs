@@ -105,5 +105,19 @@ namespace Daldevel.Tests
             Assert.True(OptionManager.GetTreeViewHideArchivedEntries());
             Assert.False(OptionManager.GetTreeViewHideDisabledEntries());
         }
+
+        [Fact]
+        public void APamAccountCheckedOutOnTheServerIsShownCheckedOutInItsOverview()
+        {
+            var source = Select("ann", "pw-2");
+            var account = new Daldevel.Server.Pam.Dto.PamCredential { ID = Guid.NewGuid(), Name = "root" };
+            Assert.Equal(SaveResult.Success, source.Client.SavePamCredential(account).Result);
+            var entry = new Connection { ID = account.ID, ConnectionType = ConnectionType.Pam, Name = "root" };
+            var parameters = new HtmlExportParameters { Mode = HtmlExportMode.File };
+            Assert.DoesNotContain("Checked out by", HtmlExportManager.Export(new List<Connection> { entry }, "PAM", parameters));
+
+            source.Client.CheckoutPamCredential(new Daldevel.Server.Pam.Dto.BrarovanPamCheckout { CredentialID = account.ID });
+            Assert.Contains("Checked out by ann", HtmlExportManager.Export(new List<Connection> { entry }, "PAM", parameters));
+        }
     }
 }

@@ -25,6 +25,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         private DataSourceHandbook handbook;
 
+        private DataSourcePam pam;
+
         /// <summary>The signed-in server client; null before sign-in, after a refused one and after sign-out.</summary>
         [XmlIgnore]
         public RDMSWebClient Client { get; private set; }
@@ -61,6 +63,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// <summary>The server keeps the entries' handbook pages.</summary>
         [XmlIgnore]
         public override DataSourceHandbook Handbook => handbook ??= new ServerHandbook(this);
+
+        /// <summary>The server keeps the checkouts of its privileged accounts (PAM).</summary>
+        [XmlIgnore]
+        public override DataSourcePam Pam => pam ??= new ServerPam(this);
 
         /// <summary>What the server said about itself when signed in; empty before.</summary>
         [XmlIgnore]
@@ -324,6 +330,28 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             private AttachmentItem[] Read(Connection connection)
             {
                 return dataSource.Check(dataSource.SignedIn().GetAttachments(connection.IDString)).Data ?? Array.Empty<AttachmentItem>();
+            }
+        }
+
+        /// <summary>An account entry's checkouts are those of the server's credential with its ID; the active ones are current.</summary>
+        private sealed class ServerPam : DataSourcePam
+        {
+            private readonly RDMSConnectionDataSource dataSource;
+
+            public ServerPam(RDMSConnectionDataSource dataSource)
+            {
+                this.dataSource = dataSource;
+            }
+
+            /// <summary>A checkout of the signed-in user is shown with their name, another user's with their ID.</summary>
+            public override PamCheckout[] GetCheckouts(Connection account)
+            {
+                ArgumentNullException.ThrowIfNull(account);
+                var user = dataSource.Context.User;
+                return (dataSource.Check(dataSource.SignedIn().GetPamCheckoutForCredential(account.ID)).Data ?? Array.Empty<Daldevel.Server.Pam.Dto.BrarovanPamCheckout>())
+                    .Where(c => c.Status == Daldevel.Server.Pam.Dto.CheckoutStatus.Active)
+                    .Select(c => new PamCheckout { UserName = c.UserID == user.UserEntity?.ID ? user.CurrentLoggedUserName : c.UserID?.ToString(), Status = PamCheckoutStatus.CheckedOut })
+                    .ToArray();
             }
         }
 
