@@ -59,7 +59,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
     /// <summary>
     /// Handbook storage of a data source. This base serves kinds that keep none: IsSupported is
-    /// false and each operation throws NotSupportedException.
+    /// false and reading or saving a page throws NotSupportedException. Kinds that keep pages
+    /// read an entry's through <see cref="Read"/>.
     /// </summary>
     public class DataSourceHandbook
     {
@@ -69,16 +70,22 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         public virtual ConnectionHandbookPage[] GetHandbookPages(Connection connection)
         {
-            throw new NotSupportedException("This data source keeps no handbook.");
+            return Read(connection.ID);
         }
 
         public virtual ConnectionHandbookPage[] GetAllConnectionHandbookPagesForExport(Guid[] connectionIds)
         {
-            throw new NotSupportedException("This data source keeps no handbook.");
+            return (connectionIds ?? Array.Empty<Guid>()).SelectMany(Read).ToArray();
         }
 
         /// <summary>Stores the pages as pages of the entry, replacing a stored page with the same ID.</summary>
         public virtual void SaveHandbookPages(Connection connection, ConnectionHandbookPage[] pages)
+        {
+            throw new NotSupportedException("This data source keeps no handbook.");
+        }
+
+        /// <summary>The pages of the entry with the ID.</summary>
+        protected virtual ConnectionHandbookPage[] Read(Guid connectionId)
         {
             throw new NotSupportedException("This data source keeps no handbook.");
         }

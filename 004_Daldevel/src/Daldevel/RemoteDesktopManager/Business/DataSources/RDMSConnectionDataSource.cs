@@ -366,16 +366,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
             public override bool IsSupported => true;
 
-            public override ConnectionHandbookPage[] GetHandbookPages(Connection connection)
-            {
-                return Read(connection.ID);
-            }
-
-            public override ConnectionHandbookPage[] GetAllConnectionHandbookPagesForExport(Guid[] connectionIds)
-            {
-                return (connectionIds ?? Array.Empty<Guid>()).SelectMany(Read).ToArray();
-            }
-
             /// <summary>A page the entry already has is updated, a new one created.</summary>
             public override void SaveHandbookPages(Connection connection, ConnectionHandbookPage[] pages)
             {
@@ -386,7 +376,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 }
             }
 
-            private ConnectionHandbookPage[] Read(Guid connectionId)
+            protected override ConnectionHandbookPage[] Read(Guid connectionId)
             {
                 return dataSource.Check(dataSource.SignedIn().GetConnectionHandbookPages(connectionId)).Data ?? Array.Empty<ConnectionHandbookPage>();
             }

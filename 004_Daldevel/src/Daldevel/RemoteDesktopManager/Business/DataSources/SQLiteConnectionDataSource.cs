@@ -302,16 +302,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
             public override bool IsSupported => true;
 
-            public override ConnectionHandbookPage[] GetHandbookPages(Connection connection)
-            {
-                return Read(connection.ID);
-            }
-
-            public override ConnectionHandbookPage[] GetAllConnectionHandbookPagesForExport(Guid[] connectionIds)
-            {
-                return (connectionIds ?? Array.Empty<Guid>()).SelectMany(Read).ToArray();
-            }
-
             public override void SaveHandbookPages(Connection connection, ConnectionHandbookPage[] pages)
             {
                 foreach (var page in pages)
@@ -329,7 +319,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 }
             }
 
-            private ConnectionHandbookPage[] Read(Guid connectionId)
+            protected override ConnectionHandbookPage[] Read(Guid connectionId)
             {
                 return owner.Run(command =>
                 {
