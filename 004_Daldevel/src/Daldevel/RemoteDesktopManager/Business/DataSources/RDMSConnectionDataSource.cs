@@ -346,7 +346,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             /// <summary>A checkout of the signed-in user is shown with their name, another user's with their ID.</summary>
             public override PamCheckout[] GetCheckouts(Connection account)
             {
-                ArgumentNullException.ThrowIfNull(account);
                 var user = dataSource.Context.User;
                 return (dataSource.Check(dataSource.SignedIn().GetPamCheckoutForCredential(account.ID)).Data ?? Array.Empty<Daldevel.Server.Pam.Dto.BrarovanPamCheckout>())
                     .Where(c => c.Status == Daldevel.Server.Pam.Dto.CheckoutStatus.Active)
