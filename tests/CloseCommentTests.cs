@@ -25,10 +25,6 @@ namespace Daldevel.Tests
         public CloseCommentTests(ProgramFixture program)
         {
             server.AddUser("alice", "s3cret");
-            if (Daldevel.Utils.Android.ApplicationUtils.CurrentFragmentActivity == null)
-            {
-                Daldevel.Utils.Android.ApplicationUtils.SetCurrentActivity(new AndroidX.Fragment.App.FragmentActivity(program.DataFolder));
-            }
         }
 
         public void Dispose()

@@ -29,7 +29,6 @@ namespace Daldevel.Tests
         public LifeCycleTests(ProgramFixture program)
         {
             this.program = program;
-            ApplicationUtils.SetCurrentActivity(new FragmentActivity(program.DataFolder));
         }
 
         /// <summary>
@@ -232,7 +231,10 @@ namespace Daldevel.Tests
             return request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
         }
 
-        private static bool Get(string url)
+        /// <summary>
+        /// A request made on a worker thread, as the program's own are.
+        /// </summary>
+        private static bool Get(string url) => Task.Run(() =>
         {
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.Proxy = null;
@@ -247,7 +249,7 @@ namespace Daldevel.Tests
             {
                 return false;
             }
-        }
+        }).Result;
 
         /// <summary>
         /// An HTTPS server on 127.0.0.1 with the given certificate, one request per connection.

@@ -27,10 +27,6 @@ namespace Daldevel.Tests
         public PlatformServiceTests(ProgramFixture program)
         {
             this.program = program;
-            if (ApplicationUtils.CurrentFragmentActivity == null)
-            {
-                ApplicationUtils.SetCurrentActivity(new FragmentActivity(program.DataFolder));
-            }
         }
 
         private static Android.Content.ClipboardManager HostClipboard => (Android.Content.ClipboardManager)TestHost.Context.GetSystemService(Context.ClipboardService);

@@ -1,20 +1,18 @@
-using Android.Runtime;
 using Daldevel.RemoteDesktopManager.Droid;
 using Xunit;
 
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// Starts the program once as the Android host does (MainApplication.OnCreate over the test
-    /// context's data folder) for every test of the "Program" collection, and terminates it after.
+    /// The program started by the host example for every test of the "Program" collection, and
+    /// stopped after.
     /// </summary>
     public class ProgramFixture : IDisposable
     {
         public ProgramFixture()
         {
             DataFolder = TestHost.Context.FilesDir.AbsolutePath;
-            Application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
-            Application.OnCreate();
+            Application = TestHost.Started.Application;
         }
 
         public MainApplication Application { get; }
@@ -23,7 +21,7 @@ namespace Daldevel.Tests
 
         public void Dispose()
         {
-            Application.OnTerminate();
+            Program.Stop(Application, TestHost.Started.Activity);
         }
     }
 

@@ -270,11 +270,6 @@ namespace Daldevel.Tests
         [Fact]
         public void J25_OAuthDeviceFlowSilentRefreshAndTheLoginPageRedirect()
         {
-            if (Daldevel.Utils.Android.ApplicationUtils.CurrentFragmentActivity == null)
-            {
-                Daldevel.Utils.Android.ApplicationUtils.SetCurrentActivity(new AndroidX.Fragment.App.FragmentActivity(program.DataFolder));
-            }
-
             var client = AddDataSource().Client;
             int opened = global::Android.Content.Context.StartedIntents.Count;
             var login = Task.Run(() => client.LoginOAuth(CancellationToken.None, 1, null, null, false));

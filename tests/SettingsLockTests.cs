@@ -240,30 +240,35 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void GoogleAuthenticatorCodeUnlocksOnlyWhenRight()
+        public void TheLockScreenAsksThePasswordThenTheGoogleAuthenticatorCode()
         {
             using var snapshot = new Snapshot();
             const string key = "JBSWY3DPEHPK3PXP";
             try
             {
+                lockService.SaveApplicationLogon("Lock-Pass1");
                 lockService.GoogleAuthenticatorKey = key;
                 options.SaveOptionsSensitive();
-                lockService.Lock(false);
-                Assert.True(lockService.IsLocked);
-
                 string right = GoogleAuthenticatorTwoFactorDescriptor.ComputeCode(GoogleBase32(key), DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 30);
                 string wrong = ((int.Parse(right) + 500000) % 1000000).ToString("D6");
-                AlertDialog.Answers.Enqueue((UIResources.butOk, wrong));
-                Assert.False(lockService.EnsureApplicationUnlocked(null));
-                Assert.True(lockService.IsLocked);
 
+                AlertDialog.Answers.Enqueue((UIResources.butOk, "Lock-Pass1"));
+                AlertDialog.Answers.Enqueue((UIResources.butOk, wrong));
+                lockService.Lock(false);
+                Assert.True(lockService.IsLocked);
+                Assert.Equal(ServiceContainer.Resolve<ITwoFactorService>().Find(TwoFactorAuthenticationType.GoogleAuthenticator).Name, AlertDialog.Shown.Last().Title);
+
+                options.OptionSensitive.OfflineSafePassword = "changed while locked";
+                AlertDialog.Answers.Enqueue((UIResources.butOk, "Lock-Pass1"));
                 AlertDialog.Answers.Enqueue((UIResources.butOk, right));
-                Assert.True(lockService.EnsureApplicationUnlocked(null));
+                Daldevel.RemoteDesktopManager.Kernel.UIService.LockUI();
                 Assert.False(lockService.IsLocked);
+                Assert.NotEqual("changed while locked", options.OptionSensitive.OfflineSafePassword);
             }
             finally
             {
                 lockService.GoogleAuthenticatorKey = string.Empty;
+                lockService.ClearApplicationLogon();
                 options.SaveOptionsSensitive();
             }
         }

@@ -20,6 +20,8 @@ namespace Daldevel.Tests
             Assert.NotNull(ServiceContainer.Resolve<IOptionService>());
             Assert.Same(program.Application.Client, Daldevel.RemoteDesktopManager.Application.ActiveClient);
             Assert.True(File.Exists(Path.Combine(program.DataFolder, "RemoteDesktopManager.cfg")));
+            Assert.Same(TestHost.Started.Activity, Daldevel.Utils.Android.ApplicationUtils.CurrentFragmentActivity);
+            Assert.True(Daldevel.RemoteDesktopManager.Kernel.UIService.Initialized);
         }
     }
 }

@@ -1,24 +1,37 @@
 using Android.Content;
+using Daldevel.RemoteDesktopManager.Droid;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// Does the Android host's part for the tests: one context over a fresh data folder.
+    /// The program started once for the tests by the host example (App/Program.cs), over a fresh
+    /// data folder: its context, application and launcher activity.
     /// </summary>
     public static class TestHost
     {
         private static readonly object Gate = new object();
 
-        public static Context Context
+        private static (MainApplication Application, MainActivity Activity)? started;
+
+        public static (MainApplication Application, MainActivity Activity) Started
         {
             get
             {
                 lock (Gate)
                 {
-                    return global::Android.App.Application.Context ??= new Context(Directory.CreateTempSubdirectory("daldevel-test").FullName, versionName: "2026.12.0");
+                    return started ??= Program.Start(Directory.CreateTempSubdirectory("daldevel-test").FullName);
                 }
+            }
+        }
+
+        public static Context Context
+        {
+            get
+            {
+                _ = Started;
+                return global::Android.App.Application.Context;
             }
         }
 

@@ -26,7 +26,6 @@ namespace Daldevel.Tests
 
         public TextAndErrorTests(ProgramFixture program)
         {
-            ApplicationUtils.SetCurrentActivity(new AndroidX.Fragment.App.FragmentActivity(program.DataFolder));
             AlertDialog.Shown.Clear();
         }
 
@@ -35,7 +34,6 @@ namespace Daldevel.Tests
             ServiceContainer.Resolve<IDataSourceService>().DataSource = null;
             OfflineManager.GoOnline();
             AlertDialog.Answers.Clear();
-            ApplicationUtils.SetCurrentActivity(null);
         }
 
         [Fact]
@@ -45,12 +43,8 @@ namespace Daldevel.Tests
             var (culture, uiCulture) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
             var initial = localization.InitialCultureInfo;
             Assert.Equal("en-US", LocalizationManager.LanguageInfos[0].CultureName);
+            Assert.True(UIService.Initialized);
 
-            LocalizationManager.CurrentLanguage = "fr";
-            Assert.True(localization.IsFrench);
-            Assert.Equal(saved, OptionManager.Options.CurrentLanguage);
-
-            UIService.Initialized = true;
             try
             {
                 LocalizationManager.CurrentLanguage = "de";
@@ -59,11 +53,10 @@ namespace Daldevel.Tests
                 Assert.Equal("dd.MM.yyyy", localization.CurrentDateFormat);
                 Assert.Same(initial, localization.InitialCultureInfo);
                 Assert.Equal(1536L, UIHelper.GetFileSizeFromDisplay("1,5 KB"));
-                LocalizationManager.CurrentLanguage = saved;
             }
             finally
             {
-                UIService.Initialized = false;
+                LocalizationManager.CurrentLanguage = saved;
                 (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = (culture, uiCulture);
             }
         }

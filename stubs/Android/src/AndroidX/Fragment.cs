@@ -14,10 +14,6 @@ namespace AndroidX.Fragment.App
 
     public class FragmentActivity : Android.App.Activity
     {
-        public FragmentActivity(string filesDir) : base(filesDir)
-        {
-        }
-
         public FragmentManager SupportFragmentManager { get; } = new FragmentManager();
     }
 }

@@ -320,15 +320,15 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// The locked application asks for its password; the right one unlocks it, anything else
+        /// The locked application asks for its password and unlocks through the program's unlock
+        /// sequence (password, sensitive settings, then the configured second factor); a failure
         /// leaves it locked.
         /// </summary>
         public static void LockUI()
         {
             var password = AskText(ApplicationManager.Descriptor?.ApplicationName, MsgResources.TheApplicationIsLockedEnterTheApplicationPassword, string.Empty);
-            if (password != null && LockManager.ValidateApplicationLogon(password))
+            if (password != null && LockService.EnsureApplicationUnlocked(password))
             {
-                LockManager.IsLocked = false;
                 RefreshView();
             }
         }

@@ -1,7 +1,10 @@
 // Stand-in for the Android host: the application object and the activity.
 // The host (here App/Program.cs) points Application.Context at a context before the program starts;
-// an application object created after that shares the files folder of that context.
+// an application object created after that shares the files folder of that context, and an activity
+// shares that context's folder, package and preferences. The host creates and destroys an activity
+// through Instrumentation.
 using Android.Content;
+using Android.OS;
 using Android.Runtime;
 
 namespace Android.App
@@ -32,7 +35,7 @@ namespace Android.App
 
     public class Activity : Context
     {
-        public Activity(string filesDir) : base(filesDir)
+        public Activity() : base(Application.Context ?? new Context(DefaultFilesDir))
         {
         }
 
@@ -48,6 +51,22 @@ namespace Android.App
         public void RunOnUiThread(Action action)
         {
             action();
+        }
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+        }
+
+        internal void PerformCreate(Bundle savedInstanceState) => OnCreate(savedInstanceState);
+
+        internal void PerformDestroy()
+        {
+            OnDestroy();
+            IsDestroyed = true;
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the Android host: the text that Instrumentation types into the focused window is recorded in Instrumentation.Typed.
+// Stand-in for the Android host: the text that Instrumentation types into the focused window is recorded in Instrumentation.Typed;
+// the host creates and destroys activities through it.
 namespace Android.App
 {
     public class Instrumentation : Java.Lang.Object
@@ -18,6 +19,10 @@ namespace Android.App
                 }
             }
         }
+
+        public void CallActivityOnCreate(Activity activity, Android.OS.Bundle icicle) => activity.PerformCreate(icicle);
+
+        public void CallActivityOnDestroy(Activity activity) => activity.PerformDestroy();
 
         public virtual void SendStringSync(string text)
         {

@@ -1,6 +1,7 @@
 // Stand-in for the Android host: a context whose files folder is a real folder on this machine,
 // with shared preferences kept in memory and a package manager that knows the program's own package.
-// Activities started through any context are recorded in StartedIntents.
+// Activities started through any context are recorded in StartedIntents. An activity's context shares
+// the application context's folder, package, resources and preferences.
 using Android.Content.PM;
 using Android.Content.Res;
 
@@ -28,6 +29,15 @@ namespace Android.Content
             FilesDir = new Java.IO.File(filesDir);
             ApplicationInfo = new ApplicationInfo { PackageName = packageName };
             PackageManager = new PackageManager(packageName, versionName ?? typeof(Context).Assembly.GetName().Version?.ToString(3));
+        }
+
+        protected Context(Context baseContext)
+        {
+            FilesDir = baseContext.FilesDir;
+            ApplicationInfo = baseContext.ApplicationInfo;
+            PackageManager = baseContext.PackageManager;
+            Resources = baseContext.Resources;
+            preferences = baseContext.preferences;
         }
 
         public virtual Context ApplicationContext => this;

@@ -1,5 +1,5 @@
-// Stand-in for the Android host: the main looper is the thread that first asked for it, and a
-// handler posts its work to the looper's queue, which runs the work in order on the thread pool.
+// Stand-in for the Android host: the main looper is the host's starting thread (PrepareMainLooper),
+// else the thread that first asked for it, and a handler posts its work to the looper's queue, which runs the work in order on the thread pool.
 namespace Android.OS
 {
     public class Looper : Java.Lang.Object
@@ -14,6 +14,19 @@ namespace Android.OS
         }
 
         public static Looper MainLooper => mainLooper ??= new Looper(System.Threading.Thread.CurrentThread);
+
+        /// <summary>
+        /// Makes the calling thread the main looper's, once, as the host does before the program runs.
+        /// </summary>
+        public static void PrepareMainLooper()
+        {
+            if (mainLooper != null)
+            {
+                throw new InvalidOperationException("The main Looper has already been prepared.");
+            }
+
+            mainLooper = new Looper(System.Threading.Thread.CurrentThread);
+        }
 
         public Java.Lang.Thread Thread { get; }
 
