@@ -13,7 +13,7 @@ namespace Daldevel.Servers
     /// Every route but sign-in and is-logged needs an open session (an OAuth bearer token in Authorization,
     /// else the tokenId header), else 401. The OpenID Connect endpoints sit outside /api.
     /// </summary>
-    public class RdmsServer : IDisposable
+    public partial class RdmsServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly ConcurrentDictionary<string, Guid> userIDs = new ConcurrentDictionary<string, Guid>(StringComparer.OrdinalIgnoreCase);
@@ -156,6 +156,11 @@ namespace Daldevel.Servers
             string last = segments[^1];
             string user = sessions[token];
             string id = segments.Length > 3 ? segments[3] : last;
+            if ((AnswerEntries(request, segments, body, raw.ToArray(), user) ?? AnswerPam(request, segments, body, raw.ToArray(), user) ?? AnswerAdministration(request, segments, body, raw.ToArray(), user)) is { } served)
+            {
+                return served;
+            }
+
             switch (route)
             {
                 case "POST /security/currentuser":
