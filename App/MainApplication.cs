@@ -1,6 +1,14 @@
+using System.Collections.Concurrent;
+using Android.Content;
 using Android.Runtime;
+using Core.Mobile.StateMachines.PowerShellStateMachine;
+using Core.Mobile.ViewModels;
+using Daldevel.NetworkManagement.WinRM;
+using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
+using Services.Android.Helpers;
+using Services.Android.Objects;
 
 namespace Daldevel.RemoteDesktopManager.Droid
 {
@@ -10,11 +18,20 @@ namespace Daldevel.RemoteDesktopManager.Droid
     /// </summary>
     public class MainApplication : global::Android.App.Application
     {
+        private readonly ConcurrentDictionary<ConnectionResult, PowerShellSM> consoles = new ConcurrentDictionary<ConnectionResult, PowerShellSM>();
+
+        private IDisposable connectionOperations;
+
         public MainApplication(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
         public AndroidClient Client { get; private set; }
+
+        /// <summary>
+        /// The PowerShell console of each PowerShell session open, by session.
+        /// </summary>
+        public IReadOnlyDictionary<ConnectionResult, PowerShellSM> Consoles => consoles;
 
         public override void OnCreate()
         {
@@ -27,6 +44,9 @@ namespace Daldevel.RemoteDesktopManager.Droid
             Application.PushClient(Client);
             Application.Run();
 
+            BroadcastManagerHelper.RegisterReceiver(out connectionOperations, new GenericBroadcastReceiverV2 { BroadcastReceiverAction = OnConnectionOperation },
+                OpenedConnectionManager.BroadcastCategoryConnectionOperation, OpenedConnectionManager.BroadcastActionConnectionOpened, OpenedConnectionManager.BroadcastActionConnectionClosed);
+
             // With no application password the sensitive settings are opened at once; with one,
             // the program starts locked until the user unlocks it.
             ServiceContainer.Resolve<ILockService>().EnsureLockedIfNeeded();
@@ -38,9 +58,35 @@ namespace Daldevel.RemoteDesktopManager.Droid
 
         public override void OnTerminate()
         {
+            BroadcastManagerHelper.UnregisterReceiver(connectionOperations);
             Application.Shutdown();
 
             base.OnTerminate();
+        }
+
+        /// <summary>
+        /// A PowerShell session opened gets its console over WinRM to the entry's host, as the
+        /// entry's user; a session closed ends its console as disconnected.
+        /// </summary>
+        private void OnConnectionOperation(Intent intent)
+        {
+            foreach (var session in OpenedConnectionManager.ConnectionWatchers.Select(w => w.ConnectionResult)
+                         .Where(r => r.ConnectionType == ConnectionType.PowerShell && !r.IsClosed && !consoles.ContainsKey(r)))
+            {
+                var connection = session.Connection;
+                var console = new PowerShellSM(new PowerShellRemoteConsoleSessionViewModel(new WinRMConnection(connection.Host, connection.HostUserName, connection.HostPassword)));
+                consoles[session] = console;
+                console.StartStateMachine();
+            }
+
+            foreach (var session in consoles.Keys.Where(r => r.IsClosed))
+            {
+                if (consoles.TryRemove(session, out var console))
+                {
+                    console.ErrorState.ErrorReason = ErrorReason.Disconnect;
+                    console.ChangeState(console.ErrorState);
+                }
+            }
         }
     }
 }

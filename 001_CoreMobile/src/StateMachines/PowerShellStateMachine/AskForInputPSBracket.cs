@@ -54,9 +54,9 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
                 viewModel.WinRmConnection.send_prompt_response(viewModel.RunningCommandId, obj);
             }
 
-            // Switches the current state back to RunCommand without entering it, because the
-            // RunCommand loop further up the call stack is still running.
-            powerShellSM.ChangeState(powerShellSM.RunCommandState, shouldEnter: false);
+            // Switches the current state back to AskForInput without entering it, because its loop
+            // over the prompt's fields further up the call stack is still running.
+            powerShellSM.ChangeState(powerShellSM.AskForInputState, shouldEnter: false);
         }
      
         public override void Release()

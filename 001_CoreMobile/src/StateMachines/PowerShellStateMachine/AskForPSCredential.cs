@@ -75,8 +75,8 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
             obj.Add(promptObj.getProperty("name"), credObject);
             
             viewModel.WinRmConnection.send_prompt_response(viewModel.RunningCommandId, obj);
-            // Returns to RunCommand without Enter so the outer receive loop carries on.
-            powerShellSM.ChangeState(powerShellSM.RunCommandState, shouldEnter: false);
+            // Returns to AskForInput without Enter so its loop over the prompt's fields carries on.
+            powerShellSM.ChangeState(powerShellSM.AskForInputState, shouldEnter: false);
         }
 
         public override void Release()

@@ -525,6 +525,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                             connectionWatchers.Remove(connectionWatcher);
                         }
 
+                        // Tells the host the session is gone, as AddOpenedConnection tells it of a
+                        // new one.
+                        BroadcastManagerHelper.SendBroadcast(BroadcastCategoryConnectionOperation, BroadcastActionConnectionClosed);
+
                         Connection connection = connectionResult.Connection;
 
                         // Jumped results are not logged here, and neither are results that already

@@ -39,12 +39,22 @@ namespace Daldevel.NetworkManagement.WinRM
         private readonly ConcurrentDictionary<string, ShellCommand> commands = new ConcurrentDictionary<string, ShellCommand>();
         private byte[] sessionKey;
 
-        public WinRMConnection(string host)
+        /// <summary>
+        /// A connection to the host as the given user; on this machine the commands run as the
+        /// local user, so the credentials are kept but not checked.
+        /// </summary>
+        public WinRMConnection(string host, string userName = null, string password = null)
         {
             Host = host;
+            UserName = userName;
+            Password = password;
         }
 
         public string Host { get; }
+
+        public string UserName { get; }
+
+        public string Password { get; }
 
         public Guid runspacepool_id { get; private set; }
 
