@@ -17,8 +17,11 @@ namespace Daldevel.Tests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(20);
 
+        private readonly ProgramFixture program;
+
         public MobileCoreTests(ProgramFixture program)
         {
+            this.program = program;
         }
 
         [Fact]
@@ -81,10 +84,11 @@ namespace Daldevel.Tests
             var console = new Console("localhost");
             Assert.True(console.Asked.Wait(Wait));
             var run = Task.Run(() => ((AskForCommand)console.Machine.GetState()).RunCommand(
-                "echo '#prompt|Login|Who are you?|name|tags:System.String[]|cred:System.Management.Automation.PSCredential'; "
-                + "read n; read t; read u; read p; echo \"$n;$t;$u;$p\"; echo oops >&2", true));
+                "echo '#prompt|Login|Who are you?|tags:System.String[]|cred:System.Management.Automation.PSCredential|name'; "
+                + "read t; read u; read p; read n; echo \"$n;$t;$u;$p\"; echo oops >&2", true));
 
-            foreach (var answer in new[] { "Ann", "a", "b", string.Empty, "ann", "secret" })
+            // A plain field after an array and a credential gets its answer too.
+            foreach (var answer in new[] { "a", "b", string.Empty, "ann", "secret", "Ann" })
             {
                 console.Answer(answer);
             }
@@ -92,7 +96,7 @@ namespace Daldevel.Tests
             Assert.True(console.Asked.Wait(Wait));
             run.Wait();
             var nl = Environment.NewLine;
-            Assert.Contains($"Login{nl}Who are you?{nl}name: tags[0]: tags[1]: tags[2]: Username: Password: ", console.ViewModel.ConsoleText);
+            Assert.Contains($"Login{nl}Who are you?{nl}tags[0]: tags[1]: tags[2]: Username: Password: name: ", console.ViewModel.ConsoleText);
             Assert.Contains(console.Chunks, c => !c.IsError && c.Data == "Ann;a,b;ann;secret" + nl);
             Assert.Contains(console.Chunks, c => c.IsError && c.Data == "oops" + nl);
 
@@ -131,6 +135,45 @@ namespace Daldevel.Tests
             Assert.Empty(unreachable.ViewModel.ConsoleText);
         }
 
+        [Fact]
+        public void OpeningAPowerShellEntryStartsItsConsoleAndClosingItEndsIt()
+        {
+            TestHost.EnsureLocalDataSource();
+            var entry = ConnectionManager.CreateConnectionInstance(ConnectionType.PowerShell, false);
+            entry.Name = "Shell";
+            entry.Host = "localhost";
+            entry.HostUserName = "ann";
+            entry.HostPassword = "secret";
+            var session = ConnectionManager.OpenConnection(entry);
+
+            PowerShellSM machine = null;
+            Assert.True(SpinWait.SpinUntil(() => program.Application.Consoles.TryGetValue(session, out machine), Wait));
+            var console = new Console(machine);
+            Assert.Equal(("localhost", "ann", "secret"), (console.ViewModel.WinRmConnection.Host, console.ViewModel.WinRmConnection.UserName, console.ViewModel.WinRmConnection.Password));
+            Assert.True(SpinWait.SpinUntil(() => machine.GetState() is AskForCommand, Wait));
+            ((AskForCommand)machine.GetState()).RunCommand("echo one", true);
+            Assert.EndsWith("> one" + Environment.NewLine, console.ViewModel.ConsoleText);
+            while (console.Asked.Wait(0))
+            {
+            }
+
+            var run = Task.Run(() => ((AskForCommand)machine.GetState()).RunCommand(
+                "echo '#prompt|Hosts|Which hosts?|hosts:System.String[]|owner'; read h; read o; echo \"$h;$o\"", true));
+            foreach (var answer in new[] { "a", "b", string.Empty, "ann" })
+            {
+                console.Answer(answer);
+            }
+
+            Assert.True(console.Asked.Wait(Wait));
+            run.Wait();
+            Assert.Contains(console.Chunks, c => c.Data == "a,b;ann" + Environment.NewLine);
+
+            ConnectionManager.CloseConnection(entry);
+            Assert.True(SpinWait.SpinUntil(() => console.States.LastOrDefault() == LoadingState.OnDisconnect, Wait));
+            Assert.IsType<Error>(machine.GetState());
+            Assert.False(program.Application.Consoles.ContainsKey(session));
+        }
+
         private static AccessRequestEntity Request(Guid user, AccessRequestStatus status, int day)
         {
             return new AccessRequestEntity { ID = Guid.NewGuid(), RequestedUserID = user.ToString(), Status = status, RequestedDate = new DateTime(2026, 1, day) };
@@ -141,9 +184,18 @@ namespace Daldevel.Tests
         /// </summary>
         private sealed class Console
         {
-            public Console(string host)
+            public Console(string host) : this(new PowerShellSM(new PowerShellRemoteConsoleSessionViewModel(new WinRMConnection(host))))
             {
-                ViewModel = new PowerShellRemoteConsoleSessionViewModel(new WinRMConnection(host));
+                Machine.StartStateMachine();
+            }
+
+            /// <summary>
+            /// Follows a console the program started.
+            /// </summary>
+            public Console(PowerShellSM machine)
+            {
+                Machine = machine;
+                ViewModel = (PowerShellRemoteConsoleSessionViewModel)machine.PowerShellRemoteConsoleSessionViewModel;
                 ViewModel.DataReceived += (_, chunk) =>
                 {
                     Chunks.Enqueue(chunk);
@@ -157,8 +209,6 @@ namespace Daldevel.Tests
                     Message = state.message;
                     States.Enqueue(state.loadingState);
                 };
-                Machine = new PowerShellSM(ViewModel);
-                Machine.StartStateMachine();
             }
 
             public PowerShellRemoteConsoleSessionViewModel ViewModel { get; }
