@@ -326,18 +326,6 @@ namespace Daldevel.Servers
                 }
             }
 
-            if (segments.Length == 5 && segments[1] == "connection" && last == "gateway-token")
-            {
-                if (!Table("gateways").ContainsKey(segments[3]))
-                {
-                    return Envelope(6, null, "The gateway does not exist.");
-                }
-
-                var issued = new JsonObject { ["id"] = Guid.NewGuid().ToString("N"), ["GatewayID"] = segments[3], ["ConnectionID"] = segments[2], ["UserName"] = user };
-                Keep("tokens", new JsonArray(issued));
-                return Envelope(0, new JsonObject { ["Token"] = issued["id"].DeepClone() });
-            }
-
             if (segments.Length == 4 && segments[1] == "recordings" && last == "download")
             {
                 return Table("recordings").TryGetValue(segments[2], out var recording)
@@ -353,11 +341,6 @@ namespace Daldevel.Servers
             if (segments.Length == 4 && segments[1] == "secure-messages" && (last == "read" || last == "unread"))
             {
                 return Table("messages").TryGetValue(segments[2], out var message) && ToMe(message, user) ? Keep("messages", new JsonArray(Set(message, "isRead", last == "read"))) : Envelope(6, null, "The message does not exist.");
-            }
-
-            if (segments[1] == "pam")
-            {
-                return Pam(request, segments, body, user);
             }
 
             switch (string.Join('/', segments.Take(Math.Min(3, segments.Length - 1))))
@@ -439,57 +422,6 @@ namespace Daldevel.Servers
             }
 
             return Envelope(0, data);
-        }
-
-        /// <summary>The privileged-access routes, answered with the bare objects (no envelope) and HTTP statuses for failures.</summary>
-        private (HttpStatusCode, string, object) Pam(HttpListenerRequest request, string[] segments, JsonNode body, string user)
-        {
-            string userID = userIDs.GetValueOrDefault(user).ToString();
-            string credential = request.QueryString["credentialID"];
-            switch (request.HttpMethod + " " + string.Join('/', segments.Skip(2).Take(1)) + (segments.Length > 3 ? "/{id}" : string.Empty) + (segments.Length > 4 ? "/" + segments[4] : string.Empty))
-            {
-                case "POST folders":
-                    Keep("pamfolders", new JsonArray(body.DeepClone()));
-                    return Raw(body);
-                case "GET folders":
-                    return Raw(Items("pamfolders"));
-                case "PUT credentials/{id}":
-                    Keep("pamcredentials", new JsonArray(Set(body, "id", segments[3])));
-                    return Raw(body);
-                case "GET credentials":
-                    string folder = request.QueryString["folderId"];
-                    return Raw(new JsonArray(Items("pamcredentials").Where(c => folder == null || (string)c["folderID"] == folder).Select(c => c.DeepClone()).ToArray()));
-                case "GET vault/{id}/account":
-                    var accounts = Items("pamcredentials").Where(c => (string)c["folderID"] == segments[3]).Select(c => c.DeepClone()).ToArray();
-                    return Raw(new JsonObject { ["Data"] = new JsonArray(accounts), ["TotalCount"] = accounts.Length });
-                case "POST checkouts":
-                    credential = (string)body["credentialID"];
-                    if (!Table("pamcredentials").ContainsKey(credential))
-                    {
-                        return (HttpStatusCode.NotFound, "text/plain", string.Empty);
-                    }
-
-                    if (Table("pamcheckouts").Values.Any(c => (string)c["credentialID"] == credential && (int)c["status"] == 1 && (string)c["userID"] != userID))
-                    {
-                        return (HttpStatusCode.Conflict, "text/plain", string.Empty);
-                    }
-
-                    var checkout = new JsonObject { ["id"] = Guid.NewGuid().ToString(), ["credentialID"] = credential, ["userID"] = userID, ["status"] = 1 };
-                    Keep("pamcheckouts", new JsonArray(checkout.DeepClone()));
-                    return Raw(checkout);
-                case "GET checkouts":
-                    return Raw(new JsonArray(Items("pamcheckouts").Where(c => credential == null || (string)c["credentialID"] == credential).Select(c => c.DeepClone()).ToArray()));
-                case "PUT checkouts/{id}":
-                    if (!Table("pamcheckouts").TryGetValue(segments[3], out var held) || (string)held["userID"] != userID)
-                    {
-                        return (HttpStatusCode.Forbidden, "text/plain", string.Empty);
-                    }
-
-                    Keep("pamcheckouts", new JsonArray(Set(held, "status", body["status"]?.DeepClone())));
-                    return Raw(Table("pamcheckouts")[segments[3]]);
-            }
-
-            return (HttpStatusCode.NotFound, "text/plain", string.Empty);
         }
 
         private static (HttpStatusCode, string, object) Raw(JsonNode node)

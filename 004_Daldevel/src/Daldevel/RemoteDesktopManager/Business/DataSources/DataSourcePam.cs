@@ -43,5 +43,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         /// <summary>Taken by the program when a session using the account opened, not asked for by the user.</summary>
         public bool IsAutomatic { get; set; }
+
+        /// <summary>The server's own record of the checkout, for a data source that keeps them on a server.</summary>
+        public Daldevel.Server.Pam.Dto.BrarovanPamCheckout ServerCheckout { get; set; }
     }
 }

@@ -349,8 +349,14 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
                 var user = dataSource.Context.User;
                 return (dataSource.Check(dataSource.SignedIn().GetPamCheckoutForCredential(account.ID)).Data ?? Array.Empty<Daldevel.Server.Pam.Dto.BrarovanPamCheckout>())
                     .Where(c => c.Status == Daldevel.Server.Pam.Dto.CheckoutStatus.Active)
-                    .Select(c => new PamCheckout { UserName = c.UserID == user.UserEntity?.ID ? user.CurrentLoggedUserName : c.UserID?.ToString(), Status = PamCheckoutStatus.CheckedOut })
+                    .Select(c => new PamCheckout { UserName = c.UserID == user.UserEntity?.ID ? user.CurrentLoggedUserName : c.UserID?.ToString(), Status = PamCheckoutStatus.CheckedOut, IsAutomatic = c.IsAutomatic, ServerCheckout = c })
                     .ToArray();
+            }
+
+            /// <summary>Checks the server's checkout in for the user who holds it.</summary>
+            public override void CheckIn(PamCheckout checkout)
+            {
+                dataSource.Check(new SaveInfoEntity(dataSource.SignedIn().PamCheckin(checkout.ServerCheckout.UserID.Value, checkout.ServerCheckout.CredentialID)));
             }
         }
 

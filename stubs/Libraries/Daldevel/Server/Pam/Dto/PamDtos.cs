@@ -22,6 +22,9 @@ namespace Daldevel.Server.Pam.Dto
         public Guid ID { get; set; }
 
         public string Name { get; set; }
+
+        /// <summary>The folder it is in; none for a root folder.</summary>
+        public Guid? FolderID { get; set; }
     }
 
     public class PamProvider
@@ -41,13 +44,16 @@ namespace Daldevel.Server.Pam.Dto
         public Guid? UserID { get; set; }
 
         public CheckoutStatus Status { get; set; }
+
+        /// <summary>Taken by the program when a session opened, not asked for by the user.</summary>
+        public bool IsAutomatic { get; set; }
     }
 
     public enum CheckoutStatus
     {
-        Pending,
-        Active,
-        CheckedIn
+        Active = 1,
+        CheckedIn = 2,
+        Pending = 4
     }
 
     public class BrarovanPamAccountQueryParameters
