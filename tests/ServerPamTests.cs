@@ -78,7 +78,7 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.Success, alice.GetPamBrokeringTree().Result);
             Assert.Equal(SaveResult.Success, alice.GetPamCredentialsForBrokeringById(root.ID).Result);
             Assert.Equal(SaveResult.Success, alice.CheckPamCredentialSynchronizationStatus(root.ID).Result);
-            Assert.Equal(SaveResult.Success, alice.GetPamCredentialNextAction(root.ID).Result);
+            Assert.Equal((SaveResult.Success, SaveResult.Success), (alice.GetPamCredentialNextAction(root.ID).Result, alice.GetPamNextAction(root.ID).Result));
             Assert.Equal((SaveResult.Success, string.Empty), (alice.GetOTPInfo(root.ID).Result, alice.GetOTPInfo(root.ID).Data.Code));
             Assert.Equal(SaveResult.NotFound, alice.GetPamCertificate(root.ID).Result);
             Assert.Equal(SaveResult.Success, alice.ResetPamCredentialPassword(root.ID).Result);

@@ -7,8 +7,8 @@ namespace Daldevel.Servers
 {
     public partial class RdmsServer
     {
-        // The statuses of a PAM checkout, as the client filters them ("status=1,4" is active and pending).
-        private const int Active = 1, CheckedIn = 2, Cancelled = 3, Pending = 4;
+        // The statuses of a PAM checkout (2 is checked in), as the client filters them ("status=1,4" is active and pending).
+        private const int Active = 1, Cancelled = 3, Pending = 4;
 
         /// <summary>Answers the routes of privileged access (PAM), gateways and recordings; null for any other route.</summary>
         private (HttpStatusCode, string, object)? AnswerPam(HttpListenerRequest request, string[] segments, JsonNode body, byte[] raw, string user)
@@ -107,25 +107,25 @@ namespace Daldevel.Servers
                     var accounts = Where("pamcredentials", c => (string)c["folderID"] == id);
                     return Raw(new JsonObject { ["Data"] = new JsonArray(accounts), ["TotalCount"] = accounts.Length });
                 case "GET accounts/{id}":
-                    return credential == null ? Refuse(HttpStatusCode.NotFound) : Raw(new JsonObject { ["ID"] = id, ["Name"] = credential["name"]?.DeepClone(), ["FolderID"] = credential["folderID"]?.DeepClone(), ["Checkouts"] = new JsonArray(checkouts.Values.Where(c => (string)c["credentialID"] == id && IsCurrent(c)).Select(c => c.DeepClone()).ToArray()) });
+                    return credential == null ? Plain(HttpStatusCode.NotFound) : Raw(new JsonObject { ["ID"] = id, ["Name"] = credential["name"]?.DeepClone(), ["FolderID"] = credential["folderID"]?.DeepClone(), ["Checkouts"] = new JsonArray(checkouts.Values.Where(c => (string)c["credentialID"] == id && IsCurrent(c)).Select(c => c.DeepClone()).ToArray()) });
                 case "GET credentials/brokering/tree":
                     return Raw(Tree(null));
                 case "GET credentials/brokering/{id}":
-                    return credential == null ? Refuse(HttpStatusCode.NotFound) : Raw(new JsonObject { ["ID"] = id, ["Name"] = credential["name"]?.DeepClone(), ["IsCheckedOutByMe"] = Held(id, userID) != null });
+                    return credential == null ? Plain(HttpStatusCode.NotFound) : Raw(new JsonObject { ["ID"] = id, ["Name"] = credential["name"]?.DeepClone(), ["IsCheckedOutByMe"] = Held(id, userID) != null });
                 case "GET credentials/{id}/ping":
-                    return credential == null ? Refuse(HttpStatusCode.NotFound) : Raw(new JsonObject { ["CredentialID"] = id, ["IsSynchronized"] = credential["password"] != null, ["LastReset"] = credential["passwordReset"]?.DeepClone() });
+                    return credential == null ? Plain(HttpStatusCode.NotFound) : Raw(new JsonObject { ["CredentialID"] = id, ["IsSynchronized"] = credential["password"] != null, ["LastReset"] = credential["passwordReset"]?.DeepClone() });
                 case "GET credentials/{id}/next-action":
-                    return credential == null ? Refuse(HttpStatusCode.NotFound) : Raw(NextAction(id, userID));
+                    return credential == null ? Plain(HttpStatusCode.NotFound) : Raw(NextAction(id, userID));
                 case "GET credentials/{id}/users":
-                    return credential == null ? Refuse(HttpStatusCode.NotFound) : Raw(new JsonArray(rights.Where(r => r.Value.Administrator).Select(r => new JsonObject { ["ID"] = userIDs[r.Key].ToString(), ["Name"] = r.Key }).ToArray()));
+                    return credential == null ? Plain(HttpStatusCode.NotFound) : Raw(new JsonArray(rights.Where(r => r.Value.Administrator).Select(r => new JsonObject { ["ID"] = userIDs[r.Key].ToString(), ["Name"] = r.Key }).ToArray()));
                 case "PATCH passwords/{id}/reset":
                     if (credential == null)
                     {
-                        return Refuse(HttpStatusCode.NotFound);
+                        return Plain(HttpStatusCode.NotFound);
                     }
 
                     credentials[id] = Set(Set(credential, "password", Convert.ToBase64String(RandomNumberGenerator.GetBytes(18))), "passwordReset", DateTime.UtcNow.ToString("o"));
-                    return Refuse(HttpStatusCode.NoContent);
+                    return Plain(HttpStatusCode.NoContent);
                 case "GET passwords/{id}/brokering":
                     if (credential == null)
                     {
@@ -134,7 +134,7 @@ namespace Daldevel.Servers
 
                     return Held(id, userID) is { } mine && (int)mine["status"] == Active ? Envelope(0, credential["password"]?.DeepClone()) : Envelope(3, null, "The privileged account is not checked out by you.");
                 case "GET otp/resolve/{id}":
-                    return credential?["otp"] == null ? Refuse(HttpStatusCode.NotFound) : Raw(credential["otp"]);
+                    return credential?["otp"] == null ? Plain(HttpStatusCode.NotFound) : Raw(credential["otp"]);
                 case "GET certificates/{id}":
                     return credential?["certificate"] == null ? Envelope(6, null, "The privileged account has no certificate.") : Envelope(0, credential["certificate"].DeepClone());
                 case "GET logs":
@@ -145,12 +145,12 @@ namespace Daldevel.Servers
                     id = (string)body["credentialID"];
                     if (!credentials.ContainsKey(id))
                     {
-                        return Refuse(HttpStatusCode.NotFound);
+                        return Plain(HttpStatusCode.NotFound);
                     }
 
                     if (checkouts.Values.Any(c => (string)c["credentialID"] == id && IsCurrent(c) && (string)c["userID"] != userID))
                     {
-                        return Refuse(HttpStatusCode.Conflict);
+                        return Plain(HttpStatusCode.Conflict);
                     }
 
                     var checkout = new JsonObject { ["id"] = Guid.NewGuid().ToString(), ["credentialID"] = id, ["userID"] = userID, ["status"] = (int?)body["status"] == Pending ? Pending : Active, ["isAutomatic"] = (bool?)body["isAutomatic"] ?? false };
@@ -165,27 +165,27 @@ namespace Daldevel.Servers
                     string vault = query("pamVaultId");
                     return Raw(new JsonArray(Where("pamcheckouts", c => IsCurrent(c) && (vault == null || (string)credentials.GetValueOrDefault((string)c["credentialID"])?["folderID"] == vault))));
                 case "GET checkouts/{id}":
-                    return checkouts.TryGetValue(id, out var found) ? Raw(found) : Refuse(HttpStatusCode.NotFound);
+                    return checkouts.TryGetValue(id, out var found) ? Raw(found) : Plain(HttpStatusCode.NotFound);
                 case "GET checkouts/{id}/cancel":
                     if (!checkouts.TryGetValue(id, out var cancelled) || (string)cancelled["userID"] != userID)
                     {
-                        return Refuse(HttpStatusCode.Forbidden);
+                        return Plain(HttpStatusCode.Forbidden);
                     }
 
-                    return IsCurrent(cancelled) ? Raw(checkouts[id] = Set(cancelled, "status", Cancelled)) : Refuse(HttpStatusCode.Conflict);
+                    return IsCurrent(cancelled) ? Raw(checkouts[id] = Set(cancelled, "status", Cancelled)) : Plain(HttpStatusCode.Conflict);
                 case "PUT checkouts/{id}":
                     // The holder checks in or cancels; an administrator other than the holder approves a pending checkout.
                     int? status = (int?)body["status"];
                     if (!checkouts.TryGetValue(id, out var held) || !IsCurrent(held)
                         || ((string)held["userID"] == userID ? status == Active : !(rights[user].Administrator && (int)held["status"] == Pending && status == Active)))
                     {
-                        return Refuse(HttpStatusCode.Forbidden);
+                        return Plain(HttpStatusCode.Forbidden);
                     }
 
                     return Raw(checkouts[id] = Set(held, "status", status));
             }
 
-            return Refuse(HttpStatusCode.NotFound);
+            return Plain(HttpStatusCode.NotFound);
         }
 
         /// <summary>Creates, lists, reads, updates (creating too when <paramref name="putCreates"/>) or deletes a PAM record.</summary>
@@ -196,13 +196,13 @@ namespace Daldevel.Servers
             {
                 case "POST":
                     var created = Set(body, "id", (string)body["id"] ?? Guid.NewGuid().ToString());
-                    return records.TryAdd((string)created["id"], created) ? Raw(created) : Refuse(HttpStatusCode.Conflict);
+                    return records.TryAdd((string)created["id"], created) ? Raw(created) : Plain(HttpStatusCode.Conflict);
                 case "PUT":
-                    return putCreates || records.ContainsKey(id) ? Raw(records[id] = Set(body, "id", id)) : Refuse(HttpStatusCode.NotFound);
+                    return putCreates || records.ContainsKey(id) ? Raw(records[id] = Set(body, "id", id)) : Plain(HttpStatusCode.NotFound);
                 case "DELETE":
-                    return records.TryRemove(id, out var removed) ? Raw(removed) : Refuse(HttpStatusCode.NotFound);
+                    return records.TryRemove(id, out var removed) ? Raw(removed) : Plain(HttpStatusCode.NotFound);
                 default:
-                    return id == null ? Raw(Items(name)) : records.TryGetValue(id, out var found) ? Raw(found) : Refuse(HttpStatusCode.NotFound);
+                    return id == null ? Raw(Items(name)) : records.TryGetValue(id, out var found) ? Raw(found) : Plain(HttpStatusCode.NotFound);
             }
         }
 
@@ -212,7 +212,8 @@ namespace Daldevel.Servers
             return Table(name).Values.Where(keep).Select(i => i.DeepClone()).ToArray();
         }
 
-        private static (HttpStatusCode, string, object) Refuse(HttpStatusCode status)
+        /// <summary>An answer with no body: a refusal, or a success with nothing to say.</summary>
+        private static (HttpStatusCode, string, object) Plain(HttpStatusCode status)
         {
             return (status, "text/plain", string.Empty);
         }
