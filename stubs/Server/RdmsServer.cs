@@ -214,9 +214,6 @@ namespace Daldevel.Servers
                     return Table("passwords").ContainsKey((string)body["id"]) ? Keep("passwords", new JsonArray(body.DeepClone())) : Envelope(6, null, "The configuration does not exist.");
                 case "DELETE /password-configuration":
                     return Table("passwords").TryRemove((string)body["id"], out _) ? Envelope(0) : Envelope(6, null, "The configuration does not exist.");
-                case "PUT /data-source-settings/entity":
-                    Table("settings")["settings"] = body["settings"].DeepClone();
-                    return Envelope(0);
                 case "GET /data-source-settings":
                     return Envelope(0, Table("settings").GetValueOrDefault("settings")?.DeepClone());
                 case "POST /todo/savetodo":
@@ -245,9 +242,6 @@ namespace Daldevel.Servers
                     return Keep("logs", new JsonArray(Set(Set(body, "id", Guid.NewGuid().ToString()), "userName", user)));
                 case "POST /log-entries":
                     return Envelope(0, new JsonArray(Table("logs").Values.Where(l => (string)l["connectionID"] == (string)body["connectionID"]).Select(l => l.DeepClone()).ToArray()));
-                case "PUT /connections/partial/save":
-                    partials[(string)body["id"]] = body.AsObject();
-                    return Envelope(0, body.DeepClone());
                 case "GET /connection/states":
                     var vault = request.QueryString["repositoryId"];
                     return Envelope(0, new JsonArray(entries.Values.Where(e => string.Equals((string)e["repositoryID"] ?? Guid.Empty.ToString(), vault, StringComparison.OrdinalIgnoreCase))
@@ -412,11 +406,6 @@ namespace Daldevel.Servers
                     return partials.TryRemove(id, out _) ? Envelope(0) : Envelope(6, null, "The entry does not exist.");
             }
 
-            if (route.StartsWith("DELETE /connection/delete/", StringComparison.Ordinal))
-            {
-                return entries.TryRemove(last, out _) ? Envelope(0) : Envelope(6, null, "The entry does not exist.");
-            }
-
             if (route.StartsWith("DELETE /custom-images/", StringComparison.Ordinal))
             {
                 return images.TryRemove(last, out _) ? Envelope(0) : Envelope(6, null, "The image does not exist.");
@@ -557,7 +546,7 @@ namespace Daldevel.Servers
                 var versions = history.GetOrAdd(id, _ => new List<JsonObject>());
                 lock (versions)
                 {
-                    versions.Add(new JsonObject { ["ID"] = versions.Count + 1, ["ModifiedUsername"] = user, ["Entry"] = former.DeepClone() });
+                    versions.Add(new JsonObject { ["ID"] = versions.Count + 1, ["ModifiedUsername"] = user, ["ModifiedDate"] = DateTime.UtcNow, ["Entry"] = former.DeepClone() });
                 }
             }
 
