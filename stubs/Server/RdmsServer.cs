@@ -61,7 +61,9 @@ namespace Daldevel.Servers
         {
             users[userName] = password;
             rights[userName] = (administrator, canExport);
-            return userIDs.GetOrAdd(userName, _ => Guid.NewGuid());
+            Guid id = userIDs.GetOrAdd(userName, _ => Guid.NewGuid());
+            Table("users")[id.ToString()] = new JsonObject { ["id"] = id.ToString(), ["name"] = userName, ["isAdministrator"] = administrator };
+            return id;
         }
 
         /// <summary>Ends the lifetime of every OAuth access token handed out so far (their refresh tokens stay valid).</summary>
@@ -99,6 +101,7 @@ namespace Daldevel.Servers
                 }
                 catch (Exception ex)
                 {
+                    Table("logmessages")[Guid.NewGuid().ToString()] = new JsonObject { ["message"] = ex.Message, ["date"] = Now };
                     answer = (HttpStatusCode.InternalServerError, "text/plain", ex.ToString());
                 }
 
@@ -231,7 +234,7 @@ namespace Daldevel.Servers
                 case "POST /attachment/save":
                     return Keep("attachments", new JsonArray(body.DeepClone()));
                 case "POST /secure-messages":
-                    var message = new JsonObject { ["id"] = Guid.NewGuid().ToString(), ["subject"] = body["subject"]?.DeepClone(), ["message"] = body["message"]?.DeepClone(), ["isRead"] = false, ["recipients"] = body["recipients"].DeepClone() };
+                    var message = new JsonObject { ["id"] = Guid.NewGuid().ToString(), ["subject"] = body["subject"]?.DeepClone(), ["message"] = body["message"]?.DeepClone(), ["isRead"] = false, ["recipients"] = body["recipients"].DeepClone(), ["attachments"] = body["attachments"]?.DeepClone() };
                     return Keep("messages", new JsonArray(message));
                 case "GET /secure-messages":
                     return Envelope(0, new JsonArray(Table("messages").Values.Where(m => ToMe(m, user)).Select(m => m.DeepClone()).ToArray()));
@@ -242,7 +245,7 @@ namespace Daldevel.Servers
                 case "POST /recordings":
                     return Keep("recordings", new JsonArray(body.DeepClone()));
                 case "POST /logentry/add":
-                    return Keep("logs", new JsonArray(Set(Set(body, "id", Guid.NewGuid().ToString()), "userName", user)));
+                    return Keep("logs", new JsonArray(Set(Set(Set(body, "id", Guid.NewGuid().ToString()), "userName", user), "date", Now)));
                 case "POST /log-entries":
                     return Envelope(0, new JsonArray(Table("logs").Values.Where(l => (string)l["connectionID"] == (string)body["connectionID"]).Select(l => l.DeepClone()).ToArray()));
                 case "PUT /connections/partial/save":
@@ -652,7 +655,9 @@ namespace Daldevel.Servers
         {
             string userName = (string)body?["userName"];
             string password = (string)body?["LoginParameters"]?["Password"];
-            if (userName == null || !users.TryGetValue(userName, out string expected) || expected != password)
+            bool succeeded = userName != null && users.TryGetValue(userName, out string expected) && expected == password;
+            Table("loginattempts")[Guid.NewGuid().ToString()] = new JsonObject { ["userName"] = userName, ["succeeded"] = succeeded, ["date"] = Now };
+            if (!succeeded)
             {
                 return Envelope(2, null, "The user name or the password is not valid.");
             }
