@@ -13,11 +13,6 @@ namespace Daldevel.Servers
         /// <summary>Answers the routes of handbook, attachments, secure messages, Send, logs, users, roles, vaults, Active Directory, subscriptions, two-factor and authentication modes, instance information, diagnostics, entry overrides and sealing; null for any other route.</summary>
         private (HttpStatusCode, string, object)? AnswerAdministration(HttpListenerRequest request, string[] segments, JsonNode body, byte[] raw, string user)
         {
-            if (request.Headers["profiler"] == "true")
-            {
-                Table("profilers")[Guid.NewGuid().ToString()] = $"{Now} {request.HttpMethod} {request.Url.PathAndQuery}";
-            }
-
             // Segments that are IDs (GUIDs or numbers) stand as {id} in the route and in order in ids.
             string[] ids = segments.Skip(1).Where(IsID).ToArray();
             string route = request.HttpMethod + " /" + string.Join('/', segments.Skip(1).Select(s => IsID(s) ? "{id}" : s));
@@ -229,7 +224,7 @@ namespace Daldevel.Servers
                     Table("vaults").TryRemove(ids[0], out var deleted);
                     return AdminLog(user, "VaultDeleted", (string)deleted["name"]);
                 case "GET /security/repositories/{id}/ispasswordprotected":
-                    return Table("vaults").TryGetValue(ids[0], out var guarded) ? Envelope(0, !string.IsNullOrEmpty((string)guarded["password"])) : Envelope(6, null, "The vault does not exist.");
+                    return Table("vaults").TryGetValue(ids[0], out var guarded) ? Envelope(0, !string.IsNullOrEmpty((string)guarded["password"])) : Envelope(6, false, "The vault does not exist.");
 
                 case "POST /active-directory/domain-configurations":
                     if (body == null)
@@ -342,8 +337,8 @@ namespace Daldevel.Servers
                     return Envelope(0, Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(overrides))));
 
                 case "GET /connection/sealable/{id}":
-                    // An administrator may seal an entry that is not sealed yet.
-                    return entries.TryGetValue(ids[0], out var sealable) ? Envelope(0, rights[user].Administrator && !IsSealed(sealable)) : Envelope(6, null, "The entry does not exist.");
+                    // An administrator may seal an entry that is not sealed yet; a refusal still answers false, the client reading a bool.
+                    return entries.TryGetValue(ids[0], out var sealable) ? Envelope(0, rights[user].Administrator && !IsSealed(sealable)) : Envelope(6, false, "The entry does not exist.");
                 case "POST /connection/unseal/{id}":
                     // Unsealing tells every administrator, with a secure message.
                     if (!entries.TryGetValue(ids[0], out var sealedEntry))

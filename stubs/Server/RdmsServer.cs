@@ -155,6 +155,11 @@ namespace Daldevel.Servers
                 return (HttpStatusCode.Unauthorized, "text/plain", string.Empty);
             }
 
+            if (request.Headers["profiler"] == "true")
+            {
+                Table("profilers")[Guid.NewGuid().ToString()] = $"{Now} {request.HttpMethod} {request.Url.PathAndQuery}";
+            }
+
             string[] segments = route.Split('/');
             string last = segments[^1];
             string user = sessions[token];
