@@ -9,8 +9,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     [Serializable]
     public class XmlConnectionDataSource : BaseConnectionDataSource
     {
-        private static readonly XmlSerializer fileSerializer = new XmlSerializer(typeof(XmlConnectionDataSourceFile));
-
         private XmlConnectionDataSourceFile content;
 
         /// <summary>
@@ -39,28 +37,18 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         protected internal override Connection[] ReadAll(string collection)
         {
             content = ReadFile();
-            return List(content, collection).ToArray();
+            return content.List(collection).ToArray();
         }
 
         protected internal override void Write(string collection, Connection connection)
         {
-            var list = List(Content, collection);
-            int index = list.FindIndex(c => c.ID == connection.ID);
-            if (index >= 0)
-            {
-                list[index] = connection;
-            }
-            else
-            {
-                list.Add(connection);
-            }
-
+            Content.Put(collection, connection);
             SaveUnlessInBatch();
         }
 
         protected internal override void Remove(string collection, Guid id)
         {
-            if (List(Content, collection).RemoveAll(c => c.ID == id) > 0)
+            if (Content.Delete(collection, id))
             {
                 SaveUnlessInBatch();
             }
@@ -75,11 +63,6 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         }
 
         private XmlConnectionDataSourceFile Content => content ??= ReadFile();
-
-        private static List<Connection> List(XmlConnectionDataSourceFile file, string collection)
-        {
-            return collection == DataSourceCollections.Images ? file.Images : file.Connections;
-        }
 
         private void SaveUnlessInBatch()
         {
@@ -102,7 +85,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             }
 
             using var stream = File.OpenRead(FilePath);
-            return (XmlConnectionDataSourceFile)fileSerializer.Deserialize(stream) ?? new XmlConnectionDataSourceFile();
+            return XmlConnectionDataSourceFile.Read(stream);
         }
 
         /// <summary>Writes to a temporary file first, so a failed write leaves the old file whole.</summary>
@@ -117,23 +100,65 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             string temporary = FilePath + ".tmp";
             using (var stream = File.Create(temporary))
             {
-                fileSerializer.Serialize(stream, file);
+                file.Write(stream);
             }
 
             File.Move(temporary, FilePath, true);
         }
     }
 
-    /// <summary>The root element of the file of an <see cref="XmlConnectionDataSource"/>.</summary>
+    /// <summary>
+    /// The root element of the file of an <see cref="XmlConnectionDataSource"/>, also the file a
+    /// <see cref="RemoteFileConnectionDataSource"/> keeps on its remote store.
+    /// </summary>
     [Serializable]
     [XmlRoot("Connections")]
     public class XmlConnectionDataSourceFile
     {
+        private static readonly XmlSerializer fileSerializer = new XmlSerializer(typeof(XmlConnectionDataSourceFile));
+
         [XmlElement("Connection")]
         public List<Connection> Connections { get; set; } = new List<Connection>();
 
         [XmlArray("Images")]
         [XmlArrayItem("Image")]
         public List<Connection> Images { get; set; } = new List<Connection>();
+
+        public static XmlConnectionDataSourceFile Read(Stream stream)
+        {
+            return (XmlConnectionDataSourceFile)fileSerializer.Deserialize(stream) ?? new XmlConnectionDataSourceFile();
+        }
+
+        public void Write(Stream stream)
+        {
+            fileSerializer.Serialize(stream, this);
+        }
+
+        /// <summary>The items of a collection (see <see cref="DataSourceCollections"/>).</summary>
+        public List<Connection> List(string collection)
+        {
+            return collection == DataSourceCollections.Images ? Images : Connections;
+        }
+
+        /// <summary>Adds or replaces an item (matched on its ID).</summary>
+        public void Put(string collection, Connection connection)
+        {
+            var list = List(collection);
+            int index = list.FindIndex(c => c.ID == connection.ID);
+            if (index >= 0)
+            {
+                list[index] = connection;
+            }
+            else
+            {
+                list.Add(connection);
+            }
+        }
+
+        /// <summary>Removes an item; false when the collection has none of that ID.</summary>
+        public bool Delete(string collection, Guid id)
+        {
+            return List(collection).RemoveAll(c => c.ID == id) > 0;
+        }
     }
 }
