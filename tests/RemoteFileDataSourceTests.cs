@@ -88,6 +88,8 @@ namespace Daldevel.Tests
                 {
                     reopened.Engine.Refresh();
                     Assert.Equal(3, reopened.Engine.Connections.Length);
+
+                    // The server dates its files to the second.
                     Thread.Sleep(1100);
                     ConnectionManager.SaveConnection(added, new Connection { Name = "later", ConnectionType = ConnectionType.SSHShell });
                     reopened.Engine.Refresh();

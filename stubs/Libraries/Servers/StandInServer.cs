@@ -1,4 +1,4 @@
-// Stand-in for the outside servers the managers call (TeamPass, Password Manager Pro, CyberArk AIM, Hudu, WebDAV): an HTTP listener on 127.0.0.1 at a free port answering JSON, XML or raw bytes.
+// Stand-in for the outside servers the managers call (TeamPass, Password Manager Pro, CyberArk AIM, Hudu, WebDAV, S3): an HTTP listener on 127.0.0.1 at a free port answering JSON, XML or raw bytes.
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
