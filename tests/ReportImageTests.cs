@@ -72,9 +72,11 @@ namespace Daldevel.Tests
 
             var delay = new ClipboardDelayConfiguration("keepass.exe", "Vault") { Enabled = true };
             var clipboard = System.Text.Encoding.UTF8.GetString(HtmlExportManager.CreateClipboardDiagnosticReport(-5, ClipboardCopyMethod.Secure, CredentialCopyOptionMode.Default,
-                Array.Empty<ClipboardRequesterInformation>(), new[] { new ClipboardRequesterInformation { Id = 7, Name = "Notes" } }, Array.Empty<ClipboardBlacklistConfiguration>(), new[] { delay }));
+                new[] { new ClipboardRequesterInformation { Id = 9, Name = "Spy" } }, new[] { new ClipboardRequesterInformation { Id = 7, Name = "Notes" } }, new[] { new ClipboardBlacklistConfiguration { Description = "Rule" } }, new[] { delay }));
             Assert.Contains("(5)</td>", clipboard);
             Assert.Contains("<td>Notes</td>", clipboard);
+            Assert.Contains("<td>9</td><td>Spy</td>", clipboard);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(clipboard, "<td>Rule</td>"));
             Assert.Contains("<td>Vault</td>", clipboard);
 
             var reports = ServiceContainer.Resolve<IReportService>();

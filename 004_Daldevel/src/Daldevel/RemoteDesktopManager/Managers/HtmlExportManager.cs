@@ -128,7 +128,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     Delays = delays.Select(delay => new[] { delay.Enabled.ToString(), delay.Description, delay.ProcessNameDisplay, delay.CommandLineDisplay, delay.DelayInMilliseconds.ToString() }),
                     Blacklists = blacklists.Select(bl => new[] { bl.Enabled.ToString(), bl.Description, bl.ProcessNameDisplay, bl.CommandLineDisplay }),
                     WhiteLists = whitelisted.Select(wl => new[] { wl.Id.ToString(), wl.Name, wl.Description, wl.CommandLine, wl.Requester.ToString(), wl.PrivateFormatViolation.ToString()}),
-                    BlackLists = blacklisted.Select(bl => new[] { bl.Id.ToString(), bl.Name, bl.Description, bl.CommandLine, bl.Requester.ToString(), bl.PrivateFormatViolation.ToString() }),
+                    Blacklisted = blacklisted.Select(bl => new[] { bl.Id.ToString(), bl.Name, bl.Description, bl.CommandLine, bl.Requester.ToString(), bl.PrivateFormatViolation.ToString() }),
                 };
 
                 // A fresh Handlebars context is used so this report's partials do not collide with
