@@ -144,7 +144,10 @@ namespace Daldevel.Tests
             Assert.Equal("000000", CustomImageManager.GetCustomImageColorHex("Server"));
             Assert.Equal(string.Empty, CustomImageManager.ExtractColorName("Server"));
             Assert.Null(CustomImageManager.ExtractColorName(null));
-            Assert.Equal(0, CustomImageManager.GetCustomLargesImages().Length % definitions.Length);
+            var sets = CustomImageManager.GetCustomLargesImages();
+            Assert.Equal(0, sets.Length % definitions.Length);
+            Assert.Contains(sets, set => set.ImageName == "ServerRed" && set.LargeImage != null && set.SmallImage != null);
+            Assert.NotNull(CustomImageManager.LoadCustomLargeImage("ServerRed"));
         }
 
         [Fact]
