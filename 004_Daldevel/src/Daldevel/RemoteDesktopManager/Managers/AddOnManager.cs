@@ -67,6 +67,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             var vpn = new TheGreenBowVPNAddOn();
             list.Add(new AddOnInfo { AddOnID = vpn.AddOnID, Name = vpn.Name, SvgName = vpn.SvgName, Type = AddOnInfo.AddOnType.VpnAddOn, IsIntegrated = true });
+            VPNManager.RegisterAddOn(vpn, true);
             return list;
         }
     }
