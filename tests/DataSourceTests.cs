@@ -258,6 +258,28 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void OnlineServicesSignInThroughTheRegisteredService()
+        {
+            var online = ServiceContainer.Resolve<IRDMOService>();
+            RDMOWebApiClient.SetAccount("cloud@example.test", "right");
+            OptionManager.Options.RDMOUserName = "cloud@example.test";
+            try
+            {
+                AlertDialog.Answers.Enqueue((UIResources.butOk, "right"));
+                Assert.True(online.Login(true, true));
+                Assert.True(online.IsLogged);
+                online.Logout(false);
+                Assert.False(online.IsLogged);
+            }
+            finally
+            {
+                RDMOWebApiClient.RemoveAccount("cloud@example.test");
+                OptionManager.Options.RDMOUserName = string.Empty;
+                AlertDialog.Answers.Clear();
+            }
+        }
+
+        [Fact]
         public void WebDavHelperUploadsAndDownloadsOneFile()
         {
             using var server = new WebDavServer { Credential = new System.Net.NetworkCredential("dav", "secret") };

@@ -47,7 +47,7 @@ namespace Daldevel.Tests
             var mediator = TypesRegisteredBy(typeof(ServiceMediator), "RegisterDefaultServices");
             var initializer = TypesRegisteredBy(typeof(ServiceInitializer), nameof(ServiceInitializer.Initialize));
             Assert.Equal(10, mediator.Count);
-            Assert.Equal(68, initializer.Count);
+            Assert.Equal(69, initializer.Count);
             Assert.All(mediator.Concat(initializer), type => Assert.IsAssignableFrom(type, ServiceContainer.GetService(type)));
             Assert.Equal(new[] { nameof(ServiceMediator.OnStarting), nameof(ServiceMediator.OnStarted) }, StartEvents.Take(2));
 

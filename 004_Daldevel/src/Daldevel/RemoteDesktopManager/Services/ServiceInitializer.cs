@@ -20,6 +20,7 @@ namespace Daldevel.RemoteDesktopManager.Services
             Register(typeof(IApplicationService), new ApplicationService());
             Register(typeof(IClipboardService), new ClipboardService());
             Register(typeof(ICloudService), new CloudService());
+            Register(typeof(IRDMOService), new RDMOService());
             Register(typeof(ICookiesService), new CookiesService());
             Register(typeof(IConnectionOverrideService), new ConnectionOverrideService());
             Register(typeof(IConnectionStringService), new ConnectionStringService());
