@@ -157,6 +157,15 @@ namespace Daldevel.Tests
             var report = CompatibilityUtils.GetCompatibilityReport(web);
             Assert.Equal(CompatibilityLevel.Error, report.LowestCompatibilityLevel);
             Assert.Contains(report.Results[0].ErrorDescription, CompatibilityUtils.GenerateErrorMessage(report));
+
+            // Only a LastPass credential set to redirection is refused.
+            var lastPass = new Connection { ConnectionType = ConnectionType.Credential, Name = "LastPass", Credentials = { CredentialType = CredentialResolverConnectionType.LastPassAccount } };
+            ConnectionManager.SaveConnection(null, lastPass);
+            var rdp = new Connection { ConnectionType = ConnectionType.RDPConfigured, CredentialConnectionID = lastPass.IDString };
+            Assert.Equal(CompatibilityLevel.FullCompatibility, CompatibilityUtils.GetCompatibilityReport(rdp).LowestCompatibilityLevel);
+            lastPass.Credentials.LastPassMode = LastPassModeType.Redirection;
+            ConnectionManager.SaveConnection(null, lastPass);
+            Assert.Equal(CompatibilityLevel.Error, CompatibilityUtils.GetCompatibilityReport(rdp).LowestCompatibilityLevel);
         }
 
         [Fact]

@@ -261,6 +261,7 @@ namespace Daldevel.RemoteDesktopManager
 
     public enum LastPassModeType
     {
+        Default,
         Redirection
     }
 
