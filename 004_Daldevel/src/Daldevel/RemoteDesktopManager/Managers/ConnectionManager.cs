@@ -274,6 +274,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 vpn = VPNManager.OpenVPN(prepared);
                 if (vpn is not { Opened: true })
                 {
+                    if (!string.IsNullOrEmpty(vpn?.ErrorMessage))
+                    {
+                        UIManager.ShowErrorMessage(vpn.ErrorMessage);
+                    }
+
                     return null;
                 }
             }
