@@ -198,6 +198,45 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void OpeningAnEntryTakesItsCredentialsFromItsPasswordManagerKind()
+        {
+            TestHost.EnsureLocalDataSource();
+            LastPass.Vault.Register("open@test", "pw", new LastPass.Account { Id = "5", Name = "Db", Username = "dba", Password = "lp-secret" });
+            OnePassword.Client.Register("open1@test", "pw", "KEY", new OnePassword.Vault("v1", "Ops", new OnePassword.Account { Id = "o1", Name = "Router", Username = "admin", Password = "op-secret" }));
+            using var aim = new CyberArkAimServer { AppID = "app" };
+            aim.Accounts.Add(("Safe1", "root-obj", "root", "10.0.0.5", "ca-secret"));
+            using var teamPass = new TeamPassServer { ApiKey = "key" };
+            teamPass.Items["7"] = ("tp-user", "tp-secret");
+            var types = ServiceContainer.Resolve<IConnectionTypeService>();
+
+            (string, string) Open(CredentialResolverConnectionType kind, CredentialsConnection settings, string item)
+            {
+                settings.CredentialType = kind;
+                var credential = new Connection { ConnectionType = ConnectionType.Credential, Name = kind.ToString(), Credentials = settings };
+                ConnectionManager.SaveConnection(null, credential);
+                var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "via " + kind, Host = "127.0.0.1", HostUserName = "own", CredentialConnectionID = credential.IDString, CredentialDynamicValue = item };
+                ConnectionManager.SaveConnection(null, entry);
+                var info = types.GetHostCredentialInfo(ConnectionManager.OpenConnection(entry).Connection, null, CredentialRepositoryDestination.UI);
+                return (info.UserName, info.Password);
+            }
+
+            var lastPassAccount = new CredentialsConnection { UserName = "open@test", Password = "pw" };
+            Assert.Equal(("dba", "lp-secret"), Open(CredentialResolverConnectionType.LastPass, lastPassAccount, "5"));
+            AlertDialog.Answers.Enqueue(("Db", null));
+            Assert.Equal(("dba", "lp-secret"), Open(CredentialResolverConnectionType.LastPass, lastPassAccount, string.Empty));
+            Assert.Equal(("admin", "op-secret"), Open(CredentialResolverConnectionType.One_Password, new CredentialsConnection { UserName = "open1@test", Password = "pw", Domain = "KEY", ConnectionString = "Ops" }, "o1"));
+            Assert.Equal(("root", "ca-secret"), Open(CredentialResolverConnectionType.CyberArk_AIM, new CredentialsConnection { ConnectionString = aim.Address, UserName = "app" }, "Safe=Safe1;Object=root-obj"));
+            Assert.Equal(("tp-user", "tp-secret"), Open(CredentialResolverConnectionType.Team_Pass, new CredentialsConnection { ConnectionString = teamPass.Address, Password = "key" }, "7"));
+
+            // What the password manager refuses is shown, and the entry keeps its own credentials.
+            AlertDialog.Shown.Clear();
+            Assert.Equal("own", Open(CredentialResolverConnectionType.CyberArk_AIM, new CredentialsConnection { ConnectionString = aim.Address, UserName = "app" }, "Safe=Safe1;Object=missing").Item1);
+            Assert.Equal("own", Open(CredentialResolverConnectionType.Team_Pass, new CredentialsConnection { ConnectionString = teamPass.Address, Password = "wrong" }, "7").Item1);
+            Assert.Contains(AlertDialog.Shown, d => d.Message == "Password object matching query was not found.");
+            Assert.Equal(2, AlertDialog.Shown.Count);
+        }
+
+        [Fact]
         public void PrivateKeysSecurityProvidersAndKeywordsAnswerForAnEntry()
         {
             string keyFile = Path.Combine(Directory.CreateTempSubdirectory("daldevel-key").FullName, "id_rsa");

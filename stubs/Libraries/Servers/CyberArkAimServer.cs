@@ -11,7 +11,14 @@ namespace Daldevel.Servers
 
         protected override (HttpStatusCode Status, object Body) Answer(HttpListenerRequest request)
         {
-            var query = request.QueryString;
+            var query = new System.Collections.Specialized.NameValueCollection(request.QueryString);
+            // A free query ("Safe=A;Object=B") stands for the fields it names.
+            foreach (var pair in (query["Query"] ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var parts = pair.Split('=', 2);
+                query[parts[0].Trim()] = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+            }
+
             if (request.Url.AbsolutePath != "/AIMWebService/api/Accounts" || query["AppID"] != AppID)
             {
                 return (HttpStatusCode.Forbidden, new { ErrorCode = "APPAP306E", ErrorMsg = "Failed to verify application authentication data." });

@@ -8,5 +8,9 @@ namespace PasswordManagerAccess.LastPass
         public string Name { get; set; }
 
         public string Path { get; set; }
+
+        public string Username { get; set; }
+
+        public string Password { get; set; }
     }
 }

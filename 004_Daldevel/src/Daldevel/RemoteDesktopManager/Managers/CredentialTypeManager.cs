@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Kernel;
+using Daldevel.RemoteDesktopManager.Services;
 using RemoteDesktopManager.AddOn;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -77,7 +79,91 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return new CredentialInfo(credential.HostUserName, credential.HostDomain, credential.HostPassword);
 
             var credentials = credential.Credentials;
+            switch (credentials.CredentialType)
+            {
+                case CredentialResolverConnectionType.LastPass:
+                case CredentialResolverConnectionType.LastPass_CLI:
+                    return FromLastPass(credentials, connection.CredentialDynamicValue);
+                case CredentialResolverConnectionType.One_Password:
+                case CredentialResolverConnectionType.One_Password_Cloud:
+                    return FromOnePassword(credentials, connection.CredentialDynamicValue);
+                case CredentialResolverConnectionType.CyberArk_AIM:
+                    return FromCyberArkAim(credentials, connection.CredentialDynamicValue);
+                case CredentialResolverConnectionType.Team_Pass:
+                    return FromTeamPass(credentials, connection.CredentialDynamicValue);
+            }
+
             return new CredentialInfo(credentials.UserName, credentials.Domain, credentials.Password);
+        }
+
+        /// <summary>
+        /// The item of the credential's LastPass vault (its account's user name and password) that
+        /// the entry names by its dynamic value, else the one the user picks; null when none.
+        /// </summary>
+        private static CredentialInfo FromLastPass(CredentialsConnection credentials, string itemID)
+        {
+            var lastPass = ServiceContainer.Resolve<ILastPassService>();
+            PasswordManagerAccess.LastPass.Account item = null;
+            if (string.IsNullOrEmpty(itemID))
+            {
+                item = lastPass.SelectLastPassEntry(credentials);
+            }
+            else
+            {
+                lastPass.Init(credentials);
+                lastPass.TryGetItem(itemID, out item);
+            }
+
+            return item == null ? null : new CredentialInfo(item.Username, string.Empty, item.Password);
+        }
+
+        /// <summary>
+        /// Same as <see cref="FromLastPass"/> for the credential's 1Password vault.
+        /// </summary>
+        private static CredentialInfo FromOnePassword(CredentialsConnection credentials, string itemID)
+        {
+            var onePassword = ServiceContainer.Resolve<IOnePasswordService>();
+            var item = string.IsNullOrEmpty(itemID)
+                ? onePassword.SelectOnePasswordEntry(credentials)
+                : onePassword.GetKeyChain(credentials)?.Items.FirstOrDefault(i => string.Equals(i.Id, itemID, StringComparison.OrdinalIgnoreCase));
+            return item == null ? null : new CredentialInfo(item.Username, string.Empty, item.Password);
+        }
+
+        /// <summary>
+        /// The account the provider at the credential's address (ConnectionString) gives its
+        /// application (UserName) for the entry's query, its dynamic value; the provider's error is
+        /// shown and null returned when it gives none.
+        /// </summary>
+        private static CredentialInfo FromCyberArkAim(CredentialsConnection credentials, string query)
+        {
+            var found = ServiceContainer.Resolve<ICyberArkAimService>().GetPassword(new CyberArkAimParameter { Server = credentials.ConnectionString, AppID = credentials.UserName, Query = query });
+            if (!found.IsSuccess)
+            {
+                UIService.ShowErrorMessage(found.ErrorMessage);
+                return null;
+            }
+
+            return new CredentialInfo(found.UserName, string.Empty, found.Password);
+        }
+
+        /// <summary>
+        /// The item the entry's dynamic value names on the TeamPass server at the credential's
+        /// address (ConnectionString), read with its API key (Password); the error is shown and
+        /// null returned when it can't be read.
+        /// </summary>
+        private static CredentialInfo FromTeamPass(CredentialsConnection credentials, string itemID)
+        {
+            try
+            {
+                var item = ServiceContainer.Resolve<ITeamPassService>().GetItem(credentials.ConnectionString, credentials.Password, itemID);
+                return new CredentialInfo(item[0, 0], string.Empty, item[0, 1]);
+            }
+            catch (Exception ex)
+            {
+                LogManager.LogDebug(ex);
+                UIService.ShowErrorMessage(ex.Message);
+                return null;
+            }
         }
 
         /// <summary>
