@@ -14,9 +14,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public static class AddOnManager
     {
-        private static List<AddOnInfo> addOns;
+        /// <summary>
+        /// Loaded once, when the manager is first used; loading registers the VPN add-ons with
+        /// the VPN manager.
+        /// </summary>
+        private static readonly List<AddOnInfo> addOns = CreateAddOns();
 
-        public static IReadOnlyList<AddOnInfo> AddOns => addOns ??= CreateAddOns();
+        public static IReadOnlyList<AddOnInfo> AddOns => addOns;
 
         public static AddOnInfo GetAddOnInfo(Guid addOnID) => AddOns.FirstOrDefault(a => a.AddOnID == addOnID);
 

@@ -53,6 +53,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 RegisterDescriptor(new ExistingDaldevelGatewayTunnelVPNTypeDescriptor());
             }
+
+            // Loading the add-ons registers the VPN add-ons here.
+            _ = AddOnManager.AddOns;
         }
 
         private static List<KeyValuePair<Guid, Connection>> openedVpnConnectionsWithLinkedDataSourceIDs = new List<KeyValuePair<Guid, Connection>>();
