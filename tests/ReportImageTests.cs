@@ -72,9 +72,11 @@ namespace Daldevel.Tests
 
             var delay = new ClipboardDelayConfiguration("keepass.exe", "Vault") { Enabled = true };
             var clipboard = System.Text.Encoding.UTF8.GetString(HtmlExportManager.CreateClipboardDiagnosticReport(-5, ClipboardCopyMethod.Secure, CredentialCopyOptionMode.Default,
-                Array.Empty<ClipboardRequesterInformation>(), new[] { new ClipboardRequesterInformation { Id = 7, Name = "Notes" } }, Array.Empty<ClipboardBlacklistConfiguration>(), new[] { delay }));
+                new[] { new ClipboardRequesterInformation { Id = 9, Name = "Spy" } }, new[] { new ClipboardRequesterInformation { Id = 7, Name = "Notes" } }, new[] { new ClipboardBlacklistConfiguration { Description = "Rule" } }, new[] { delay }));
             Assert.Contains("(5)</td>", clipboard);
             Assert.Contains("<td>Notes</td>", clipboard);
+            Assert.Contains("<td>9</td><td>Spy</td>", clipboard);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(clipboard, "<td>Rule</td>"));
             Assert.Contains("<td>Vault</td>", clipboard);
 
             var reports = ServiceContainer.Resolve<IReportService>();
@@ -142,7 +144,10 @@ namespace Daldevel.Tests
             Assert.Equal("000000", CustomImageManager.GetCustomImageColorHex("Server"));
             Assert.Equal(string.Empty, CustomImageManager.ExtractColorName("Server"));
             Assert.Null(CustomImageManager.ExtractColorName(null));
-            Assert.Equal(0, CustomImageManager.GetCustomLargesImages().Length % definitions.Length);
+            var sets = CustomImageManager.GetCustomLargesImages();
+            Assert.Equal(0, sets.Length % definitions.Length);
+            Assert.Contains(sets, set => set.ImageName == "ServerRed" && set.LargeImage != null && set.SmallImage != null);
+            Assert.NotNull(CustomImageManager.LoadCustomLargeImage("ServerRed"));
         }
 
         [Fact]
