@@ -37,20 +37,4 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
         public string FileName { get; set; } = string.Empty;
     }
-
-    /// <summary>A database server holding the entries.</summary>
-    [Serializable]
-    public abstract class DatabaseServerConnectionDataSource : RemoteConnectionDataSource
-    {
-        public string Database { get; set; } = string.Empty;
-
-        [XmlIgnore]
-        public override bool IsAdvancedDataSource => true;
-
-        [XmlIgnore]
-        public override bool IsDataSourceSettingsSupported => true;
-
-        [XmlIgnore]
-        public override bool IsSharedTemplateSupported => true;
-    }
 }
