@@ -173,5 +173,23 @@ namespace Daldevel.Tests
             Assert.Equal(MsgResources.InvalidUserNameOrPasswordPleaseVerifyYourCredentials, refused.GetErrorMessageInformation());
             Assert.Empty(EngineCurrencyManager.Engine(refused).Connections);
         }
+
+        [Fact]
+        public void AnUnreachableServerIsLeftToTheConnectionLogicAndNotTriedAgainBeforeLogoff()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int closed = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var dataSource = new MySQLConnectionDataSource { Name = "Office MySQL", Host = "127.0.0.1", Port = closed, Database = "vault", UserName = "daldevel", Password = "pw" };
+
+            var error = Assert.Throws<TryGoOfflineException>(() => dataSource.IsReady);
+            Assert.IsType<MySqlException>(error.InnerException);
+            Assert.False(dataSource.IsReady);
+            Assert.Equal(error.Message, dataSource.GetErrorMessageInformation());
+
+            dataSource.Logoff(false, false);
+            Assert.Throws<TryGoOfflineException>(() => dataSource.IsReady);
+        }
     }
 }
