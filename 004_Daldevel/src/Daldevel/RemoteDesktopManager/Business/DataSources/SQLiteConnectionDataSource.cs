@@ -1,7 +1,6 @@
 using System.Data.Common;
 using System.Xml.Serialization;
 
-using Daldevel.RemoteDesktopManager.Managers;
 using Microsoft.Data.Sqlite;
 
 namespace Daldevel.RemoteDesktopManager.Business.DataSources
