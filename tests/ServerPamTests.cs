@@ -138,6 +138,7 @@ namespace Daldevel.Tests
             Assert.Equal(SaveResult.AccessDenied, bob.GenerateRecordingToken(entryID, session).Result);
             Assert.Equal(SaveResult.Success, alice.GenerateNetScanToken(gateway.Id).Result);
             Assert.Equal(SaveResult.NotFound, alice.GenerateNetScanToken(Guid.NewGuid()).Result);
+            Assert.Equal(SaveResult.Error, alice.GetGatewayLogs(Guid.NewGuid()).Result);
 
             var recording = new Daldevel.Server.ApiWrapper.Models.SaveRecordingModel { ID = Guid.NewGuid(), ConnectionID = entryID, Extension = "webm", Content = new byte[] { 1 } };
             Assert.Equal(SaveResult.Success, alice.SaveRecording(recording).Result);

@@ -421,6 +421,7 @@ namespace Daldevel.Servers
             return new JsonObject { ["Data"] = new JsonArray(all.Skip((number - 1) * size).Take(size).ToArray()), ["TotalCount"] = all.Length };
         }
 
+        /// <summary>Copies of the named table's items that are wanted, each shown through <paramref name="shown"/> when given.</summary>
         private JsonArray Where(string name, Func<JsonNode, bool> wanted, Func<JsonNode, JsonNode> shown = null)
         {
             return new JsonArray(Table(name).Values.Where(wanted).Select(i => (shown ?? (n => n))(i.DeepClone())).ToArray());
@@ -435,7 +436,7 @@ namespace Daldevel.Servers
 
         private bool InVault(string entryID, string vault)
         {
-            return entryID != null && entries.TryGetValue(entryID, out var entry) && string.Equals((string)entry["repositoryID"] ?? Guid.Empty.ToString(), vault, StringComparison.OrdinalIgnoreCase);
+            return entryID != null && entries.TryGetValue(entryID, out var entry) && InVault(entry, vault);
         }
 
         private IEnumerable<JsonNode> PrivateAttachments(JsonNode asked)

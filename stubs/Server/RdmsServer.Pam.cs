@@ -96,16 +96,16 @@ namespace Daldevel.Servers
                     return Record("pamcredentials", request.HttpMethod, id, body, true);
                 case "GET folders":
                     string parent = query("folderID");
-                    return Raw(new JsonArray(Kept("pamfolders", f => parent == null || (string)f["folderID"] == (parent == "NULL" ? null : parent))));
+                    return Raw(Where("pamfolders", f => parent == null || (string)f["folderID"] == (parent == "NULL" ? null : parent)));
                 case "GET folders/team-folders":
-                    var roots = Kept("pamfolders", f => f["folderID"] == null);
-                    return Raw(new JsonObject { ["Data"] = new JsonArray(roots), ["TotalCount"] = roots.Length });
+                    var roots = Where("pamfolders", f => f["folderID"] == null);
+                    return Raw(new JsonObject { ["Data"] = roots, ["TotalCount"] = roots.Count });
                 case "GET credentials":
                     string folder = query("folderId");
-                    return Raw(new JsonArray(Kept("pamcredentials", c => folder == null || (string)c["folderID"] == folder)));
+                    return Raw(Where("pamcredentials", c => folder == null || (string)c["folderID"] == folder));
                 case "GET vault/{id}/account":
-                    var accounts = Kept("pamcredentials", c => (string)c["folderID"] == id);
-                    return Raw(new JsonObject { ["Data"] = new JsonArray(accounts), ["TotalCount"] = accounts.Length });
+                    var accounts = Where("pamcredentials", c => (string)c["folderID"] == id);
+                    return Raw(new JsonObject { ["Data"] = accounts, ["TotalCount"] = accounts.Count });
                 case "GET accounts/{id}":
                     return credential == null ? Plain(HttpStatusCode.NotFound) : Raw(new JsonObject { ["ID"] = id, ["Name"] = credential["name"]?.DeepClone(), ["FolderID"] = credential["folderID"]?.DeepClone(), ["Checkouts"] = new JsonArray(checkouts.Values.Where(c => (string)c["credentialID"] == id && IsCurrent(c)).Select(c => c.DeepClone()).ToArray()) });
                 case "GET credentials/brokering/tree":
@@ -139,8 +139,8 @@ namespace Daldevel.Servers
                     return credential?["certificate"] == null ? Envelope(6, null, "The privileged account has no certificate.") : Envelope(0, credential["certificate"].DeepClone());
                 case "GET logs":
                     var parameters = JsonNode.Parse(query("parametersString") ?? "{}", new JsonNodeOptions { PropertyNameCaseInsensitive = true });
-                    var logs = Kept("pamlogs", _ => true).OrderByDescending(l => (string)l["Date"]).ToArray();
-                    return Raw(new JsonObject { ["Logs"] = new JsonArray(logs.Take((int?)parameters["RowCount"] ?? int.MaxValue).ToArray()), ["Count"] = logs.Length });
+                    var logs = Table("pamlogs").Values.OrderByDescending(l => (string)l["Date"]).ToArray();
+                    return Raw(new JsonObject { ["Logs"] = Copies(logs.Take((int?)parameters["RowCount"] ?? int.MaxValue)), ["Count"] = logs.Length });
                 case "POST checkouts":
                     id = (string)body["credentialID"];
                     if (!credentials.ContainsKey(id))
@@ -159,11 +159,11 @@ namespace Daldevel.Servers
                 case "GET checkouts":
                     var statuses = query("status")?.Split(',').Select(int.Parse).ToArray();
                     string credentialID = query("credentialID"), folderID = query("folderId");
-                    return Raw(new JsonArray(Kept("pamcheckouts", c => (credentialID == null || (string)c["credentialID"] == credentialID) && (statuses == null || statuses.Contains((int)c["status"]))
-                        && (folderID == null || (string)credentials.GetValueOrDefault((string)c["credentialID"])?["folderID"] == folderID))));
+                    return Raw(Where("pamcheckouts", c => (credentialID == null || (string)c["credentialID"] == credentialID) && (statuses == null || statuses.Contains((int)c["status"]))
+                        && (folderID == null || (string)credentials.GetValueOrDefault((string)c["credentialID"])?["folderID"] == folderID)));
                 case "GET checkouts/summary":
                     string vault = query("pamVaultId");
-                    return Raw(new JsonArray(Kept("pamcheckouts", c => IsCurrent(c) && (vault == null || (string)credentials.GetValueOrDefault((string)c["credentialID"])?["folderID"] == vault))));
+                    return Raw(Where("pamcheckouts", c => IsCurrent(c) && (vault == null || (string)credentials.GetValueOrDefault((string)c["credentialID"])?["folderID"] == vault)));
                 case "GET checkouts/{id}":
                     return checkouts.TryGetValue(id, out var found) ? Raw(found) : Plain(HttpStatusCode.NotFound);
                 case "GET checkouts/{id}/cancel":
@@ -206,12 +206,6 @@ namespace Daldevel.Servers
             }
         }
 
-        /// <summary>Copies of the named table's items that are kept.</summary>
-        private JsonNode[] Kept(string name, Func<JsonNode, bool> keep)
-        {
-            return Table(name).Values.Where(keep).Select(i => i.DeepClone()).ToArray();
-        }
-
         /// <summary>An answer with no body: a refusal, or a success with nothing to say.</summary>
         private static (HttpStatusCode, string, object) Plain(HttpStatusCode status)
         {
@@ -246,7 +240,7 @@ namespace Daldevel.Servers
             {
                 ["ID"] = id,
                 ["Name"] = folder?["name"]?.DeepClone(),
-                ["Credentials"] = new JsonArray(Kept("pamcredentials", c => (string)c["folderID"] == id)),
+                ["Credentials"] = Where("pamcredentials", c => (string)c["folderID"] == id),
                 ["Folders"] = new JsonArray(Table("pamfolders").Values.Where(f => (string)f["folderID"] == id).Select(f => (JsonNode)Tree(f)).ToArray()),
             };
         }

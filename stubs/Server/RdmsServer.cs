@@ -308,7 +308,8 @@ namespace Daldevel.Servers
             {
                 if (!Table("gateways").TryGetValue(segments[2], out var gateway))
                 {
-                    return Envelope(6, null, "The gateway does not exist.");
+                    // The logs are read as plain text, so their refusal is the status alone.
+                    return last == "logs" ? Plain(HttpStatusCode.NotFound) : Envelope(6, null, "The gateway does not exist.");
                 }
 
                 switch (request.HttpMethod + " " + string.Join('/', segments.Skip(3)))
