@@ -32,14 +32,7 @@ namespace Daldevel.Tests
             server.Dispose();
         }
 
-        private RDMSConnectionDataSource AddDataSource(string userName = "alice", string password = "s3cret", bool ready = true)
-        {
-            var dataSource = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = server.Address, UserName = userName, Password = password };
-            OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Append(dataSource).ToArray();
-            var added = (RDMSConnectionDataSource)DataSourceManager.FindDataSource(dataSource.ID);
-            Assert.Equal(ready, added.IsReady);
-            return added;
-        }
+        private RDMSConnectionDataSource AddDataSource(string userName = "alice", string password = "s3cret", bool ready = true) => TestHost.AddServerDataSource(server.Address, userName, password, ready);
 
         /// <summary>Saves an entry in a vault through the data source, as the program does.</summary>
         private static Connection SaveEntry(RDMSConnectionDataSource dataSource, Guid vaultID, SealState seal = SealState.None)

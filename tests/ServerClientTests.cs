@@ -29,12 +29,7 @@ namespace Daldevel.Tests
         }
 
         /// <summary>A server data source as a user adds it to the program's sources.</summary>
-        private RDMSConnectionDataSource AddDataSource(string password)
-        {
-            var dataSource = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = server.Address, UserName = "alice", Password = password };
-            OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Append(dataSource).ToArray();
-            return (RDMSConnectionDataSource)DataSourceManager.FindDataSource(dataSource.ID);
-        }
+        private RDMSConnectionDataSource AddDataSource(string password) => TestHost.AddServerDataSource(server.Address, "alice", password);
 
         [Fact]
         public void J25_LegacySignInIsLoggedAndLogOutAndAWrongPasswordIsRefused()

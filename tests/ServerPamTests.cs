@@ -36,14 +36,7 @@ namespace Daldevel.Tests
             server.Dispose();
         }
 
-        private RDMSConnectionDataSource AddDataSource(string userName = "alice", string password = "s3cret")
-        {
-            var dataSource = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = server.Address, UserName = userName, Password = password };
-            OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Append(dataSource).ToArray();
-            var added = (RDMSConnectionDataSource)DataSourceManager.FindDataSource(dataSource.ID);
-            Assert.True(added.IsReady);
-            return added;
-        }
+        private RDMSConnectionDataSource AddDataSource(string userName = "alice", string password = "s3cret") => TestHost.AddServerDataSource(server.Address, userName, password, true);
 
         [Fact]
         public void J28_PamPoliciesProvidersFoldersAndAccountsKeptReadAndDeleted()

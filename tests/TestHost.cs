@@ -2,6 +2,7 @@ using Android.Content;
 using Daldevel.RemoteDesktopManager.Droid;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
+using Xunit;
 
 namespace Daldevel.Tests
 {
@@ -33,6 +34,23 @@ namespace Daldevel.Tests
                 _ = Started;
                 return global::Android.App.Application.Context;
             }
+        }
+
+        /// <summary>
+        /// A server data source as a user adds it to the program's sources; when <paramref name="ready"/>
+        /// is given, whether it signs in is checked against it.
+        /// </summary>
+        public static RDMSConnectionDataSource AddServerDataSource(string address, string userName, string password, bool? ready = null)
+        {
+            var dataSource = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = address, UserName = userName, Password = password };
+            OptionManager.OptionSensitive.DataSources = OptionManager.OptionSensitive.DataSources.Append(dataSource).ToArray();
+            var added = (RDMSConnectionDataSource)DataSourceManager.FindDataSource(dataSource.ID);
+            if (ready is bool signedIn)
+            {
+                Assert.Equal(signedIn, added.IsReady);
+            }
+
+            return added;
         }
 
         /// <summary>
