@@ -18,7 +18,7 @@ Console.WriteLine($"Started {ApplicationManager.Descriptor.ApplicationName} {Sys
 Console.WriteLine($"Active client: {Daldevel.RemoteDesktopManager.Application.ActiveClient.ClientID}");
 Console.WriteLine($"Launcher activity: {ApplicationUtils.CurrentActivity?.GetType().Name} (user interface up: {Daldevel.RemoteDesktopManager.Kernel.UIService.Initialized})");
 Console.WriteLine($"Options: {FileManager.CurrentOptionFileName} ({(File.Exists(FileManager.CurrentOptionFileName) ? "saved" : "not saved")})");
-Console.WriteLine($"Data source: {DataSourceManager.GetDefaultDataSource()?.Name}");
+Console.WriteLine($"Data source: {ConnectionManager.DataSource?.Name}");
 
 Program.Stop(application, activity);
 Console.WriteLine($"Shut down: {application.Client.IsShutdown}");
