@@ -412,7 +412,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
 
             // only synchronize when the user is allowed to and the data source is online and logged in
-            if ((!engine.IsAdminOrVaultOwner && !engine.DataSourceSettings.EnableSynchronizationByNonAdministrators) || (engine.DataSource.IsOffline || (!engine.DataSource.IsLogged && engine.DataSource.IsSecuritySupported)))
+            if (engine == null || (!engine.IsAdminOrVaultOwner && !engine.DataSourceSettings.EnableSynchronizationByNonAdministrators) || (engine.DataSource.IsOffline || (!engine.DataSource.IsLogged && engine.DataSource.IsSecuritySupported)))
             {
                 return;
             }
