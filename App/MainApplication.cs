@@ -43,6 +43,9 @@ namespace Daldevel.RemoteDesktopManager.Droid
             Client = new AndroidClient();
             Application.PushClient(Client);
             Application.Run();
+            Application.Tick += SyncTypeManager.Tick;
+            Application.Tick += ServiceContainer.Resolve<IDataSourceService>().Tick;
+            SyncTypeManager.TimerForceRefresh.Start();
 
             BroadcastManagerHelper.RegisterReceiver(out connectionOperations, new GenericBroadcastReceiverV2 { BroadcastReceiverAction = OnConnectionOperation },
                 OpenedConnectionManager.BroadcastCategoryConnectionOperation, OpenedConnectionManager.BroadcastActionConnectionOpened, OpenedConnectionManager.BroadcastActionConnectionClosed);
@@ -59,6 +62,9 @@ namespace Daldevel.RemoteDesktopManager.Droid
         public override void OnTerminate()
         {
             BroadcastManagerHelper.UnregisterReceiver(connectionOperations);
+            SyncTypeManager.TimerForceRefresh.Stop();
+            Application.Tick -= SyncTypeManager.Tick;
+            Application.Tick -= ServiceContainer.Resolve<IDataSourceService>().Tick;
             Application.Shutdown();
 
             base.OnTerminate();

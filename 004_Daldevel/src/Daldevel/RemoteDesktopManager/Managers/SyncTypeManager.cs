@@ -16,6 +16,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         static SyncTypeManager()
         {
             SyncTypeManager.Load();
+            TimerForceRefresh = new System.Timers.Timer(1000);
+            TimerForceRefresh.Elapsed += TimerForceRefresh_Tick;
         }
 
 
