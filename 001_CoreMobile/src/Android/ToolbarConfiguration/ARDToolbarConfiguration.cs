@@ -82,11 +82,14 @@ public class ARDToolbarConfiguration : BaseToolbarConfiguration
     public override void SaveConfiguration(Dictionary<ToolbarButtonType, ToolbarItem> configuration)
     {
         // Clear comes before AddRange so that buttons missing from the new configuration do not
-        // survive from the old one.
-        OptionManager.Options.ARDToolbarConfiguration.Clear();
-        // An empty configuration leaves the stored layout empty, and the next LoadConfiguration
-        // call then rewrites the defaults.
-        OptionManager.Options.ARDToolbarConfiguration.AddRange(configuration);
+        // survive from the old one. The live dictionary from LoadConfiguration is already stored.
+        if (!ReferenceEquals(configuration, OptionManager.Options.ARDToolbarConfiguration))
+        {
+            OptionManager.Options.ARDToolbarConfiguration.Clear();
+            // An empty configuration leaves the stored layout empty, and the next LoadConfiguration
+            // call then rewrites the defaults.
+            OptionManager.Options.ARDToolbarConfiguration.AddRange(configuration);
+        }
         OptionManager.SaveOptions();
     }
 }
