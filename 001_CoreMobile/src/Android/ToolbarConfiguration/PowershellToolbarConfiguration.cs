@@ -97,8 +97,11 @@ public class PowershellToolbarConfiguration : BaseToolbarConfiguration
     {
         // Clearing first keeps removed buttons from lingering; an empty configuration makes the
         // next load restore the defaults.
-        OptionManager.Options.PowershellToolbarConfiguration.Clear();
-        OptionManager.Options.PowershellToolbarConfiguration.AddRange(configuration);
+        if (!ReferenceEquals(configuration, OptionManager.Options.PowershellToolbarConfiguration))
+        {
+            OptionManager.Options.PowershellToolbarConfiguration.Clear();
+            OptionManager.Options.PowershellToolbarConfiguration.AddRange(configuration);
+        }
         OptionManager.SaveOptions();
     }
 }
