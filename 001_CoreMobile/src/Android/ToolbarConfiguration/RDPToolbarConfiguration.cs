@@ -73,8 +73,11 @@ public class RDPToolbarConfiguration : BaseToolbarConfiguration
     {
         // The stored layout is cleared first so it mirrors the given configuration exactly; an
         // empty configuration causes the defaults to be rewritten on the next load.
-        OptionManager.Options.RDPToolbarConfiguration.Clear();
-        OptionManager.Options.RDPToolbarConfiguration.AddRange(configuration);
+        if (!ReferenceEquals(configuration, OptionManager.Options.RDPToolbarConfiguration))
+        {
+            OptionManager.Options.RDPToolbarConfiguration.Clear();
+            OptionManager.Options.RDPToolbarConfiguration.AddRange(configuration);
+        }
         OptionManager.SaveOptions();
     }
 }
