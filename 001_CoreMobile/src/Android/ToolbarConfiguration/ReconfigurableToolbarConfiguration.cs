@@ -108,8 +108,11 @@ namespace Core.Mobile.Android.ToolbarConfiguration
         {
             // Clearing first makes the save a full replacement, not a merge, so buttons missing
             // from the argument are dropped from the stored layout.
-            OptionManager.Options.SSHToolbarConfiguration.Clear();
-            OptionManager.Options.SSHToolbarConfiguration.AddRange(configuration);
+            if (!ReferenceEquals(configuration, OptionManager.Options.SSHToolbarConfiguration))
+            {
+                OptionManager.Options.SSHToolbarConfiguration.Clear();
+                OptionManager.Options.SSHToolbarConfiguration.AddRange(configuration);
+            }
             // Nothing is persisted until this call. The gap setter above does not save on its own.
             OptionManager.SaveOptions();
         }
@@ -212,8 +215,11 @@ namespace Core.Mobile.Android.ToolbarConfiguration
         public override void SaveConfiguration(Dictionary<ToolbarButtonType, ToolbarItem> configuration)
         {
             // Clearing first makes the save a full replacement of the telnet layout.
-            OptionManager.Options.TelnetToolbarConfiguration.Clear();
-            OptionManager.Options.TelnetToolbarConfiguration.AddRange(configuration);
+            if (!ReferenceEquals(configuration, OptionManager.Options.TelnetToolbarConfiguration))
+            {
+                OptionManager.Options.TelnetToolbarConfiguration.Clear();
+                OptionManager.Options.TelnetToolbarConfiguration.AddRange(configuration);
+            }
             OptionManager.SaveOptions();
         }
     }
