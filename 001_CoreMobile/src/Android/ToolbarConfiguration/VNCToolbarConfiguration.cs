@@ -70,8 +70,11 @@ namespace Core.Mobile.Android.ToolbarConfiguration
         {
             // Clearing first makes the stored layout exactly match the argument, with no keys left
             // over from the previous layout.
-            OptionManager.Options.VNCToolbarConfiguration.Clear();
-            OptionManager.Options.VNCToolbarConfiguration.AddRange(configuration);
+            if (!ReferenceEquals(configuration, OptionManager.Options.VNCToolbarConfiguration))
+            {
+                OptionManager.Options.VNCToolbarConfiguration.Clear();
+                OptionManager.Options.VNCToolbarConfiguration.AddRange(configuration);
+            }
             OptionManager.SaveOptions(false);
         }
     }
