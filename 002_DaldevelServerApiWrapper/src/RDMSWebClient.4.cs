@@ -62,7 +62,7 @@ namespace Daldevel.Server.ApiWrapper
 
         public Task<InfoMultipleDataEntity<ConnectionHandbookPage>> GetHandbookPagesWithFilterAsync(string filter, string title, string body)
         {
-            return GetInfoMultipleDataRequest<ConnectionHandbookPage>($"handbook/pages?filter={filter}&title={title}&body={body}");
+            return GetInfoMultipleDataRequest<ConnectionHandbookPage>($"handbook/pages?filter={Uri.EscapeDataString(filter ?? string.Empty)}&title={Uri.EscapeDataString(title ?? string.Empty)}&body={Uri.EscapeDataString(body ?? string.Empty)}");
         }
 
         public InfoDataEntity<ConnectionHandbookPage> UpdateConnectionHandbookPage(ConnectionHandbookPage connectionHandbookPage)
