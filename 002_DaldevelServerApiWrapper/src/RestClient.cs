@@ -507,14 +507,14 @@ namespace Daldevel.Server.ApiWrapper
                 // A null payload is sent as an empty body, never as missing content.
                 content = content ?? Array.Empty<byte>();
                 var requestMessage = CreateRequest(apiUrl, POST);
+                requestMessage.Content = new ByteArrayContent(content);
                 if (!string.IsNullOrEmpty(fileName))
                 {
-                    // A file name, when given, travels in a Content-Disposition request header in
+                    // A file name, when given, travels in a Content-Disposition content header in
                     // inline form.
-                    requestMessage.Headers.Add("Content-Disposition", $"inline; filename={fileName}");
+                    requestMessage.Content.Headers.TryAddWithoutValidation("Content-Disposition", $"inline; filename={fileName}");
                 }
 
-                requestMessage.Content = new ByteArrayContent(content);
                 requestMessage.Content.Headers.ContentType = new MediaTypeHeaderValue("application/octet-stream");
 
                 return requestMessage;
@@ -642,13 +642,22 @@ namespace Daldevel.Server.ApiWrapper
         }
 
         /// <summary>
+        /// The Location header, resolved against the request when the server sends it relative.
+        /// </summary>
+        private static Uri GetLocation(HttpResponseMessage response)
+        {
+            var location = response.Headers.Location;
+            return location == null || location.IsAbsoluteUri ? location : new Uri(response.RequestMessage.RequestUri, location);
+        }
+
+        /// <summary>
         /// Authentication failure is either a 401, or a 302 whose Location path ends in "/login" or
         /// contains "/login?", compared case-insensitively. A missing Location header counts as an
         /// empty path, so a bare 302 is not an auth failure.
         /// </summary>
         private static bool IsLoginRedirectOrUnauthorizedResponse(HttpResponseMessage response)
         {
-            var locationAbsolutePath = response.Headers.Location?.AbsolutePath;
+            var locationAbsolutePath = GetLocation(response)?.AbsolutePath;
             if (string.IsNullOrEmpty(locationAbsolutePath))
             {
                 locationAbsolutePath = string.Empty;
@@ -917,9 +926,6 @@ namespace Daldevel.Server.ApiWrapper
                 return true;
             }
 
-            // The refresh token is captured before sending, so after a silent reconnect the code
-            // can tell whether this call, or a concurrent one, rotated it.
-            var originalRefreshToken = tokenStore.RefreshToken;
             var response = await SendAsynchronously(createRequest(), cancellationToken).ConfigureAwait(false);
             await LogResponse(response);
 
@@ -929,13 +935,10 @@ namespace Daldevel.Server.ApiWrapper
             var shouldSilenceRetry = IsLoginRedirectOrUnauthorizedResponse(response) && HasOAuthRefreshToken() && await Retry(response, cancellationToken);
             if (shouldSilenceRetry)
             {
-                // The retry pass is flagged as a retry only when the refresh token actually
-                // changed. isRetry=true makes HasOAuthRefreshToken return false, which stops a
-                // further reconnect and bounds recursion to one extra level. If the token did not
-                // change, isRetry stays false, and another 401 can trigger yet another reconnect
-                // attempt.
-                var shouldRetry = !(originalRefreshToken == tokenStore.RefreshToken);
-                response = await GetResponseMessage(createRequest, cancellationToken, shouldRetry).ConfigureAwait(false);
+                // The retry pass is always flagged as a retry. isRetry=true makes
+                // HasOAuthRefreshToken return false, which stops a further reconnect and bounds
+                // recursion to one extra level.
+                response = await GetResponseMessage(createRequest, cancellationToken, true).ConfigureAwait(false);
             }
 
             return response;
@@ -1151,12 +1154,12 @@ namespace Daldevel.Server.ApiWrapper
             // A redirect ending in "login-success" means the server accepted the Windows
             // credentials. Any other redirect target is opened in the browser to finish
             // interactively, and still counts as valid.
-            if (responseResult.Headers.Location.PathAndQuery.EndsWith("login-success", StringComparison.Ordinal))
+            if (GetLocation(responseResult).PathAndQuery.EndsWith("login-success", StringComparison.Ordinal))
             {
                 return true;
             }
 
-            ShowLoginWindow(responseResult.Headers.Location.AbsoluteUri);
+            ShowLoginWindow(GetLocation(responseResult).AbsoluteUri);
             return true;
         }
 
@@ -1165,7 +1168,7 @@ namespace Daldevel.Server.ApiWrapper
             var responseResult = await Client.GetAsync(deviceResponse.VerificationUriComplete, cancellationToken);
             // Direct-access pre-authentication has no browser fallback: anything other than a 302
             // to "login-success" fails.
-            if (responseResult.StatusCode != HttpStatusCode.Found || !responseResult.Headers.Location.PathAndQuery.EndsWith("login-success", StringComparison.Ordinal))
+            if (responseResult.StatusCode != HttpStatusCode.Found || !GetLocation(responseResult).PathAndQuery.EndsWith("login-success", StringComparison.Ordinal))
             {
                 return false;
             }
