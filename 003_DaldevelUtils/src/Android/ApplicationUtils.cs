@@ -170,15 +170,14 @@ namespace Daldevel.Utils.Android
 
             if (global::Android.OS.Looper.MainLooper?.Thread == Java.Lang.Thread.CurrentThread())
             {
-                // Passes the primary field, which can be null when only the multi-window activity
-                // is set, even though the null check above used the fallback property.
-                action(currentFragmentActivity);
+                // Passes the same fallback property that the null check above used.
+                action(CurrentFragmentActivity);
             }
             else
             {
                 CurrentFragmentActivity?.RunOnUiThread(() =>
                 {
-                    action(currentFragmentActivity);
+                    action(CurrentFragmentActivity);
                 });
             }
 
@@ -210,7 +209,7 @@ namespace Daldevel.Utils.Android
         }
 
         /// <summary>
-        /// Passing null clears the primary fragment activity, not the multi-window fields.
+        /// Passing null clears the multi-window fields.
         /// </summary>
         public static void SetCurrentActivityMultiWindow(global::Android.App.Activity activity)
         {
@@ -221,7 +220,8 @@ namespace Daldevel.Utils.Android
             }
             else if (activity == null)
             {
-                currentFragmentActivity = null;
+                currentActivityMultiScreen = null;
+                currentFragmentActivityMultiScreen = null;
             }
             else
             {
@@ -239,8 +239,8 @@ namespace Daldevel.Utils.Android
             }
             else if (activity == null)
             {
-                // A null activity clears only the fragment activity. The plain activity field
-                // keeps the old value.
+                // A null activity clears both the fragment activity and the plain activity field.
+                currentActivity = null;
                 currentFragmentActivity = null;
             }
             else
