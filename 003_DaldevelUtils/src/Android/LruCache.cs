@@ -81,6 +81,13 @@ namespace Daldevel.Utils.Android
                     cacheLock.EnterWriteLock();
                     try
                     {
+                        // The key may have been evicted or replaced while no lock was held.
+                        if (!this.cache.TryGetValue(key, out entry))
+                        {
+                            value = default;
+                            return false;
+                        }
+
                         // Update the eviction list
                         this.evictionList.Remove(key);
                         this.evictionList.AddFirst(key);
