@@ -90,7 +90,7 @@ public static class RtfHelper
 
 					case RtfElementKind.Text:
 						IRtfText plainText = (IRtfText)element;
-						text.Append(plainText.Text);
+						text.Append(plainText.Text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;"));
 						break;
 				} // switch
 			} // foreach
