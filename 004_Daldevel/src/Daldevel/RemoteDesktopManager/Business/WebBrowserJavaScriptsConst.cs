@@ -632,7 +632,7 @@ function ProcessSubmitById(oneDocument, controlId, formid)
 function ProcessSubmitByTagName(oneDocument, tagName, formid)
 {
   var elementsByTagName = oneDocument.getElementsByTagName(tagName);    
-  for (elementNo = 1; elementNo < elementsByTagName.length; elementNo++)
+  for (elementNo = 0; elementNo < elementsByTagName.length; elementNo++)
   {
     try
     {
