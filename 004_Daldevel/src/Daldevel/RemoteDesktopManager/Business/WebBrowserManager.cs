@@ -217,6 +217,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                 || response.StatusCode == HttpStatusCode.NotFound
                 || response.StatusCode == HttpStatusCode.Forbidden)
             {
+                resp.Close();
                 return response;
             }
 
@@ -979,7 +980,7 @@ function ProcessSubmitById(oneDocument, controlId, formid)
 function ProcessSubmitByTagName(oneDocument, tagName, formid)
 {{
   var elementsByTagName = oneDocument.getElementsByTagName(tagName);    
-  for (elementNo = 1; elementNo < elementsByTagName.length; elementNo++)
+  for (elementNo = 0; elementNo < elementsByTagName.length; elementNo++)
   {{
     try
     {{
