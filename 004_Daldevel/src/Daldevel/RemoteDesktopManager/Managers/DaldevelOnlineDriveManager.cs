@@ -103,13 +103,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             var client = WebProxy;
             RDMOLoginEntity loginResponse = null;
-            // When already signed in no request is sent, so loginResponse stays null and the
-            // switch below falls through to the invalid-credentials message even though the
-            // session is valid.
+            // When already signed in no request is sent and the existing client is returned.
             if (!IsLogged)
             {
                 loginResponse = Login(client, forcePrompt, source);
                 UserName = initialUsername;
+            }
+            else
+            {
+                return client;
             }
 
             // A null response or any unlisted result ends with the generic invalid user name or
