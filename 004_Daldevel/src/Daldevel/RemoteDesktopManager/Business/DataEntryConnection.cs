@@ -172,6 +172,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public DataEntryItem[] Others { get; set; }
 
+        public string OTPHtmlElementName { get; set; } = string.Empty;
+
         public string PassportCountryCode { get; set; } = string.Empty;
 
         public string PassportFirstName { get; set; } = string.Empty;

@@ -90,7 +90,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 connection.DataEntry.WebFormIdHtmlElementName = string.Empty;
                 connection.DataEntry.PasswordHtmlElementName = string.Empty;
                 connection.DataEntry.UsernameHtmlElementName = string.Empty;
-                connection.DataEntry.WebOTPHtmlElementName = string.Empty;
+                connection.DataEntry.OTPHtmlElementName = string.Empty;
                 connection.DataEntry.DomainHtmlElementName = string.Empty;
                 connection.DataEntry.SubmitHtmlElementName = string.Empty;
                 connection.DataEntry.BrowserApplication = WebBrowserApplication.Default;
