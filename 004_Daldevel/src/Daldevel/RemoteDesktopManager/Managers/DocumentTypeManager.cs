@@ -595,17 +595,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return false;
             }
 
-            // Adds a backslash so the attachment path is treated as a folder when it is combined.
-            if (!string.IsNullOrEmpty(attachmentPath) && !attachmentPath.EndsWith(@"\", StringComparison.Ordinal))
+            // Adds a directory separator so the attachment path is treated as a folder when it is combined.
+            if (!string.IsNullOrEmpty(attachmentPath) && !attachmentPath.EndsWith(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal))
             {
-                attachmentPath = attachmentPath + @"\";
+                attachmentPath = attachmentPath + Path.DirectorySeparatorChar;
             }
 
             string directory = Path.Combine(path, attachmentPath ?? string.Empty);
 
             if (!Directory.Exists(directory))
             {
-                // Creates the parent of the combined path. With the added backslash that parent is
+                // Creates the parent of the combined path. With the added separator that parent is
                 // the target folder itself, which is then checked again.
                 FileInfo fileInfo = new FileInfo(directory);
                 DirectoryInfo dirInfo = fileInfo.Directory;
