@@ -683,7 +683,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     {
                         toReturn = (T)(object)disconnect;
                     }
-                    return innerException is DisconnectConnectionException;
+                    return true;
                 });
 
             return toReturn;
