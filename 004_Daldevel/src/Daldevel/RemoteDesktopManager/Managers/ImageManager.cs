@@ -169,6 +169,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 cachedImageDeferredActions.Add(null);
 
                 cachedImageKeys.Add(key, cachedSmallImages.Count - 1);
+
+                if (addSelected)
+                {
+                    var selectedKey = key + "-SELECTED";
+                    if (!cachedImageKeys.ContainsKey(selectedKey))
+                    {
+                        cachedSmallImages.Add(smallImage.Copy());
+                        cachedLargeImages.Add(largeImage.Copy());
+                        cachedImageDeferredActions.Add(tintWhite);
+
+                        cachedImageKeys.Add(selectedKey, cachedSmallImages.Count - 1);
+                    }
+                }
             }
         }
 
@@ -1097,7 +1110,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 
                     // A hash not found in the cache drops through to the type default instead of
                     // showing the not-found icon.
-                    if (customImageKey != NotFoundImageIndex)
+                    if (customImageKey != NotFoundImageIndex && customImageKey != SelectedNotFoundImageIndex)
                         return customImageKey;
                 }
 
@@ -1590,7 +1603,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 case ".png":
                 case ".bmp":
                 {
-                    using (var inputFile = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
+                    using (var inputFile = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                     {
                         return GetImageFromStream(inputFile);
                     }
