@@ -110,7 +110,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                         importedConnection.Scp.PrivateKeyData = privateKeyData;
                                         break;
                                     case ConnectionType.SSHShell:
-                                        importedConnection.WebDav.PrivateKeyData = privateKeyData;
+                                        importedConnection.Putty.PrivateKeyData = privateKeyData;
                                         break;
                                     case ConnectionType.CredentialEntry:
                                         // A credential entry takes the key only when its
@@ -152,7 +152,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                     // This runs before each attachment save so that an attachment
                                     // is never stored against a virtual group.
                                     GroupConnectionTypeManager.EnsureNonVirtualGroup(importedConnection);
-                                    ConnectionManager.DataSource.Attachment.SaveAttachment(attachment, attachment.AttachmentData);
+                                    dataSource.Attachment.SaveAttachment(attachment, attachment.AttachmentData);
                                     LogManager.LogAttachmentAdded(importedConnection, attachment.Title);
                                 }
                             }
@@ -206,7 +206,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     {
                         // The batch is always ended, even when a save throws, so the data source
                         // does not stay in batch mode.
-                        ConnectionManager.DataSource.EndBatch();
+                        dataSource.EndBatch();
                     }
 
                 });
