@@ -193,11 +193,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
             if (connections.IsNullOrEmpty() || connections.Length == 0 || string.IsNullOrEmpty(fileName))
                 return;
 
-            var rdmJsonString = ExportToRDMString(connections, exportSettings, true, engine);
-
-            if (string.IsNullOrEmpty(rdmJsonString))
-                return;
-
             Android.Net.Uri uri = Android.Net.Uri.Parse(fileName);
 
             if (uri == null)
@@ -205,6 +200,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             try
             {
+                var rdmJsonString = ExportToRDMString(connections, exportSettings, true, engine);
+
+                if (string.IsNullOrEmpty(rdmJsonString))
+                    return;
 
                 // Paths in app-private storage are written directly. Other locations go through
                 // scoped storage, and only when the target already exists; otherwise nothing is

@@ -259,8 +259,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         /// <summary>
         /// An empty master key exports plain text unencrypted. Encryption errors are logged and
-        /// also fall back to returning the plain text, so the result is not guaranteed to be
-        /// encrypted.
+        /// rethrown.
         /// </summary>
         private static string ProtectWithMasterKey(SecureString masterKey, string plainText, RDMExportVersion version)
         {
@@ -293,7 +292,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 catch (DaldevelCryptoException e)
                 {
                     LogManager.LogDebug(e);
-                    return plainText;
+                    throw;
                 }
             }
             else
@@ -306,7 +305,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 catch (DaldevelCryptoException e)
                 {
                     LogManager.LogDebug(e);
-                    return plainText;
+                    throw;
                 }
             }
         }
@@ -385,17 +384,28 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
         }
 
+        private static void AddLinkedConnection(string credentialConnectionId, List<Connection> list, bool includeCredentials)
+        {
+            int count = list.Count;
+            AddLinkedConnection(credentialConnectionId, list);
+
+            if (!includeCredentials && list.Count > count)
+            {
+                ClearCredentials(list[list.Count - 1]);
+            }
+        }
+
         private static void AddLinkedConnections(Connection connection, List<Connection> list, bool includeCredentials)
         {
-            AddLinkedConnection(connection.CredentialConnectionID, list);
-            AddLinkedConnection(connection.RDP.GatewayCredentialConnectionID, list);
-            AddLinkedConnection(connection.DataEntry.CredentialConnectionID, list);
-            AddLinkedConnection(connection.Tools.CredentialConnectionID, list);
-            AddLinkedConnection(connection.RunAsConnection.CredentialConnectionID, list);
+            AddLinkedConnection(connection.CredentialConnectionID, list, includeCredentials);
+            AddLinkedConnection(connection.RDP.GatewayCredentialConnectionID, list, includeCredentials);
+            AddLinkedConnection(connection.DataEntry.CredentialConnectionID, list, includeCredentials);
+            AddLinkedConnection(connection.Tools.CredentialConnectionID, list, includeCredentials);
+            AddLinkedConnection(connection.RunAsConnection.CredentialConnectionID, list, includeCredentials);
 
             // The VPN existing-session connection is followed one more level, to its own
-            // credential connection. Only that clone has its credentials cleared here; the other
-            // linked clones keep theirs.
+            // credential connection. Its clone has its credentials cleared here like the other
+            // linked clones.
             var existingSessionConnectionID = connection.VPN.ExistingSessionID;
 
             if (string.IsNullOrEmpty(existingSessionConnectionID))
@@ -415,7 +425,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     ClearCredentials(linkedClone);
                 }
 
-                AddLinkedConnection(linkedConnection.CredentialConnectionID, list);
+                AddLinkedConnection(linkedConnection.CredentialConnectionID, list, includeCredentials);
             }
         }
 
@@ -637,6 +647,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 {
                     connectionHandbookPages.AddRange(PrepareHubHandbooksForExport(connectionList));
                     attachmentsItems.AddRange(PrepareHubAttachmentsForExport(connectionList, true));
+
+                    if (connectionExportSettings.LogExport)
+                    {
+                        connections.ForEach(c =>
+                        {
+                            LogManager.LogConnectionExported(c, LogConnectionExportedFormat.Rdm);
+                        });
+                    }
+
                     return true;
                 }
 
@@ -730,7 +749,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                             // Private handbook attachments follow the same export
                                             // rule as ordinary attachments, but kept items are
                                             // added one by one.
-                                            if (!engine.IsAdminOrVaultOwner && !att.Document.AllowExport)
+                                            if (att?.Document == null || (!engine.IsAdminOrVaultOwner && !att.Document.AllowExport))
                                             {
                                                 privateAttachments.RemoveAt(i);
                                             }

@@ -125,11 +125,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             // followed only one level deep.
             foreach (var connection in list.ToArray())
             {
-                AddLinkedConnection(connection.CredentialConnectionID, list);
-                AddLinkedConnection(connection.RDP.GatewayCredentialConnectionID, list);
-                AddLinkedConnection(connection.DataEntry.CredentialConnectionID, list);
-                AddLinkedConnection(connection.Tools.CredentialConnectionID, list);
-                AddLinkedConnection(connection.RunAsConnection.CredentialConnectionID, list);
+                AddLinkedConnection(connection.CredentialConnectionID, list, includeCredentials);
+                AddLinkedConnection(connection.RDP.GatewayCredentialConnectionID, list, includeCredentials);
+                AddLinkedConnection(connection.DataEntry.CredentialConnectionID, list, includeCredentials);
+                AddLinkedConnection(connection.Tools.CredentialConnectionID, list, includeCredentials);
+                AddLinkedConnection(connection.RunAsConnection.CredentialConnectionID, list, includeCredentials);
 
                 var existingSessionID = connection.VPN.ExistingSessionID;
                 if (!string.IsNullOrEmpty(existingSessionID))
@@ -146,7 +146,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                         // The VPN session's own credential is added here, since the outer loop
                         // never visits entries added during the loop.
-                        AddLinkedConnection(con.CredentialConnectionID, list); // Add the linked credential of the VPN connection
+                        AddLinkedConnection(con.CredentialConnectionID, list, includeCredentials); // Add the linked credential of the VPN connection
                     }
                 }
             }
