@@ -873,8 +873,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
 		public static RDMVaultExport GetRDMExportStringForCurrentVault(IExportModeResult exportSelectMode, RepositoryEntity vault, RDMVaultExport[] rdmVaultExports, bool isLastVault, ConnectionEngine engine, SerializationFormat serializationFormat = SerializationFormat.None)
 		{
             var connections = engine.Connections
-                .Where(c => ActionManager.CanViewPassword(c, false) && EngineCurrencyManager.EngineOrDefault(c).Security.EnableEdit(c)).ToList();
-            connections.Select(c => c.AllowPasswordVariable ? c.Clone(true, true) : c).ForEach(c => c.AllowPasswordVariable = false);
+                .Where(c => ActionManager.CanViewPassword(c, false) && EngineCurrencyManager.EngineOrDefault(c).Security.EnableEdit(c))
+                .Select(c => c.AllowPasswordVariable ? c.Clone(true, true) : c).ToList();
+            connections.ForEach(c => c.AllowPasswordVariable = false);
 
             if (connections.IsNullOrEmpty() || connections.Count == 0)
             {
