@@ -195,17 +195,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
         
         /// <summary>
-        /// GetUIText without allowNull never returns empty for a non-empty name, so the fallbacks
-        /// below run only when the name itself is empty. ReplacePrefix needs a name of at least 3
+        /// GetUIText is called with allowNull, so a missing translation returns null and the
+        /// fallbacks below run. ReplacePrefix needs a name of at least 3
         /// characters; a shorter one throws.
         /// </summary>
         public static string GetUIToolTip(string name)
         {
-            string text = GetUIText(name + "_ToolTip");
+            string text = GetUIText(name + "_ToolTip", true);
 
             if (string.IsNullOrEmpty(text))
             {
-                text = GetUIText(name.ReplacePrefix());
+                text = GetUIText(name.ReplacePrefix(), true);
 
                 if (string.IsNullOrEmpty(text))
                 {
