@@ -560,7 +560,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 OptionManager.OptionEncryption.LocalKeyStored = UnsafeAdvancedEncryptionManager.ApplicationPasswordEncrypt(LocalEncryptionManager.Key, null);
                 OptionManager.OptionEncryption.IsEncryptedByLock = true;
-                TemplateManager.RekeyMyPersonnalFiles(null, LocalEncryptionManager.Key);
+                TemplateManager.RekeyMyPersonnalFiles(null, UnsafeAdvancedEncryptionManager.Masterkey);
             }
             else
             {
