@@ -30,8 +30,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Guarded by lockObject only inside OpenedConnections and UpdateOpenedConnections; other
-        /// members read or add to it without the lock.
+        /// Guarded by lockObject inside OpenedConnections, UpdateOpenedConnections and
+        /// AddOpenedConnection; other members read it without the lock.
         /// </summary>
         private static readonly List<ConnectionWatcher> connectionWatchers = new List<ConnectionWatcher>();
         /// <summary>
@@ -103,7 +103,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
             resultConnectionIDs[connectionWatcher.ConnectionResult.IDString] =
                 SessionID.FromConnection(connection);
 
-            connectionWatchers.Add(connectionWatcher);
+            lock (lockObject)
+            {
+                connectionWatchers.Add(connectionWatcher);
+            }
 
             // Re-enables polling in case the timer turned itself off when the list was last empty.
             watchConnectionTimer.Enabled = true;
@@ -446,8 +449,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             // The sweep first removes and logs closed watchers; the loop below then logs the ones
             // still open.
             UpdateOpenedConnections();
+            watchConnectionTimer.Enabled = false;
 
-            foreach (var connectionWatcher in connectionWatchers)
+            foreach (var connectionWatcher in ConnectionWatchers)
             {
                 (string comment, string ticket) result = (null, null);
 
