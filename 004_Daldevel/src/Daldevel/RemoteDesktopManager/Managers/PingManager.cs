@@ -108,9 +108,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     return ConnectivityType.Dummy;
                 }
 
-                // ActiveNetworkInfo is null when no network is active, and this line does not
-                // check for it, unlike IsDataConnectionMobile.
-                return DeviceConnectivityManager.ActiveNetworkInfo.Type;
+                // ActiveNetworkInfo is null when no network is active, which is reported as Dummy.
+                return DeviceConnectivityManager.ActiveNetworkInfo?.Type ?? ConnectivityType.Dummy;
             }
         }
 
@@ -424,8 +423,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return false;
             }
 
-            // The resolved IP only gates the check. The ping itself is sent to the original host
-            // name.
+            // The resolved IP only gates the check. The ping itself is sent to the host name with
+            // any embedded port removed.
             string ip = ResolveHostIP(parameters.Host) ?? parameters.Host;
 
             if (string.IsNullOrEmpty(ip) || !IsNetworkAvailable)
@@ -433,7 +432,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return false;
             }
 
-            global::Services.Android.NetworkManagementPing pingManager = new global::Services.Android.NetworkManagementPing(parameters.Host);
+            global::Services.Android.NetworkManagementPing pingManager = new global::Services.Android.NetworkManagementPing(BusinessHelper.TrimPort(parameters.Host));
 
             var res = pingManager.Ping();
             return res.Success;
