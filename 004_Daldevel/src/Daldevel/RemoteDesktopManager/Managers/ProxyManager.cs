@@ -63,6 +63,7 @@ public static class ProxyManager
                     break;
                 case ProxySettingType.Disabled:
                     result.Proxy = null;
+                    result.UseProxy = false;
                     result.UseDefaultCredentials = true;
                     break;
                 case ProxySettingType.Custom:
