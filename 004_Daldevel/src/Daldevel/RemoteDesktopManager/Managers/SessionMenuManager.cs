@@ -128,7 +128,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     if (skipMergingRemoteDataSource && remoteDataSourceSession != null)
                     {
                         remoteDataSourceSession.ID = engine.RootConnection.ID;
-                        importedConnection.Add(remoteDataSourceSession);
+                        if (!importedConnection.Contains(remoteDataSourceSession))
+                        {
+                            importedConnection.Add(remoteDataSourceSession);
+                        }
                     }
 
                     foreach (var connection in importedConnection)
@@ -177,6 +180,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                 case DuplicateAction.Cancel:
                                     // Returning here skips everything queued so far; nothing from
                                     // this import is added.
+                                    UIManager.HideWaitProgress();
                                     return false;
                                 case DuplicateAction.Overwrite:
                                 case DuplicateAction.OverwriteAll:
@@ -246,7 +250,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                     // the entity too.
                                     att.AttachmentData = Array.Empty<byte>();
                                     GroupConnectionTypeManager.EnsureNonVirtualGroup(connection);
-                                    ConnectionManager.DataSource.Attachment.SaveAttachment(att, data);
+                                    ds.Attachment.SaveAttachment(att, data);
                                     LogManager.LogAttachmentAdded(connection, att.Title);
                                 }
                             }
@@ -258,7 +262,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                 connection.ConnectionType == ConnectionType.Document &&
                                 connection.Document.DocumentDataMode is DocumentDataMode.ResourceFileStorage or DocumentDataMode.RemoteFileStorage)
                             {
-                                foreach (var att in rdmImport.AttachmentItems.Where(a => a.ConnectionID == connection.ID && a.IsPrivate && a.PrivateSubType.ToLowerInvariant() != "handbook"))
+                                foreach (var att in rdmImport.AttachmentItems.Where(a => a.ConnectionID == connection.ID && a.IsPrivate && !string.Equals(a.PrivateSubType, "handbook", StringComparison.OrdinalIgnoreCase)))
                                 {
                                     att.CreatedBy = SecurityManager.CurrentWindowsUserName;
                                     att.CreationDate = DateTime.UtcNow;
@@ -389,7 +393,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 // cleared anyway.
                 switch (connection.ConnectionType)
                 {
-                    case ConnectionType.SSHShell:
                     case ConnectionType.MOSHShell:
                     case ConnectionType.SSHTunnel:
                         connection.Terminal.PrivateKeyData = clearTextPrivateKeyData;
@@ -399,6 +402,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         connection.Ftp.PrivateKeyData = clearTextPrivateKeyData;
                         break;
                     case ConnectionType.Putty:
+                    case ConnectionType.SSHShell:
                         connection.Putty.PrivateKeyData = clearTextPrivateKeyData;
                         break;
                     case ConnectionType.SCP:
