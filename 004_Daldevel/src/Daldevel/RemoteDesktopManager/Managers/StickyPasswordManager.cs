@@ -100,8 +100,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
                             mapValues.Clear();
                             for (int i = 0; i < reader.FieldCount; i++)
                             {
-                                // A column whose type name is not listed adds no value, which
-                                // shifts the positions of later columns in the row.
+                                // A column whose type name is not listed adds its raw value, so
+                                // later columns keep their positions in the row.
                                 switch (reader.GetDataTypeName(i).ToLower())
                                 {
                                     case "null":
@@ -119,6 +119,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                         mapValues.Add(reader.GetString(i));
                                         break;
                                     case "blob":
+                                        mapValues.Add(reader.GetValue(i));
+                                        break;
+                                    default:
                                         mapValues.Add(reader.GetValue(i));
                                         break;
                                 }
