@@ -1154,10 +1154,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     {
                         try
                         {
-                            // The fallback reads the RDM-protected format using the current master
-                            // key, not oldMasterKey.
+                            // The fallback reads the RDM-protected format using the local
+                            // encryption key, not oldMasterKey.
                             s1Decrypted =
-                                ImportExportHelper.Unprotect(s1, UnsafeAdvancedEncryptionManager.Masterkey.EncodeToBase64String())?.Data;
+                                ImportExportHelper.Unprotect(s1, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
                         }
                         catch (DaldevelCryptoException cryptoException)
                         {
@@ -1178,7 +1178,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         try
                         {
                             s2Decrypted =
-                                ImportExportHelper.Unprotect(s2, UnsafeAdvancedEncryptionManager.Masterkey.EncodeToBase64String())?.Data;
+                                ImportExportHelper.Unprotect(s2, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
                         }
                         catch (DaldevelCryptoException cryptoException)
                         {
@@ -1199,7 +1199,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         try
                         {
                             s3Decrypted =
-                                ImportExportHelper.Unprotect(s3, UnsafeAdvancedEncryptionManager.Masterkey.EncodeToBase64String())?.Data;
+                                ImportExportHelper.Unprotect(s3, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
                         }
                         catch (DaldevelCryptoException cryptoException)
                         {
