@@ -15,11 +15,13 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// which narrows support to individual add-ons.
         /// </summary>
         private static Dictionary<Guid, SupportedAction> supportedAddOn = null;
+        private static volatile bool supportedAddOnBuilt = false;
         /// <summary>
         /// Keys are objects so that values from several unrelated connection type enums can share
         /// one table. A key matches only when both its enum type and its value are equal.
         /// </summary>
         private static Dictionary<Object, SupportedAction> supportedDescriptor = null;
+        private static volatile bool supportedDescriptorBuilt = false;
         private static Dictionary<string, bool> supportedSubTypes = null;
 
         /// <summary>
@@ -36,16 +38,16 @@ namespace Daldevel.RemoteDesktopManager.Services
         }
 
         /// <summary>
-        /// The null check runs outside the lock; the builder re-checks inside it, so concurrent
+        /// The built flag is checked outside the lock; the builder re-checks inside it, so concurrent
         /// first calls build the table only once.
         /// </summary>
         private static Dictionary<Guid, SupportedAction> SupportedAddOn
         {
             get
             {
-                // The field is assigned before it is filled, so another thread that skips the lock
-                // here can see a table that is still being populated.
-                if (supportedAddOn == null)
+                // The flag is set only after the table is filled, so a thread that skips the lock
+                // here never sees a table that is still being populated.
+                if (!supportedAddOnBuilt)
                 {
                     BuildSupportedAddOnDictionary();
                 }
@@ -57,7 +59,7 @@ namespace Daldevel.RemoteDesktopManager.Services
         {
             get
             {
-                if (supportedDescriptor == null)
+                if (!supportedDescriptorBuilt)
                 {
                     BuildSupportedDescriptorDictonary();
                 }
@@ -169,6 +171,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 		        supportedAddOn.Add(new Guid("{66F685DA-9EAB-47EA-9584-AB98BAA703B1}"), SupportedAction.AddEdit);
 		        supportedAddOn.Add(new Guid("B87D1714-486A-43B5-BB5A-D5A432E5DEB5"), SupportedAction.AddEdit);
 		        supportedAddOn.Add(new Guid("59C4DE6B-864C-4DBC-8183-489F40233004"), SupportedAction.AddEdit);
+		        supportedAddOnBuilt = true;
 	        }
         }
 
@@ -378,6 +381,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 				supportedDescriptor.Add(SessionToolConnectionType.Tera, SupportedAction.None);
 				supportedDescriptor.Add(SessionToolConnectionType.WebBrowser, SupportedAction.None);
 				supportedDescriptor.Add(SessionToolConnectionType.BashScript, SupportedAction.None);
+				supportedDescriptorBuilt = true;
             }
         }
 
