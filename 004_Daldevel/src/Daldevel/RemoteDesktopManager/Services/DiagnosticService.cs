@@ -24,9 +24,5 @@ public class DiagnosticService : IDiagnosticService
         return DiagnosticManager.CreateDiagnosticReport();
     }
 
-    /// <summary>
-    /// The name reported here is "ActionService", not the class name, so anything keyed on
-    /// ServiceName sees this under that name.
-    /// </summary>
-    public string ServiceName => "ActionService";
+    public string ServiceName => nameof(DiagnosticService);
 }

@@ -15,10 +15,9 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// </summary>
         public IConnectionTypeDescriptor[] Descriptors => SyncTypeManager.Descriptors;
         /// <summary>
-        /// Returns the same name as the contact type service, so a lookup by name cannot tell the
-        /// two apart.
+        /// Returns the name under which this service is registered and looked up.
         /// </summary>
-        public string ServiceName => "ContactTypeService";
+        public string ServiceName => "SyncTypeService";
         public Connection[] SyncConnections => SyncTypeManager.SyncConnections;
         SyncTypeDescriptor[] IBaseConnectionTypeService<SyncConnectionType, SyncTypeDescriptor>.Descriptors => (SyncTypeDescriptor[])Descriptors;
         SyncTypeDescriptor[] ISyncTypeService.Descriptors => (SyncTypeDescriptor[])Descriptors;
