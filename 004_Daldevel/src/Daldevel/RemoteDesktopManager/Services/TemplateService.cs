@@ -86,7 +86,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public Connection CreateFromTemplate(string id, bool allowEmpty = true, ConnectionType defaultType = ConnectionType.Host, ConnectionEngine engine = null)
         {
-            return TemplateManager.CreateFromTemplate(id, allowEmpty, defaultType, null);
+            return TemplateManager.CreateFromTemplate(id, allowEmpty, defaultType, engine);
         }
 
         /// <summary>
