@@ -181,8 +181,8 @@ namespace RemoteDesktopManager.AddOn
     {
       var processes = new System.Collections.Generic.List<Process>();
 
-      // Looks up processes by the relative bundle path, not by a bare process name.
-      var processes1 = Process.GetProcessesByName(APPLICATION_EXECUTABLE);
+      // Looks up processes by the executable's file name, not by the relative bundle path.
+      var processes1 = Process.GetProcessesByName(System.IO.Path.GetFileName(APPLICATION_EXECUTABLE));
       if (processes1.Length != 0)
       {
         processes.AddRange(processes1);
