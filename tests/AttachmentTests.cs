@@ -55,6 +55,13 @@ namespace Daldevel.Tests
             Assert.True(DocumentTypeManager.ExportDocumentToDestination(entry, folder, "out"));
             Assert.Equal("the document", File.ReadAllText(Path.Combine(folder, "out", "notes.txt")));
 
+            var embedded = new Connection { ConnectionType = ConnectionType.Document, Name = "embedded doc" };
+            embedded.Document.DocumentDataMode = DocumentDataMode.EmbeddedInConnection;
+            embedded.Document.Filename = "embedded.txt";
+            embedded.Document.Data = Encoding.UTF8.GetBytes("embedded");
+            Assert.True(DocumentTypeManager.ExportDocumentToDestination(embedded, folder, "embedded"));
+            Assert.Equal("embedded", File.ReadAllText(Path.Combine(folder, "embedded", "embedded.txt")));
+
             ConnectionManager.DeleteConnection(null, entry);
             Assert.Null(ConnectionManager.DataSource.Attachment.GetDocument(document, false));
             Assert.ThrowsAny<Exception>(() => ConnectionManager.DataSource.Attachment.GetDocument(document, true));

@@ -102,6 +102,7 @@ namespace Daldevel.Tests
             const string rtf = @"{\rtf1\ansi\ansicpg1252{\fonttbl{\f0 Arial;}}Caf\'e9 \b bold\b0  \ul u\ulnone\par \u8364?}";
             Assert.Equal("Café bold u\r\n€", rtfService.ToText(rtf));
             Assert.Equal("Café <b>bold</b> <u>u</u>\r\n€", rtfService.ToHtml(rtf));
+            Assert.Equal("&lt;script&gt; &amp;", rtfService.ToHtml(@"{\rtf1 <script> &}"));
             Assert.Equal("{\\rtf1 broken", rtfService.ToText("{\\rtf1 broken"));
             Assert.Equal(string.Empty, rtfService.ToHtml("{\\rtf1 broken"));
 
@@ -120,6 +121,7 @@ namespace Daldevel.Tests
             Assert.InRange(ImageManager.GetMediumImage(entries[0]).Width, 24, 199);
 
             images.LoadConnectionImages();
+            Assert.Equal(ImageResources.GetSvgLargeImage(SvgNames.Root, ImagePaletteType.Group).ImageName, images.LargeImageList.Images[ImageManager.GroupRootImageIndex].ImageName);
             var rdpIndex = images.GetImageIndex(entries[0]);
             Assert.InRange(rdpIndex, 0, images.LargeImageList.Images.Count - 1);
             Assert.Equal(rdpIndex, images.GetImageIndex(new Connection { ConnectionType = ConnectionType.RDPConfigured }));

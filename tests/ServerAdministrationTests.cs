@@ -53,11 +53,12 @@ namespace Daldevel.Tests
 
             var page = new ConnectionHandbookPage { ConnectionID = entry.IDString, Title = "How to", Content = "# Steps" };
             client.CreateConnectionHandbookPage(page);
-            page.Content = "# Steps 2";
+            page.Content = "# Steps 2+1";
             client.UpdateConnectionHandbookPage(page);
             Assert.Single(bob.GetConnectionHandbookPagesHistory(entry.ID).Data);
             Assert.Single(bob.GetConnectionHandbookPagesSummary(entry.ID).Data);
             Assert.Equal(page.ID, bob.GetHandbookPagesWithFilter("steps 2", null, null).Data.Single().ID);
+            Assert.Single(bob.GetHandbookPagesWithFilter("2+1", null, null).Data);
             Assert.Empty(bob.GetHandbookPagesWithFilter("other", null, null).Data);
             Assert.Single(bob.GetAllConnectionHandbookBelowMaximumSize(vaultID, 1).Data);
             Assert.Empty(bob.GetAllConnectionHandbookBelowMaximumSize(vaultID, 0).Data);

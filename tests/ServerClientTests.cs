@@ -81,6 +81,8 @@ namespace Daldevel.Tests
 
             server.Failure = (HttpStatusCode.Unauthorized, "text/plain", string.Empty);
             Assert.Equal(SaveResult.AuthenticationError, client.DeleteConnection(Guid.NewGuid().ToString()).Result);
+            server.Failure = (HttpStatusCode.Found, "text/html", "/login?ReturnUrl=%2Fapi");
+            Assert.Equal(SaveResult.AuthenticationError, client.DeleteConnection(Guid.NewGuid().ToString()).Result);
 
             server.Failure = (HttpStatusCode.InternalServerError, "text/plain", "boom");
             var failed = client.DeleteConnection(Guid.NewGuid().ToString());

@@ -144,6 +144,9 @@ namespace Daldevel.Tests
                 (UnsafeAdvancedEncryptionManager.Masterkey, LocalEncryptionManager.Key) = (key, localKey);
                 locks.ClearApplicationLogon();
                 Assert.Equal("Me-Secret-1", TemplateManager.CreateMyPersonalCredentials().Credentials.Password);
+                OptionManager.Options.ApplicationPasswordEncrypt = true;
+                locks.SaveApplicationLogon("Tpl-Pass1");
+                Assert.Equal("Me-Secret-1", TemplateManager.CreateMyPersonalCredentials().Credentials.Password);
             }
             finally
             {
@@ -194,10 +197,21 @@ namespace Daldevel.Tests
                 var withKey = Path.Combine(folder, "key.rdm");
                 ImportExportManager.ExportToRDMFile(withKey, new[] { entry }, new ConnectionExportSettings { MasterKey = masterKey.ToSecureString(), Version = RDMExportVersion.V1 }, false);
                 Assert.Equal("rdm-host", ImportExportManager.ReadConnectionsFromRDMFile(withKey, masterKey).Single().Host);
+
+                // A related gateway credential leaves without its secret when credentials are not included.
+                var cred = Saved("rdm-cred", "RdmSrc", "cred-host", "Cred-Pw1");
+                var linked = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "rdm-linked" };
+                linked.RDP.GatewayCredentialConnectionID = cred.ID.ToString();
+                ConnectionManager.SaveConnection(null, linked);
+                var related = Path.Combine(folder, "related.rdm");
+                ImportExportManager.ExportToRDMFile(related, new[] { linked }, new ConnectionExportSettings { IncludeRelated = true }, false);
+                Assert.Empty(ConnectionTypeManager.GetHostPassword(ImportExportManager.ReadConnectionsFromRDMFile(related).Single(c => c.Name == "rdm-cred")));
             }
             finally
             {
                 Remove("rdm-1");
+                Remove("rdm-cred");
+                Remove("rdm-linked");
             }
         }
 
@@ -386,6 +400,7 @@ namespace Daldevel.Tests
                 var again = entry.Clone(false, true);
                 again.ID = entry.ID;
                 Assert.False(SessionMenuManager.SelectImportSessionList(Engine, new RDMImport { Connections = new[] { again } }));
+                Assert.Null(UIManager.WaitProgressMessage);
                 AlertDialog.Answers.Enqueue((LocalizationManager.GetEnumText(DuplicateAction.Duplicate), null));
                 Assert.True(SessionMenuManager.SelectImportSessionList(Engine, new RDMImport { Connections = new[] { again } }));
                 Assert.Equal(2, InVault("menu-1").Length);
@@ -395,11 +410,15 @@ namespace Daldevel.Tests
                 Assert.Equal(1, ImportExportManager.ImportFromRDMString(null, ImportExportManager.WriteConnectionsToString(new[] { clear })).AddCount);
                 var saved = InVault("menu-clear").Single();
                 Assert.Equal((string.Empty, "Clear-Pass1"), (saved.ClearTextPassword, ConnectionTypeManager.GetHostPassword(saved)));
+                var shell = new Connection { ConnectionType = ConnectionType.SSHShell, Name = "menu-key", ClearTextPrivateKeyData = "-----BEGIN PRIVATE KEY-----\\r\\nAA\\r\\n-----END PRIVATE KEY-----" };
+                Assert.Equal(1, ImportExportManager.ImportFromRDMString(null, ImportExportManager.WriteConnectionsToString(new[] { shell })).AddCount);
+                Assert.StartsWith("-----BEGIN PRIVATE KEY-----", ConnectionTypeManager.GetPrivateKey(InVault("menu-key").Single()).Data);
             }
             finally
             {
                 Remove("menu-1");
                 Remove("menu-clear");
+                Remove("menu-key");
                 Remove("Deep");
                 Remove("Menu");
             }

@@ -163,6 +163,10 @@ namespace Daldevel.Tests
             Assert.True(errors.HandleError(new InvalidOperationException("Timeout expired")));
             Assert.Equal(new[] { UIResources.butOk }, Assert.Single(AlertDialog.Shown).Buttons);
             Assert.False(ConnectionManager.IsReady);
+
+            ConnectionManager.IsReady = true;
+            Assert.True(errors.HandleError(new AggregateException(new UserCancelConnectionException(), new DisconnectConnectionException("gone"))));
+            Assert.False(ConnectionManager.IsReady);
         }
 
         [Fact]

@@ -45,6 +45,10 @@ namespace Daldevel.Tests
             Assert.Equal(3, reloaded[button].Position.Row);
             Assert.Equal(4, reloaded[button].Position.Column);
 
+            configuration.SaveConfiguration(reloaded);
+            OptionManager.LoadOptions();
+            Assert.Single(configuration.LoadConfiguration());
+
             configuration.SaveConfiguration(new Dictionary<ToolbarButtonType, ToolbarItem>());
             Assert.Equal(defaultCount, configuration.LoadConfiguration().Count);
         }
