@@ -22,7 +22,7 @@ namespace Daldevel.Utils.Android
         // https://stackoverflow.com/a/23628430
         public static void AddInputFilterSafe(this global::Android.Widget.EditText? editText, global::Android.Text.IInputFilter inputFilter, bool removeFiltersOfSameType = false)
         {
-            // CP-551: There is an issue with the Andoid L version of the Ornament...EditText in Android L in the DatePicker where it sets the EditText to Null
+            // There is an issue with the Andoid L version of the Ornament...EditText in Android L in the DatePicker where it sets the EditText to Null
             if (editText is null)
             {
                 return;

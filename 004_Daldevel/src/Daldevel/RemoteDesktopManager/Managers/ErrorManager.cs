@@ -352,7 +352,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                             LogManager.LogDebug(sqlException, false, false);
                         }
 
-                        LogManager.LogDebug("[RDMW-9748] Disabling allow offline, user doesn't exist in the database.", DebugLevel.Connection);
+                        LogManager.LogDebug("Disabling allow offline, user doesn't exist in the database.", DebugLevel.Connection);
                     }
 
                     allowOffline = false;

@@ -961,11 +961,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// sources. If the backup main file is larger than the current one, the backup is loaded
         /// instead. Any exception is logged and ignored.
         /// </summary>
-        private static void FixPossibleEncryptionBugRDMA2703(Option options)
+        private static void FixPossibleEncryptionBug(Option options)
         {
             try
             {
-                // ref: RDMA-2703
                 if (File.Exists(FileManager.CurrentOptionEncryptionFileName) || File.Exists(FileManager.BackupOptionEncryptionFileName))
                 {
                     if (options.EncryptedDataSources == null || options.EncryptedDataSources.Length == 0)

@@ -44,7 +44,7 @@ namespace Daldevel.RemoteDesktopManager.Services
         /// Plain flag stored on this instance only; nothing in this class reads it, so its effect
         /// depends on whoever sets and checks it.
         /// </summary>
-        public bool ChangingDataSourceFromSave_RDMW16784 { get; set; }
+        public bool ChangingDataSourceFromSave { get; set; }
 
         public BaseConnectionDataSource CurrentUIDataSource
         {

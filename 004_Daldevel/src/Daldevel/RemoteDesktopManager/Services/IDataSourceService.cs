@@ -23,7 +23,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         event DataSourceChangedEventHandler DataSourceChanged;
         event DataSourceChangingEventHandler DataSourceChanging;
-        bool ChangingDataSourceFromSave_RDMW16784 { get; set; }
+        bool ChangingDataSourceFromSave { get; set; }
         BaseConnectionDataSource CurrentUIDataSource { get; }
         DataSourceSessionState CurrentSessionState { get; }
         string DBID { get; }
