@@ -11,7 +11,7 @@ using Xunit;
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// Issue 10: closing an entry opened on the server data source asks for the comment its
+    /// Closing an entry opened on the server data source asks for the comment its
     /// server's settings require and logs the close with it on the server.
     /// </summary>
     [Collection("Program")]
@@ -36,7 +36,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J10_TheCloseCommentTheServerRequiresIsAskedAndLoggedOnTheServer()
+        public void TheCloseCommentTheServerRequiresIsAskedAndLoggedOnTheServer()
         {
             var dataSource = new RDMSConnectionDataSource { ID = Guid.NewGuid(), Name = "Server", Host = server.Address, UserName = "alice", Password = "s3cret" };
             OptionManager.OptionSensitive.DataSources = sources.Append(dataSource).ToArray();

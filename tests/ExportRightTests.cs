@@ -47,7 +47,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J9_AnExportIsRefusedWithoutTheServersExportRightAndLoggedWithIt()
+        public void AnExportIsRefusedWithoutTheServersExportRightAndLoggedWithIt()
         {
             var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "right-1", Host = "right-host" };
             foreach (var (user, password, allowed) in new[] { ("eve", "pw-1", false), ("ann", "pw-2", true) })
@@ -64,7 +64,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J9_AnImportIsRefusedOnAnExpiredSubscription()
+        public void AnImportIsRefusedOnAnExpiredSubscription()
         {
             var rdp = Path.Combine(folder, "in.rdp");
             File.WriteAllText(rdp, "full address:s:rdp-host\r\n");

@@ -13,7 +13,7 @@ using Xunit;
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// What goes with an opened entry (J14): play lists, web sign-in, cookies, the session
+    /// What goes with an opened entry: play lists, web sign-in, cookies, the session
     /// services, the close, and the wait for the port.
     /// </summary>
     [Collection("Program")]

@@ -43,7 +43,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J30_HandbookHistoriesSummariesAndSearchAttachmentsOfAVaultAndPrivateOnesAndMessagesDeleted()
+        public void HandbookHistoriesSummariesAndSearchAttachmentsOfAVaultAndPrivateOnesAndMessagesDeleted()
         {
             var alice = AddDataSource();
             var client = alice.Client;
@@ -87,7 +87,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J29_LogLinesUpdatedEndedAndLastUsageAdministrationLogsLoginAttemptsAndProfilers()
+        public void LogLinesUpdatedEndedAndLastUsageAdministrationLogsLoginAttemptsAndProfilers()
         {
             var client = AddDataSource().Client;
             AddDataSource("bob", "wrong", ready: false);
@@ -111,7 +111,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J31_UsersRolesAndVaultsKeptWithTheirHistoryAssignmentsPagesAndDeletes()
+        public void UsersRolesAndVaultsKeptWithTheirHistoryAssignmentsPagesAndDeletes()
         {
             var alice = AddDataSource();
             var client = alice.Client;
@@ -154,7 +154,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J31_DomainUsersImportedSubscriptionsTwoFactorAuthenticationModesAndServerFacts()
+        public void DomainUsersImportedSubscriptionsTwoFactorAuthenticationModesAndServerFacts()
         {
             var client = AddDataSource().Client;
             var domainID = Guid.NewGuid();
@@ -190,7 +190,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J26_AnEntryUnsealedTellsTheAdministratorsAndOverridesAreHashed()
+        public void AnEntryUnsealedTellsTheAdministratorsAndOverridesAreHashed()
         {
             var alice = AddDataSource();
             var client = alice.Client;

@@ -32,7 +32,7 @@ namespace Daldevel.Tests
         private RDMSConnectionDataSource AddDataSource(string password) => TestHost.AddServerDataSource(server.Address, "alice", password);
 
         [Fact]
-        public void J25_LegacySignInIsLoggedAndLogOutAndAWrongPasswordIsRefused()
+        public void LegacySignInIsLoggedAndLogOutAndAWrongPasswordIsRefused()
         {
             var dataSource = AddDataSource("s3cret");
             Assert.True(dataSource.IsReady);
@@ -53,7 +53,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J26_AnEntrySavedReadListedAndDeleted()
+        public void AnEntrySavedReadListedAndDeleted()
         {
             var dataSource = AddDataSource("s3cret");
             var engine = EngineCurrencyManager.Engine(dataSource);

@@ -43,7 +43,7 @@ namespace Daldevel.Tests
         private RDMSConnectionDataSource AddDataSource(string userName, string password) => TestHost.AddServerDataSource(server.Address, userName, password, true);
 
         [Fact]
-        public void J25_TheSessionAndTheAccountAreReadUntilSignedOut()
+        public void TheSessionAndTheAccountAreReadUntilSignedOut()
         {
             var session = client.LoginInfoData().Data;
             Assert.Equal((true, "alice"), (session.TokenId != Guid.Empty, session.UserName));
@@ -54,7 +54,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J26_SubEntriesTypesCredentialsPagesAndTheHistoryOfDeletedEntries()
+        public void SubEntriesTypesCredentialsPagesAndTheHistoryOfDeletedEntries()
         {
             var engine = EngineCurrencyManager.Engine(alice);
             var web = new Connection { Name = "web", ConnectionType = ConnectionType.RDPConfigured };
@@ -78,7 +78,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J26_OpenSessionsListedAndMarkedClosed()
+        public void OpenSessionsListedAndMarkedClosed()
         {
             var web = new Connection { Name = "web" };
             EngineCurrencyManager.Engine(alice).SaveConnection(web);
@@ -94,7 +94,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J26_LookupsAndTheVaultVersionFollowTheEntries()
+        public void LookupsAndTheVaultVersionFollowTheEntries()
         {
             var version = bob.GetMaxSessionVersion(Guid.Empty.ToString()).Data;
             EngineCurrencyManager.Engine(alice).SaveConnection(new Connection { Name = "web", Group = "Prod", Url = "srv1:3390" });
@@ -108,7 +108,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J26_EntryTemplatesAddedUpdatedAndDeleted()
+        public void EntryTemplatesAddedUpdatedAndDeleted()
         {
             var template = new ConnectionInfoEntity { ID = Guid.NewGuid(), Name = "base" };
             Assert.Equal(SaveResult.Success, client.AddEntryTemplate(template).Result);
@@ -121,7 +121,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J26_PartialEntriesKeepTheirSensitiveDataApartWithItsHistory()
+        public void PartialEntriesKeepTheirSensitiveDataApartWithItsHistory()
         {
             Guid id = Guid.NewGuid(), vault = Guid.NewGuid();
             client.SavePartialConnection(new { id, name = "db", repositoryID = vault, sensitiveData = new { password = "one" } });
@@ -138,7 +138,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J11_ACustomImageReadById()
+        public void ACustomImageReadById()
         {
             var image = new CustomImage { ID = Guid.NewGuid(), Data = "<svg/>" };
             Assert.Equal(SaveResult.Success, client.AddCustomImage(image).Result);
@@ -147,7 +147,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J31_DataSourceSettingsTheirHistoryPermissionsAndASensitiveEntry()
+        public void DataSourceSettingsTheirHistoryPermissionsAndASensitiveEntry()
         {
             var settings = DataSourceManager.CreateNewDataSourceSettings();
             settings.SystemMessage = "one";
@@ -170,7 +170,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J27_ALockedAccessRequestIsDecidedOnlyByWhoLockedIt()
+        public void ALockedAccessRequestIsDecidedOnlyByWhoLockedIt()
         {
             var asked = new AccessRequestEntity { ID = Guid.NewGuid(), ConnectionID = Guid.NewGuid() };
             client.SaveAccessRequest(asked);

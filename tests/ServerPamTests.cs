@@ -10,7 +10,7 @@ using Xunit;
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// Issue 22 (PAM, gateways, recordings) and issue 21 item 7 (the automatic PAM check-in) on the
+    /// PAM, gateways, recordings and the automatic PAM check-in on the
     /// started program's server data source against the stand-in server.
     /// </summary>
     [Collection("Program")]
@@ -39,7 +39,7 @@ namespace Daldevel.Tests
         private RDMSConnectionDataSource AddDataSource(string userName = "alice", string password = "s3cret") => TestHost.AddServerDataSource(server.Address, userName, password, true);
 
         [Fact]
-        public void J28_PamPoliciesProvidersFoldersAndAccountsKeptReadAndDeleted()
+        public void PamPoliciesProvidersFoldersAndAccountsKeptReadAndDeleted()
         {
             var alice = AddDataSource().Client;
             var policy = alice.CreatePamCheckoutPolicy(new PamCheckoutPolicy { Name = "two hours" }).Data;
@@ -83,7 +83,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J28_PamCheckoutsApprovedFilteredCancelledAndTheirPasswordBrokered()
+        public void PamCheckoutsApprovedFilteredCancelledAndTheirPasswordBrokered()
         {
             var alice = AddDataSource().Client;
             var bob = AddDataSource("bob", "pa55").Client;
@@ -114,7 +114,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J29_ConnectionGatewayTokensAndRecordingsListed()
+        public void ConnectionGatewayTokensAndRecordingsListed()
         {
             var alice = AddDataSource().Client;
             var bob = AddDataSource("bob", "pa55").Client;
@@ -141,7 +141,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void Issue21_TheCheckoutTakenWhenASessionOpenedIsCheckedInWhenItCloses()
+        public void TheCheckoutTakenWhenASessionOpenedIsCheckedInWhenItCloses()
         {
             var dataSource = AddDataSource();
             Assert.NotNull(DataSourceManager.SelectDataSource(dataSource.ID));

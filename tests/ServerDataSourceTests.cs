@@ -10,16 +10,16 @@ using Xunit;
 namespace Daldevel.Tests
 {
     /// <summary>
-    /// The server jobs of the started program's RDMS data source against the stand-in server.
+    /// What the started program does on its RDMS data source against the stand-in server.
     /// </summary>
     [Collection("Program")]
-    public class ServerJobTests : IDisposable
+    public class ServerDataSourceTests : IDisposable
     {
         private readonly RdmsServer server = new RdmsServer();
         private readonly Guid aliceID, bobID;
         private readonly ProgramFixture program;
 
-        public ServerJobTests(ProgramFixture program)
+        public ServerDataSourceTests(ProgramFixture program)
         {
             this.program = program;
             aliceID = server.AddUser("alice", "s3cret");
@@ -35,7 +35,7 @@ namespace Daldevel.Tests
         private RDMSConnectionDataSource AddDataSource(string userName = "alice", string password = "s3cret") => TestHost.AddServerDataSource(server.Address, userName, password, true);
 
         [Fact]
-        public void J26_HistoryCheckOutLockStatesPartialAndGlobalEntries()
+        public void HistoryCheckOutLockStatesPartialAndGlobalEntries()
         {
             var alice = AddDataSource();
             var bob = AddDataSource("bob", "pa55").Client;
@@ -79,7 +79,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J27_AccessRequestsForAnEntryAndAVaultMadeApprovedDeniedAndListed()
+        public void AccessRequestsForAnEntryAndAVaultMadeApprovedDeniedAndListed()
         {
             var alice = AddDataSource();
             var bob = AddDataSource("bob", "pa55").Client;
@@ -115,7 +115,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J31_AssignmentsUsersRolesPasswordConfigurationSettingsDashboardAndToDosSavedAndRead()
+        public void AssignmentsUsersRolesPasswordConfigurationSettingsDashboardAndToDosSavedAndRead()
         {
             var alice = AddDataSource();
             var client = alice.Client;
@@ -164,7 +164,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J30_HandbookPageAttachmentAndSecureMessage()
+        public void HandbookPageAttachmentAndSecureMessage()
         {
             var client = AddDataSource().Client;
             var bob = AddDataSource("bob", "pa55").Client;
@@ -197,7 +197,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J29_GatewayTokenRecordingAndLogs()
+        public void GatewayTokenRecordingAndLogs()
         {
             var client = AddDataSource().Client;
             var bob = AddDataSource("bob", "pa55").Client;
@@ -235,7 +235,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J28_PamAccountsAndFoldersListedAndAnAccountCheckedOut()
+        public void PamAccountsAndFoldersListedAndAnAccountCheckedOut()
         {
             var client = AddDataSource().Client;
             var bob = AddDataSource("bob", "pa55").Client;
@@ -261,7 +261,7 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void J25_OAuthDeviceFlowSilentRefreshAndTheLoginPageRedirect()
+        public void OAuthDeviceFlowSilentRefreshAndTheLoginPageRedirect()
         {
             var client = AddDataSource().Client;
             int opened = global::Android.Content.Context.StartedIntents.Count;
