@@ -1117,38 +1117,38 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static void RekeyMyPersonnalFiles(byte[] oldMasterKey, byte[] newMasterKey)
         {
-            string s1 = null;
-            string s2 = null;
-            string s3 = null;
-            string s1Decrypted = null;
-            string s2Decrypted = null;
-            string s3Decrypted = null;
+            string personalCredentials = null;
+            string personalPrivateKey = null;
+            string privilegedAccount = null;
+            string personalCredentialsDecrypted = null;
+            string personalPrivateKeyDecrypted = null;
+            string privilegedAccountDecrypted = null;
             
             if (File.Exists(GetMyPersonalCredentialsFileName()))
             {
-                s1 = File.ReadAllText(GetMyPersonalCredentialsFileName());
+                personalCredentials = File.ReadAllText(GetMyPersonalCredentialsFileName());
             }
             
             if (File.Exists(GetMyPersonalPrivateKeyFileName()))
             {
-                s2 = File.ReadAllText(GetMyPersonalPrivateKeyFileName());
+                personalPrivateKey = File.ReadAllText(GetMyPersonalPrivateKeyFileName());
             }
 
             if (File.Exists(GetMyPrivilegedAccountFileName()))
             {
-                s3 = File.ReadAllText(GetMyPrivilegedAccountFileName());
+                privilegedAccount = File.ReadAllText(GetMyPrivilegedAccountFileName());
             }
             
             if (oldMasterKey != null)
             {
-                if (!string.IsNullOrEmpty(s1))
+                if (!string.IsNullOrEmpty(personalCredentials))
                 {
                     // If both decryptions fail, the text as read is kept, and it is then encrypted
                     // again under the new key.
-                    s1Decrypted = s1;
+                    personalCredentialsDecrypted = personalCredentials;
                     try
                     {
-                        s1Decrypted = s1.DecryptWithKeyAsUtf8String(oldMasterKey);
+                        personalCredentialsDecrypted = personalCredentials.DecryptWithKeyAsUtf8String(oldMasterKey);
                     }
                     catch (DaldevelCryptoException)
                     {
@@ -1156,8 +1156,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         {
                             // The fallback reads the RDM-protected format using the local
                             // encryption key, not oldMasterKey.
-                            s1Decrypted =
-                                ImportExportHelper.Unprotect(s1, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
+                            personalCredentialsDecrypted =
+                                ImportExportHelper.Unprotect(personalCredentials, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
                         }
                         catch (DaldevelCryptoException cryptoException)
                         {
@@ -1166,19 +1166,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     }
                 }
 
-                if (!string.IsNullOrEmpty(s2))
+                if (!string.IsNullOrEmpty(personalPrivateKey))
                 {
-                    s2Decrypted = s2;
+                    personalPrivateKeyDecrypted = personalPrivateKey;
                     try
                     {
-                        s2Decrypted = s2.DecryptWithKeyAsUtf8String(oldMasterKey);
+                        personalPrivateKeyDecrypted = personalPrivateKey.DecryptWithKeyAsUtf8String(oldMasterKey);
                     }
                     catch (DaldevelCryptoException)
                     {
                         try
                         {
-                            s2Decrypted =
-                                ImportExportHelper.Unprotect(s2, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
+                            personalPrivateKeyDecrypted =
+                                ImportExportHelper.Unprotect(personalPrivateKey, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
                         }
                         catch (DaldevelCryptoException cryptoException)
                         {
@@ -1187,19 +1187,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     }
                 }
                 
-                if (!string.IsNullOrEmpty(s3))
+                if (!string.IsNullOrEmpty(privilegedAccount))
                 {
-                    s3Decrypted = s3;
+                    privilegedAccountDecrypted = privilegedAccount;
                     try
                     {
-                        s3Decrypted = s3.DecryptWithKeyAsUtf8String(oldMasterKey);
+                        privilegedAccountDecrypted = privilegedAccount.DecryptWithKeyAsUtf8String(oldMasterKey);
                     }
                     catch (DaldevelCryptoException)
                     {
                         try
                         {
-                            s3Decrypted =
-                                ImportExportHelper.Unprotect(s3, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
+                            privilegedAccountDecrypted =
+                                ImportExportHelper.Unprotect(privilegedAccount, LocalEncryptionManager.Key.EncodeToBase64String())?.Data;
                         }
                         catch (DaldevelCryptoException cryptoException)
                         {
@@ -1210,19 +1210,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
             else
             {
-                s1Decrypted = s1;
-                s2Decrypted = s2;
-                s3Decrypted = s3;
+                personalCredentialsDecrypted = personalCredentials;
+                personalPrivateKeyDecrypted = personalPrivateKey;
+                privilegedAccountDecrypted = privilegedAccount;
             }
 
             if (newMasterKey != null)
             {
-                if (!string.IsNullOrEmpty(s1Decrypted))
+                if (!string.IsNullOrEmpty(personalCredentialsDecrypted))
                 {
                     try
                     {
-                        s1Decrypted =
-                            s1Decrypted.EncryptWithKeyAsBase64String(newMasterKey,
+                        personalCredentialsDecrypted =
+                            personalCredentialsDecrypted.EncryptWithKeyAsBase64String(newMasterKey,
                                 cipherTextVersion: CipherTextVersion.Latest);
                     }
                     catch (DaldevelCryptoException cryptoException)
@@ -1231,12 +1231,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     }
                 }
 
-                if (!string.IsNullOrEmpty(s2Decrypted))
+                if (!string.IsNullOrEmpty(personalPrivateKeyDecrypted))
                 {
                     try
                     {
-                        s2Decrypted =
-                            s2Decrypted.EncryptWithKeyAsBase64String(newMasterKey,
+                        personalPrivateKeyDecrypted =
+                            personalPrivateKeyDecrypted.EncryptWithKeyAsBase64String(newMasterKey,
                                 cipherTextVersion: CipherTextVersion.Latest);
                     }
                     catch (DaldevelCryptoException cryptoException)
@@ -1244,12 +1244,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         LogManager.LogDebug(cryptoException, false);
                     }
                 }
-                if (!string.IsNullOrEmpty(s3Decrypted))
+                if (!string.IsNullOrEmpty(privilegedAccountDecrypted))
                 {
                     try
                     {
-                        s3Decrypted =
-                            s3Decrypted.EncryptWithKeyAsBase64String(newMasterKey,
+                        privilegedAccountDecrypted =
+                            privilegedAccountDecrypted.EncryptWithKeyAsBase64String(newMasterKey,
                                 cipherTextVersion: CipherTextVersion.Latest);
                     }
                     catch (DaldevelCryptoException cryptoException)
@@ -1261,19 +1261,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
             
             // Only files that existed are rewritten. A failed encryption writes the plaintext
             // content back.
-            if (s1 != null)
+            if (personalCredentials != null)
             {
-                File.WriteAllText(GetMyPersonalCredentialsFileName(), s1Decrypted);
+                File.WriteAllText(GetMyPersonalCredentialsFileName(), personalCredentialsDecrypted);
             }
             
-            if (s2 != null)
+            if (personalPrivateKey != null)
             {
-                File.WriteAllText(GetMyPersonalPrivateKeyFileName(), s2Decrypted);
+                File.WriteAllText(GetMyPersonalPrivateKeyFileName(), personalPrivateKeyDecrypted);
             }
             
-            if (s3 != null)
+            if (privilegedAccount != null)
             {
-                File.WriteAllText(GetMyPrivilegedAccountFileName(), s3Decrypted);
+                File.WriteAllText(GetMyPrivilegedAccountFileName(), privilegedAccountDecrypted);
             }
         }
 
