@@ -146,7 +146,7 @@ namespace Daldevel.Utils.Android
             var refreshRate = currentDisplay.RefreshRate;
 
             // API 23 added display modes. On older versions only the current rate is reported.
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 23) // M
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.M)
             {
                 // multiple refreshrate support
                 foreach (Display.Mode mode in currentDisplay.GetSupportedModes())

@@ -73,7 +73,7 @@ namespace Daldevel.Utils.Android
             {
                 return width;
             }
-            else if ((int)global::Android.OS.Build.VERSION.SdkInt >= 30)
+            else if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.R)
             {
                 width = activity.WindowManager.CurrentWindowMetrics.Bounds.Width();
             }
@@ -95,7 +95,7 @@ namespace Daldevel.Utils.Android
             {
                 return height;
             }
-            else if ((int)global::Android.OS.Build.VERSION.SdkInt >= 30)
+            else if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.R)
             {
                 height = activity.WindowManager.CurrentWindowMetrics.Bounds.Height();
             }

@@ -12,11 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
         public ImageList LargeImageList => RemoteDesktopManager.Managers.ImageManager.LargeImageList;
 
-        /// <summary>
-        /// A fixed index of 2 into the image lists, used as the running-state image. Reordering the
-        /// image lists without updating this value would show the wrong image for running entries.
-        /// </summary>
-        public int RunningImageIndex => 2;
+        public int RunningImageIndex => RemoteDesktopManager.Managers.ImageManager.RunningImageIndex;
 
         public string ServiceName => "ImageService";
 
