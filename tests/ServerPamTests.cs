@@ -122,10 +122,10 @@ namespace Daldevel.Tests
             var gateway = new Daldevel.Server.ApiWrapper.Models.Gateway.Gateway { Id = Guid.NewGuid(), Name = "edge" };
             Assert.Equal(SaveResult.Success, alice.CreateGateway(gateway).Result);
             Assert.Equal(SaveResult.NotFound, alice.GetConnectionGateway(entryID).Result);
-            Assert.Equal(SaveResult.NotFound, alice.GenerateGatewayToken(entryID, (string)null).Result);
+            Assert.Equal(SaveResult.NotFound, alice.GenerateGatewayToken(entryID, null).Result);
             var session = Guid.Parse(alice.GenerateGatewayToken(entryID, gateway.Id).Data.Token);
             Assert.Equal("edge", alice.GetConnectionGateway(entryID).Data.Name);
-            Assert.NotEmpty(alice.GenerateGatewayToken(entryID, (string)null).Data.Token);
+            Assert.NotEmpty(alice.GenerateGatewayToken(entryID, null).Data.Token);
             Assert.Equal(2, alice.GetGatewaySessions(gateway.Id).Data.Length);
             Assert.Equal(SaveResult.Success, alice.GenerateRecordingToken(entryID, session).Result);
             Assert.Equal(SaveResult.AccessDenied, bob.GenerateRecordingToken(entryID, session).Result);

@@ -78,7 +78,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 {
                     foreach (ConnectionTypeDescriptor connectionTypeDescriptor in ConnectionTypeManager.Descriptors)
                     {
-                        ((BaseConnectionTypeDescriptor)connectionTypeDescriptor).CultureChanged();
+                        connectionTypeDescriptor.CultureChanged();
                     }
                 }
             }

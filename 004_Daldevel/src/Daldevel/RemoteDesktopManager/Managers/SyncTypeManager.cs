@@ -384,10 +384,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             try
             {
                 var connections = new List<Connection>();
-                // The data source engine is cast with 'as'. If it is not a ConnectionEngine, the
-                // null access lands in the catch, and an empty list is returned instead of
-                // throwing.
-                connections.AddRange((EngineCurrencyManager.DataSourceEngine as ConnectionEngine).Sync);
+                // Without a data source the engine is null; the null access then lands in the
+                // catch, and an empty list is returned instead of throwing.
+                connections.AddRange(EngineCurrencyManager.DataSourceEngine.Sync);
                 connections.AddRange(EngineCurrencyManager.PrivateVaultEngine.Sync);
                 connections.AddRange(EngineCurrencyManager.GlobalEngine.Sync);
 
@@ -410,7 +409,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             if (engine == null)
             {
-                engine = (ConnectionEngine)EngineCurrencyManager.DataSourceEngine;
+                engine = EngineCurrencyManager.DataSourceEngine;
             }
 
             // only synchronize when the user is allowed to and the data source is online and logged in
