@@ -156,8 +156,7 @@ namespace Daldevel.Server.ApiWrapper
         {
             // The code saves with a PUT to the credential's own ID. The summary says this both
             // edits and creates, so the ID must be set by the caller before saving.
-            var result = await PutPamRequest<PamCredential>($"/pam/credentials/{account.ID}", account).ConfigureAwait(false);
-            return result;
+            return await PutPamRequest<PamCredential>($"/pam/credentials/{account.ID}", account).ConfigureAwait(false);
         }
 
         public InfoDataEntity<BrarovanPamCheckout> CancelCheckoutRequest(Guid checkoutId)

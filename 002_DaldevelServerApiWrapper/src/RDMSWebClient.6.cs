@@ -71,9 +71,7 @@ public partial class RDMSWebClient
         // A non-null newRepositoryID is added as an extra path segment, which gives
         // /security/repositories/{id}/{newId} instead of /security/repositories/{id}.
         if (newRepositoryID != null) url += "/" + newRepositoryID;
-        var showResult = await DeleteRequest(url).ConfigureAwait(false);
-
-        return showResult;
+        return await DeleteRequest(url).ConfigureAwait(false);
     }
 
     public BaseResultEntity DeleteRoleInfo(Guid roleInfoId)
@@ -83,9 +81,7 @@ public partial class RDMSWebClient
 
     public async Task<BaseResultEntity> DeleteRoleInfoAsync(Guid roleInfoId)
     {
-        var result = await DeleteRequest("/security/roleinfo/delete/" + roleInfoId).ConfigureAwait(false);
-
-        return result;
+        return await DeleteRequest("/security/roleinfo/delete/" + roleInfoId).ConfigureAwait(false);
     }
 
     public BaseResultEntity DeleteUserInfo(Guid userInfoId)
@@ -95,9 +91,7 @@ public partial class RDMSWebClient
 
     public async Task<BaseResultEntity> DeleteUserInfoAsync(Guid userInfoId)
     {
-        var result = await DeleteRequest("/security/userinfo/delete/" + userInfoId).ConfigureAwait(false);
-
-        return result;
+        return await DeleteRequest("/security/userinfo/delete/" + userInfoId).ConfigureAwait(false);
     }
 
     /// <summary>
@@ -400,8 +394,7 @@ public partial class RDMSWebClient
     /// </summary>
     public async Task<BaseResultEntity> SaveRepositoryAsync(RepositoryEntity repository)
     {
-        var result = await PutRequest("/security/repositories", repository).ConfigureAwait(false);
-        return result;
+        return await PutRequest("/security/repositories", repository).ConfigureAwait(false);
     }
 
     public SaveInfoEntity SaveRole(RoleEntity role)

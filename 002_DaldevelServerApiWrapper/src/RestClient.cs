@@ -449,9 +449,7 @@ namespace Daldevel.Server.ApiWrapper
         {
             return GetPamResponse<object>(() =>
             {
-                var requestMessage = CreateRequest(apiUrl, PATCH);
-
-                return requestMessage;
+                return CreateRequest(apiUrl, PATCH);
             });
         }
 
@@ -898,9 +896,7 @@ namespace Daldevel.Server.ApiWrapper
                 return new T { Result = SaveResult.Error, ErrorMessage = httpResponseMessage.ReasonPhrase };
             }
 
-            var response = await createResponse(httpResponseMessage).ConfigureAwait(false);
-
-            return response;
+            return await createResponse(httpResponseMessage).ConfigureAwait(false);
         }
 
         private async Task<HttpResponseMessage> GetResponseMessage(Func<HttpRequestMessage> createRequest, CancellationToken? cancellationToken = null, bool isRetry = false)

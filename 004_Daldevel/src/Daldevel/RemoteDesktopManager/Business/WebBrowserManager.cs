@@ -43,8 +43,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public static HttpClient CreateHttpClient()
         {
-            HttpClient client = new HttpClient(ProxyManager.CreateProxyHttpClientHandler());
-            return client;
+            return new HttpClient(ProxyManager.CreateProxyHttpClientHandler());
         }
         public static string ExtractUrl(string url)
         {

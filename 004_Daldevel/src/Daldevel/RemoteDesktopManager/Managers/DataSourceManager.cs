@@ -1072,8 +1072,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return;
             }
 
-            var sp = DefaultSecurityProvider.ProviderName;
-            settings.SecurityProviderName = sp;
+            settings.SecurityProviderName = DefaultSecurityProvider.ProviderName;
             // A new DBID is an upper-case GUID string, matching the case-insensitive DBID
             // comparisons used elsewhere.
             settings.DBID = Guid.NewGuid().ToString().ToUpperInvariant();

@@ -370,9 +370,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 databaseID = engine.DataSource.DBID;
             }
 
-            var protectedJsonString = Protect(connectionToExport.ToArray(), connectionExportSettings.MasterKey, connectionExportSettings.ExportSerializationFormat, connectionExportSettings.Version, databaseID, attachmentItems.ToArray(), connectionHandbookPages.ToArray());
-
-            return protectedJsonString;
+            return Protect(connectionToExport.ToArray(), connectionExportSettings.MasterKey, connectionExportSettings.ExportSerializationFormat, connectionExportSettings.Version, databaseID, attachmentItems.ToArray(), connectionHandbookPages.ToArray());
         }
 
 
@@ -649,9 +647,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             if (masterKey.IsNullOrEmpty())
                 return unprotected;
 
-            var returnValue = ProtectWithMasterKey(masterKey, unprotected, version);
-
-            return returnValue;
+            return ProtectWithMasterKey(masterKey, unprotected, version);
         }
 
     }

@@ -687,8 +687,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                     }
                                     else
                                     {
-                                        var docs = ConnectionManager.DataSource.Attachment.GetDocument(att, false);
-                                        att.AttachmentData = docs;
+                                        att.AttachmentData = ConnectionManager.DataSource.Attachment.GetDocument(att, false);
                                     }
                                 }
 
@@ -703,8 +702,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                     var embeddedAttItem = AttachmentManager.GetEmbeddedAttachment(EngineCurrencyManager.CurrentUIEngine, connection.IDString, connection.EmbeddedDataInfo?.SubType, false);
                                     if (embeddedAttItem != null)
                                     {
-                                        var docs = ConnectionManager.DataSource.Attachment.GetDocument(embeddedAttItem, false);
-                                        embeddedAttItem.AttachmentData = docs;
+                                        embeddedAttItem.AttachmentData = ConnectionManager.DataSource.Attachment.GetDocument(embeddedAttItem, false);
                                         attachmentsItems.Add(embeddedAttItem);
                                     }
 
@@ -755,8 +753,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                                             }
                                             else
                                             {
-                                                var docs = ConnectionManager.DataSource.Attachment.GetDocument(att, false);
-                                                att.AttachmentData = docs;
+                                                att.AttachmentData = ConnectionManager.DataSource.Attachment.GetDocument(att, false);
                                                 attachmentsItems.Add(att);
                                             }
                                         }

@@ -548,8 +548,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			}
 			else if (line.StartsWith("MouseJigglerMethod:i:", StringComparison.OrdinalIgnoreCase))
 			{
-				RDPMouseJigglerMethod methode = Daldevel.RemoteDesktopManager.RDPManager.GetMouseJigglerMethodEnumValue(GetRDPIntValue(line, "MouseJigglerMethod"));
-				connection.RDP.MouseJigglerMethod = methode;
+				connection.RDP.MouseJigglerMethod = Daldevel.RemoteDesktopManager.RDPManager.GetMouseJigglerMethodEnumValue(GetRDPIntValue(line, "MouseJigglerMethod"));
 				return;
 			}
 			else if (line.StartsWith("authentication level:i:0"))

@@ -446,8 +446,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 // change the outcome.
                 if (Source.ForceOverride != null && SystemManager.IsDevelopmentComputer && string.IsNullOrEmpty(Source.ForceOverride.GetString(name)))
                 {
-                    string translation = Source.GetTranslation(name);
-                    return translation;
+                    return Source.GetTranslation(name);
                 }
 
                 return Source.GetTranslation(name);

@@ -252,8 +252,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return true;
             }
 
-            var twoFactorValid = TwoFactorManager.Validate(mfaInfo);
-            return twoFactorValid;
+            return TwoFactorManager.Validate(mfaInfo);
         }
 
         public static bool EnsureDataSourceUnlockedTwoFactorLegacy(BaseConnectionDataSource dataSource)

@@ -30,8 +30,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 		{
 			get
 			{
-				var descriptors = this.Descriptors;
-				return descriptors;
+				return this.Descriptors;
 			}
 		}
 

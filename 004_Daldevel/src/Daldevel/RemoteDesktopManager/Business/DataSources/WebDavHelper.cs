@@ -42,8 +42,7 @@ public class WebDavHelper
             // become completeDirectories. For example, "a/b/c.xml" gives "c.xml" and "a/b/". Set
             // DirectoryName first, because CompletePath is built from it here.
             FileName = GetCuttedPath(value).Last();
-            string cutPaths = BuildString(GetCuttedPath(value, true));
-            completeDirectories = cutPaths;
+            completeDirectories = BuildString(GetCuttedPath(value, true));
             CompletePath = Utils.Android.FileUtils.CombineSpecial(DirectoryName, Utils.Android.FileUtils.CombineSpecial(completeDirectories, FileName, "/"), "/");
         }
     }

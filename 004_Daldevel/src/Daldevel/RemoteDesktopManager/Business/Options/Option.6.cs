@@ -792,10 +792,8 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
                 return false;
             }
 
-            var result = CyberArkExcludedSafes.Any(x => !CyberArkManager.SystemSafes.Contains(x)) ||
+            return CyberArkExcludedSafes.Any(x => !CyberArkManager.SystemSafes.Contains(x)) ||
                    CyberArkManager.SystemSafes.Any(x => !this.CyberArkExcludedSafes.Contains(x));
-
-            return result;
         }
 
         /// <summary>
