@@ -395,7 +395,7 @@ namespace Daldevel.Server.ApiWrapper
 
         private async Task<SaveInfoEntity> ChangePasswordAsync(JObject request)
         {
-            var putResult = default(SaveInfoEntity);
+            SaveInfoEntity putResult;
 
             try
             {

@@ -59,8 +59,7 @@ namespace Daldevel.Utils.Android
         /// </summary>
         public static int ParseIntWithinRange(string val, int minimum, int maximum)
         {
-            int intVal = 0;
-            int.TryParse(val, out intVal);
+            int.TryParse(val, out int intVal);
 
             return EnforceBounds(intVal, minimum, maximum);
         }

@@ -585,7 +585,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             // Files chosen for linking are separated out here and are not imported into the
             // template.
-            if (!SplitImportOrLinkFiles(fileNames, out var filesToImport, out string[] filesToLink, forcelinkRDP)) {
+            if (!SplitImportOrLinkFiles(fileNames, out var filesToImport, out _, forcelinkRDP)) {
                 return;
             }
 
