@@ -370,9 +370,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 databaseID = engine.DataSource.DBID;
             }
 
-            var protectedJsonString = Protect(connectionToExport.ToArray(), connectionExportSettings.MasterKey, connectionExportSettings.ExportSerializationFormat, connectionExportSettings.Version, databaseID, attachmentItems.ToArray(), connectionHandbookPages.ToArray());
-
-            return protectedJsonString;
+            return Protect(connectionToExport.ToArray(), connectionExportSettings.MasterKey, connectionExportSettings.ExportSerializationFormat, connectionExportSettings.Version, databaseID, attachmentItems.ToArray(), connectionHandbookPages.ToArray());
         }
 
 
@@ -587,7 +585,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             // Files chosen for linking are separated out here and are not imported into the
             // template.
-            if (!SplitImportOrLinkFiles(fileNames, out var filesToImport, out string[] filesToLink, forcelinkRDP)) {
+            if (!SplitImportOrLinkFiles(fileNames, out var filesToImport, out _, forcelinkRDP)) {
                 return;
             }
 
@@ -649,9 +647,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             if (masterKey.IsNullOrEmpty())
                 return unprotected;
 
-            var returnValue = ProtectWithMasterKey(masterKey, unprotected, version);
-
-            return returnValue;
+            return ProtectWithMasterKey(masterKey, unprotected, version);
         }
 
     }
