@@ -32,11 +32,24 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 try
                 {
                     var hasPrimaryClip = false;
-                    ApplicationUtils.RunOnUIThreadNoActivity(() =>
+                    var read = new ManualResetEvent(false);
+                    // From a worker thread the read is posted to the UI thread, so it is waited for,
+                    // unless there was no activity to run it.
+                    if (ApplicationUtils.RunOnUIThreadNoActivity(() =>
                     {
-                        var service = (Android.Content.ClipboardManager)Android.App.Application.Context.ApplicationContext.GetSystemService(Context.ClipboardService);
-                        hasPrimaryClip = service.HasPrimaryClip;
-                    });
+                        try
+                        {
+                            var service = (Android.Content.ClipboardManager)Android.App.Application.Context.ApplicationContext.GetSystemService(Context.ClipboardService);
+                            hasPrimaryClip = service.HasPrimaryClip;
+                        }
+                        finally
+                        {
+                            read.Set();
+                        }
+                    }))
+                    {
+                        read.WaitOne();
+                    }
 
                     return hasPrimaryClip;
                 }
