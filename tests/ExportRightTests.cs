@@ -91,6 +91,14 @@ namespace Daldevel.Tests
             var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "guarded", Host = "127.0.0.1" };
             entry.Events.BeforeConnection = new ConnectionEventInfo { EventType = ConnectionEventType.ExecuteConnection, MacroScriptConnectionID = tool.IDString };
             Assert.Null(ConnectionManager.OpenConnection(entry));
+
+            // A VPN credential the user may not execute is refused before its secrets are read.
+            var credential = new Connection { ConnectionType = ConnectionType.Credential, Name = "vpn login", Security = { Permissions = tool.Security.Permissions } };
+            credential.Credentials.UserName = "vpn-user";
+            ConnectionManager.SaveConnection(null, credential);
+            entry.VPN.VPNCredentialConnectionID = credential.IDString;
+            Assert.Null(VPNManager.OpenVPN(entry));
+            Assert.True(string.IsNullOrEmpty(entry.VPN.UserName));
         }
 
         [Fact]

@@ -630,10 +630,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return null;
             }
 
-            // Credentials are refreshed on every open, so a stale cached value is never handed to
-            // the opener.
-            CredentialTypeManager.PrepareCredentials(connection, connection.VPN.VPNCredentialConnectionID, CredentialRepositoryDestination.VPN, connection.VPN.PrivateVaultSearchString, CredentialResolveMode.ForceRefresh);
-
             // A linked entry may be in the current UI engine or the global engine. Access is
             // refused only when neither lookup gives an entry the user can execute.
             if (!string.IsNullOrEmpty(vpn.ExistingSessionID) && !SecurityRoleManager.CanExecute(EngineCurrencyManager.CurrentUIEngine.FindConnection(vpn.ExistingSessionID)) && !SecurityRoleManager.CanExecute(EngineCurrencyManager.GlobalEngine.FindConnection(vpn.ExistingSessionID)))
@@ -667,6 +663,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 LogManager.LogDebug("OpenVPN: Need execute permission on linked credential", DebugLevel.Debug);
                 return null;
             }
+
+            // Credentials are refreshed on every open, so a stale cached value is never handed to
+            // the opener.
+            CredentialTypeManager.PrepareCredentials(connection, connection.VPN.VPNCredentialConnectionID, CredentialRepositoryDestination.VPN, connection.VPN.PrivateVaultSearchString, CredentialResolveMode.ForceRefresh);
 
             LogManager.LogDebug("OpenVPN: Finding Opener", DebugLevel.Debug);
 
