@@ -100,6 +100,19 @@ namespace Daldevel.Tests
             Assert.Contains(console.Chunks, c => !c.IsError && c.Data == "Ann;a,b;ann;secret" + nl);
             Assert.Contains(console.Chunks, c => c.IsError && c.Data == "oops" + nl);
 
+            // An array alone is answered once with every item; an empty first line answers an empty array.
+            run = Task.Run(() => ((AskForCommand)console.Machine.GetState()).RunCommand(
+                "for i in 1 2; do echo '#prompt|L|M|tags:System.String[]'; read t; echo \"[$t]\"; done", true));
+            foreach (var answer in new[] { "a", "b", string.Empty, string.Empty })
+            {
+                console.Answer(answer);
+            }
+
+            Assert.True(console.Asked.Wait(Wait));
+            run.Wait();
+            Assert.Contains(console.Chunks, c => c.Data == "[a,b]" + nl);
+            Assert.Contains(console.Chunks, c => c.Data == "[]" + nl);
+
             // A prompt left unanswered and a command cancelled: the shell asks for the next command.
             run = Task.Run(() => ((AskForCommand)console.Machine.GetState()).RunCommand("echo '#prompt|Q|Name?|name'; read n; echo got", true));
             Assert.True(console.Asked.Wait(Wait));

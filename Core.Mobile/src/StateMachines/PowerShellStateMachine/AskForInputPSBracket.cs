@@ -48,11 +48,12 @@ namespace Core.Mobile.StateMachines.PowerShellStateMachine
 
                 valueList.Add(powerShellSM.InputValue);
                 i++;
-                // The whole array so far is resent after every item. For example, after "a" and
-                // "b" it sends ["a","b"].
-                obj[propInfo.getProperty("name")] = valueList.ToArray();
-                viewModel.WinRmConnection.send_prompt_response(viewModel.RunningCommandId, obj);
             }
+
+            // The whole array is sent once the empty line ends it. For example, after "a", "b"
+            // and an empty line it sends ["a","b"]; an empty line first sends an empty array.
+            obj[propInfo.getProperty("name")] = valueList.ToArray();
+            viewModel.WinRmConnection.send_prompt_response(viewModel.RunningCommandId, obj);
 
             // Switches the current state back to AskForInput without entering it, because its loop
             // over the prompt's fields further up the call stack is still running.
