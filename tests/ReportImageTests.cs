@@ -87,12 +87,16 @@ namespace Daldevel.Tests
                 Assert.Contains("<td class=\"data-section--value\">&lt;bob&gt;</td>", page);
             }
 
-            var inventory = InventoryManager.GetSystemInformationHtml(new InventorySystemInformation
+            var system = new InventorySystemInformation
             {
                 System = new RemoteSystem { Name = "PC1", Manufacturer = "Acme", TotalPhysicalMemory = 2048 },
-                OperatingSystem = new RemoteOperatingSystem { Caption = "Windows" },
-                LogicalDrives = new[] { new RemoteLogicalDrive { Name = "C:", Size = 1024 } },
-            }, "Inventory <x>");
+                OperatingSystem = new RemoteOperatingSystem { Caption = "Windows", FreePhysicalMemory = 8 },
+                LogicalDrives = new[] { new RemoteLogicalDrive { Name = "C:", Size = 1024 }, new RemoteLogicalDrive { VolumeName = "Unnamed" } },
+            };
+            var inventory = InventoryManager.GetSystemInformationHtml(system, "Inventory <x>");
+            // A report leaves the inventory as read, and an item without a name is still listed.
+            Assert.Equal(8, system.OperatingSystem.FreePhysicalMemory);
+            Assert.Contains("Unnamed", inventory);
             Assert.Contains("Inventory &lt;x&gt;", inventory);
             Assert.Contains("Acme", inventory);
             Assert.Contains("C:", inventory);

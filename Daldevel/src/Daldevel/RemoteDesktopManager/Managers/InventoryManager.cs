@@ -230,10 +230,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return;
             }
 
-            // AppendOperatingSystem multiplies these memory fields by 1000 in place on the
-            // caller's object, so rendering the same InventorySystemInformation twice scales them
-            // twice. For example, 8,000,000 becomes 8,000,000,000 after one report and
-            // 8,000,000,000,000 after a second.
+            // The memory fields are read in kilobytes and shown as bytes, so they are multiplied
+            // by 1000 for the rows below and divided back after, leaving the caller's object as
+            // it was.
             info.OperatingSystem.FreePhysicalMemory *= 1000;
             info.OperatingSystem.FreeVirtualMemory *= 1000;
             info.OperatingSystem.SizeStoredInPagingFiles *= 1000;
@@ -250,6 +249,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     body.Append(GetHtmlExportFragment(property.Name, labelValue, value));
                 }
             }
+            info.OperatingSystem.FreePhysicalMemory /= 1000;
+            info.OperatingSystem.FreeVirtualMemory /= 1000;
+            info.OperatingSystem.SizeStoredInPagingFiles /= 1000;
+            info.OperatingSystem.TotalVirtualMemorySize /= 1000;
+            info.OperatingSystem.TotalVisibleMemorySize /= 1000;
         }
 
         private static void AppendSystem(InventorySystemInformation info, StringBuilder body)
@@ -304,9 +308,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             foreach (object item in info)
             {
                 // The subtitle property is read by name through reflection, so every item must
-                // expose a public property called subTitleProperty with a non-null value;
-                // otherwise GetProperty or ToString throws and the whole report fails.
-                string subTitle = item.GetType().GetProperty(subTitleProperty).GetValue(item).ToString();
+                // expose a public property called subTitleProperty; a null value gives an empty
+                // subtitle.
+                string subTitle = item.GetType().GetProperty(subTitleProperty).GetValue(item)?.ToString();
                 if (style  == HtmlStyle.Table)
                 {
                     body.AppendLine("<table class=\"box\">");
