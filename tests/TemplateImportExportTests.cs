@@ -404,6 +404,11 @@ namespace Daldevel.Tests
                 AlertDialog.Answers.Enqueue((LocalizationManager.GetEnumText(DuplicateAction.Duplicate), null));
                 Assert.True(SessionMenuManager.SelectImportSessionList(Engine, new RDMImport { Connections = new[] { again } }));
                 Assert.Equal(2, InVault("menu-1").Length);
+                var note = new Connection { ConnectionType = ConnectionType.DataEntry, Name = "menu-note" };
+                note.DataEntry.ConnectionTypes.Add(new DataEntryConnectionTypeInfo(DataEntryConnectionType.SecureNote, string.Empty));
+                note.DataEntry.ClearTextSecureNote = "the note";
+                Assert.True(SessionMenuManager.SelectImportSessionList(Engine, new RDMImport { Connections = new[] { note } }));
+                Assert.Equal((string.Empty, "the note"), (InVault("menu-note").Single().DataEntry.ClearTextSecureNote, InVault("menu-note").Single().DataEntry.SecureNote));
 
                 // Clear-text secrets of an imported entry are kept in their protected fields only.
                 var clear = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "menu-clear", ClearTextPassword = "Clear-Pass1" };
@@ -419,6 +424,7 @@ namespace Daldevel.Tests
                 Remove("menu-1");
                 Remove("menu-clear");
                 Remove("menu-key");
+                Remove("menu-note");
                 Remove("Deep");
                 Remove("Menu");
             }

@@ -200,6 +200,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public string SafeDepositPasscode { get; set; } = string.Empty;
 
+        public string SecureNote { get; set; } = string.Empty;
+
         public string SecureNoteRtf { get; set; } = string.Empty;
 
         public string SecurityAnswer1 { get; set; } = string.Empty;

@@ -374,7 +374,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             if (!string.IsNullOrEmpty(connection.DataEntry.ClearTextSecureNote) && connection.DataEntry.HasType(DataEntryConnectionType.SecureNote))
             {
-                // The secure note is only blanked here and not copied anywhere else.
+                connection.DataEntry.SecureNote = connection.DataEntry.ClearTextSecureNote;
                 connection.DataEntry.ClearTextSecureNote = string.Empty;
             }
 
