@@ -223,6 +223,7 @@ namespace Daldevel.Tests
             entry.RDP.CustomHeight = 768;
             entry.RDP.GatewayHostname = "gw.example";
             entry.RDP.GatewayUsageMethod = RDPGatewayUsageMethod.Always;
+            entry.RDP.AudioQualityMode = RDPAudioQualityMode.High;
             var file = Path.Combine(folder, "srv.rdp");
             ImportExportManager.ExportToRDPFile(entry, file, OpenConnectionMode.Normal);
             var text = File.ReadAllText(file);
@@ -238,7 +239,7 @@ namespace Daldevel.Tests
             {
                 Assert.Equal(("rdp.example:3390", ScreenSize.Size1024x768), (read.Url, read.ScreenSize));
                 Assert.Equal(("gw.example", RDPGatewayUsageMethod.Always), (read.RDP.GatewayHostname, read.RDP.GatewayUsageMethod));
-                Assert.Equal((true, false), (read.UsesPrinters, read.UsesClipboard));
+                Assert.Equal((true, false, RDPAudioQualityMode.High), (read.UsesPrinters, read.UsesClipboard, read.RDP.AudioQualityMode));
             }
 
             Assert.Equal("srv", fromFile.Name.Replace(".rdp", string.Empty));

@@ -304,11 +304,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     }
                     else if (line.StartsWith("audioqualitymode:i:1"))
                     {
-                        connection.RDP.AudioQualityMode = RDPAudioQualityMode.High;
+                        connection.RDP.AudioQualityMode = RDPAudioQualityMode.Medium;
                     }
                     else if (line.StartsWith("audioqualitymode:i:2"))
                     {
-                        connection.RDP.AudioQualityMode = RDPAudioQualityMode.Medium;
+                        connection.RDP.AudioQualityMode = RDPAudioQualityMode.High;
                     }
                     else if(line.StartsWith("keyboardhook:i:2"))
                     {
