@@ -137,17 +137,17 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void QuickConnectHistoryKeepsTheNewestUpToTwiceTheMaximum()
+        public void QuickConnectHistoryKeepsTheNewestUpToTheMaximum()
         {
             using var snapshot = new Snapshot();
-            Options.QuickConnectMaxItem = 2;
+            Options.QuickConnectMaxItem = 3;
             options.OptionExtension.QuickConnect.Clear();
 
             foreach (var host in new[] { "h1", "h2", "h3", "h4", "h2", "h5", "h6", " " })
                 QuickConnectManager.Add(new QuickConnectParameter { HostName = host });
 
             OptionManager.LoadOptions();
-            Assert.Equal(new[] { "h6", "h5", "h2", "h4" }, options.OptionExtension.QuickConnect);
+            Assert.Equal(new[] { "h6", "h5", "h2" }, options.OptionExtension.QuickConnect);
         }
 
         [Fact]

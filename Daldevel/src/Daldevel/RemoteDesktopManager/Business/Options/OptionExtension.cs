@@ -42,7 +42,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public SerializableDictionary<string, List<string>> OpenedNodeListByDataSource { get; set; } = new SerializableDictionary<string, List<string>>();
 
         /// <summary>
-        /// Quick-connect history, newest first (QuickConnectManager keeps at most twice
+        /// Quick-connect history, newest first (QuickConnectManager keeps at most
         /// QuickConnectMaxItem entries).
         /// </summary>
         public List<string> QuickConnect { get; set; } = new List<string>();

@@ -33,9 +33,9 @@ namespace Daldevel.RemoteDesktopManager.Services.Managers
 			// recent first.
 			OptionManager.OptionExtension.QuickConnect.Remove(hostName);
 			OptionManager.OptionExtension.QuickConnect.Insert(0, hostName);
-			// The list is trimmed to twice the option value, so a maximum of 10 keeps up to 20
-			// entries, dropping the oldest from the end.
-			while (OptionManager.OptionExtension.QuickConnect.Count > OptionManager.Options.QuickConnectMaxItem * 2)
+			// The list is trimmed to the option value, so a maximum of 10 keeps up to 10 entries,
+			// dropping the oldest from the end.
+			while (OptionManager.OptionExtension.QuickConnect.Count > OptionManager.Options.QuickConnectMaxItem)
 			{
 				OptionManager.OptionExtension.QuickConnect.RemoveAt(OptionManager.OptionExtension.QuickConnect.Count - 1);
 			}
