@@ -124,6 +124,12 @@ namespace Daldevel.Tests
             Assert.Equal("value", addOns.Decrypt(encrypted, secureCrt));
             Assert.ThrowsAny<Exception>(() => addOns.Decrypt(encrypted, global::RemoteDesktopManager.AddOn.AmmyyAdminAddOn.ADDON_ID));
             Assert.NotEmpty(addOns.AddOnName(secureCrt));
+
+            // An add-on saved with the default language reads back with it.
+            var serializer = new System.Xml.Serialization.XmlSerializer(typeof(global::RemoteDesktopManager.AddOn.AddOnInfo));
+            var saved = new StringWriter();
+            serializer.Serialize(saved, new global::RemoteDesktopManager.AddOn.AddOnInfo { LanguageID = "EN" });
+            Assert.Equal("EN", ((global::RemoteDesktopManager.AddOn.AddOnInfo)serializer.Deserialize(new StringReader(saved.ToString()))).LanguageID);
         }
 
         [Fact]

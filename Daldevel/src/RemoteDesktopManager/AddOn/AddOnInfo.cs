@@ -63,10 +63,8 @@ namespace RemoteDesktopManager.AddOn
          
             lastVersionDescription = string.Empty;
             changeHistory = string.Empty;
-            // The attribute on LanguageID declares "EN" as default, but the constructor sets an
-            // empty string, so an instance that is never assigned serializes the empty value
-            // explicitly.
-            languageID = string.Empty;
+            // Matches the DefaultValue("EN") on LanguageID, so an omitted value reads back as EN.
+            languageID = "EN";
 
             // InstalledVersion is not serialized, so it stays empty until the running app sets it.
             InstalledVersion = string.Empty;
