@@ -155,6 +155,8 @@ namespace Daldevel.Tests
             customVpn.VPN.Application = VPNApplication.Cisco;
             Assert.False(support.SupportOpen(customVpn));
             Assert.True(support.SupportEdit(new Connection { ConnectionType = ConnectionType.Group }));
+            var ammyy = AddOnManager.GetAddOnInfo(new Guid(global::RemoteDesktopManager.AddOn.AmmyyAdminAddOn.ADDON_ID));
+            Assert.True(support.IsAddSupport(new AddOnConnectionTypeDescriptor(ammyy)));
 
             var web = new Connection { ConnectionType = ConnectionType.Web };
             Assert.Equal(CompatibilityLevel.FullCompatibility, CompatibilityUtils.GetCompatibilityReport(web).LowestCompatibilityLevel);

@@ -95,8 +95,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 	        if (SupportedDescriptor.ContainsKey(typeValue))
             {
 				// Add-on entries share one type value, so the per-add-on table decides instead,
-				// and the AddOn row's own flags are ignored. This branch runs only if the AddOn
-				// value is itself a key in the descriptor table.
+				// and the AddOn row's own flags are ignored.
 				if (typeValue.ToString() == "AddOn")
 				{
 					// A SubType that is not a GUID, or that names an unlisted add-on, fails the
@@ -191,6 +190,8 @@ namespace Daldevel.RemoteDesktopManager.Services
 
                 supportedDescriptor = new Dictionary<object, SupportedAction>();
 				supportedDescriptor.Add(ConnectionType.ActiveDirectoryPassword, SupportedAction.AddEdit);
+				// Its flags are not read: the add-on table above decides for each add-on.
+				supportedDescriptor.Add(ConnectionType.AddOn, SupportedAction.AddEdit);
 				// Entries set to None are listed on purpose so the table records them as
 				// unsupported; their result is the same as leaving them out.
 				supportedDescriptor.Add(ConnectionType.Amazon, SupportedAction.None);
