@@ -254,7 +254,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
             // used.
             isOnlineParameters.Method = isOnlineParameters.Port > 0 ? PingConnectionMethod.PortScan : PingConnectionMethod.Ping;
 
-            return IsOnline(isOnlineParameters);
+            bool isOnline = IsOnline(isOnlineParameters);
+            // Kept as the connection's last known status for GetIsOnlineResult.
+            lock (status)
+            {
+                status[connection.ID] = isOnline ? ConnectionIsAvailable.IsAvailable : ConnectionIsAvailable.IsNotAvailable;
+            }
+
+            return isOnline;
         }
 
         /// <summary>
