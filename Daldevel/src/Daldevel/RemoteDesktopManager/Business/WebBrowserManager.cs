@@ -304,12 +304,8 @@ namespace Daldevel.RemoteDesktopManager.Business
                 stream.Write(data, 0, data.Length);
             }
 
-            // The response is disposed before it is returned, so the caller can read only its
-            // status and headers.
-            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-            {
-                return response;
-            }
+            // The caller owns the returned response and disposes it.
+            return (HttpWebResponse)request.GetResponse();
         }
 
         /// <summary>
