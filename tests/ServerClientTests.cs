@@ -96,6 +96,14 @@ namespace Daldevel.Tests
 
             server.Failure = (HttpStatusCode.OK, "application/json", string.Empty);
             Assert.Null(client.GetConnection(Guid.NewGuid()));
+
+            // A server that never answers fails after the client's own timeout.
+            var silent = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            Assert.NotNull(Record.Exception(() => new Daldevel.Server.ApiWrapper.RDMSWebClient("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port, (_, _) => { }, timeout: 1).GetConnection(Guid.NewGuid())));
+            Assert.InRange(watch.Elapsed.TotalSeconds, 0, 10);
+            silent.Stop();
         }
     }
 }

@@ -996,9 +996,9 @@ namespace Daldevel.Server.ApiWrapper
                     handler.SslOptions.RemoteCertificateValidationCallback += (sender, certificate, chain, sslPolicyErrors) => { return System.Net.ServicePointManager.ServerCertificateValidationCallback(sender, certificate, chain, sslPolicyErrors); };
                 }
 
-                // The normal client gets a 15-second timeout. The second one has no timeout, for
-                // calls that are given a cancellation token instead.
-                var preAuthenticationHandler = new PreAuthenticationHandler(handler, preAuthenticationProxy, TimeSpan.FromSeconds(15));
+                // The normal client gets the timeout given to the constructor. The second one has
+                // no timeout, for calls that are given a cancellation token instead.
+                var preAuthenticationHandler = new PreAuthenticationHandler(handler, preAuthenticationProxy, TimeSpan.FromSeconds(timeout));
                 var noTimeOutPreAuthenticationHandler = new PreAuthenticationHandler(handler, preAuthenticationProxy, System.Threading.Timeout.InfiniteTimeSpan);
 
                 client_private = new HttpClient(preAuthenticationHandler);
